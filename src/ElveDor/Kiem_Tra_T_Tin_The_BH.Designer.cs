@@ -1,0 +1,115 @@
+using System.Windows.Forms;
+
+using System.Media;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.IO.Ports;
+using System.Data.SqlClient;
+using System.Data;
+using Newtonsoft.Json.Linq;
+using ObsaVio;
+using System.Text.RegularExpressions;
+using REGEX = System.Text.RegularExpressions.Regex;
+using Newtonsoft.Json;
+using DataTable = System.Data.DataTable;
+using System.Net.NetworkInformation;
+using static ObsaVio.API_BH;
+using static ObsaVio.HamDungChung;
+
+namespace ElveDor
+{
+    public partial class Kiem_Tra_T_Tin_The_BH
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        private Label label9;
+		private TextBox txt_server_130;
+		private Label label13;
+		private Label label14;
+		private TextBox txt_username_130;
+		private TextBox txt_password_130;
+		private Label label15;
+		private ComboBox cbo_phien_ban_his;
+		private Label label18;
+		private Label label16;
+		private TextBox txt_username_gdbh;
+		private TextBox txt_password_gdbh;
+		private Label label17;
+		private ComboBox cbo_data_130;
+		private Label label23;
+		private ComboBox cbo_data_his;
+		private TextBox txt_server_his;
+		private Label label29;
+		private Label label19;
+		private TextBox txt_username_his;
+		private TextBox txt_password_his;
+		private Label label42;
+        private Label label12;
+        private Label label4;
+        private Label label11;
+        private Label label8;
+        private Label label7;
+        private Label label2;
+        private TextBox txt_ngay_vv;
+        private TextBox txt_handen;
+        private TextBox txt_noi_kbd;
+        private TextBox txt_MA_DOITUONG_KCB;
+        private TextBox txt_hantu;
+        private TextBox txt_ma_the;
+        private Label label10;
+        private Label label6;
+        private Label label3;
+        private TextBox txt_gioi_tinh;
+        private TextBox txt_ngay_sinh;
+        private TextBox txt_ho_ten;
+        private Label label5;
+        private TextBox txt_SO_CCCD_BN;
+        private Label label1;
+        private TextBox txt_MA_LK;
+        private Label label20;
+        private TextBox textBox1;
+        private DataGridView dataGridView_lich_su_kt;
+        private DataGridViewTextBoxColumn userKT;
+        private DataGridViewTextBoxColumn thoiGianKT;
+        private DataGridViewTextBoxColumn thongBao;
+        private DataGridViewTextBoxColumn maLoi;
+        private TextBox txt_loi;
+        private DataGridView dataGridView_lichsu_kcb;
+        private DataGridViewTextBoxColumn maHoSo;
+        private DataGridViewTextBoxColumn maCSKCB;
+        private DataGridViewTextBoxColumn ngayVao;
+        private DataGridViewTextBoxColumn ngayRa;
+        private DataGridViewTextBoxColumn tenBenh;
+        private DataGridViewTextBoxColumn tinhTrang;
+        private DataGridViewTextBoxColumn kqDieuTri;
+        private DataGridViewTextBoxColumn lyDoVV;
+        private DataGridViewTextBoxColumn TEMP1;
+        private DataGridViewTextBoxColumn TEMP2;
+        private DataGridViewTextBoxColumn TEMP3;
+        private DataGridViewTextBoxColumn TEMP4;
+        private DataGridViewTextBoxColumn TEMP5;
+        private RichTextBox RichTextBox_ketqua;
+        private Label lbl_pass;
+		private TextBox txt_request_url;
+		private TextBox txt_CCCD_CB;
+		private Label label24;
+		private Label lbl_user;
+		private TextBox txt_password_CB;
+		private Label label25;
+		private Label label26;
+		private Label label27;
+		private Label label28;
+		private Label label21;
+		private TextBox txt_user_BV;
+		private TextBox txt_password_BV;
+		private Label label22;
+		private Button btn_checkin;
+		private Button btn_doi_tk;
+		private ComboBox cbo_ho_ten_CB;
+		private Label lbl_my_ip;
+		private TextBox txt_ngay_rv;
+		private Label label30;
+
+        Label lbl_Phan_loai;
+    }
+}
