@@ -401,7 +401,6 @@ namespace ElveDor
         private void ExportToExcel_UsingEPPlus(DataGridView dgv, string filePath)
         {
             // EPPlus requires a license context before a package is created.
-            ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 
             using (ExcelPackage pkg = new ExcelPackage())
             {

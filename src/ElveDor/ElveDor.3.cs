@@ -15,11 +15,9 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using LoadConfig;
 using ObsaVio;
-using AutoClosingMessageBox;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
-using Spire.Xls.Core.Spreadsheet.Charts;
 using System.Media;
 using Newtonsoft.Json;
 using System.Text.Json;
@@ -240,7 +238,7 @@ namespace ElveDor
 
 
 
-                fg($"XML1", lbl_run_xml1, connectionString_130,
+                XuLyKiemTraXML($"XML1", lbl_run_xml1, connectionString_130,
                     () => {
                         var kt = new XML_01_CHECKER();
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -249,7 +247,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851201", "E406211001", "OK", "0", "DONE", ref sql2);
 
-                fg($"XML2", lbl_run_xml2, connectionString_130,
+                XuLyKiemTraXML($"XML2", lbl_run_xml2, connectionString_130,
                     () => {
                         var kt = new XML_02_CHECKER();
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -258,7 +256,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851202", "E406211002", "OK", "0", "DONE", ref sql2);
 
-                fg("XML3", lbl_run_xml3, connectionString_130,
+                XuLyKiemTraXML("XML3", lbl_run_xml3, connectionString_130,
                     () => {
                         var kt = new XML_03_CHECKER(connectionString_130, "1");
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -267,7 +265,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851203", "E406211003", "OK", "0", "DONE", ref sql2);
 
-                fg("XML4", lbl_run_xml4, connectionString_130,
+                XuLyKiemTraXML("XML4", lbl_run_xml4, connectionString_130,
                     () => {
                         var kt = new XML_04_CHECKER(connectionString_130);
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -276,7 +274,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851204", "E406211004", "OK", "0", "DONE", ref sql2);
 
-                fg("XML5", lbl_run_xml5, connectionString_130,
+                XuLyKiemTraXML("XML5", lbl_run_xml5, connectionString_130,
                     () => {
                         var kt = new XML_05_CHECKER(connectionString_130);
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -285,7 +283,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851205", "E406211005", "Chưa nhập diễn biến (không thấy XML5)" + xuong_dong_tab, "1", "DONE", ref sql2);
 
-                fg("XML9", lbl_run_xml9, connectionString_130,
+                XuLyKiemTraXML("XML9", lbl_run_xml9, connectionString_130,
                     () => {
                         var kt = new XML_09_CHECKER(connectionString_130);
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;

@@ -21,7 +21,6 @@ using ObsaVio;
 using ObsaVio.Properties;
 using LoadConfig;
 using Microsoft.VisualBasic;
-using ElveDor.ChuKy1;
 using Control = System.Windows.Forms.Control;
 
 namespace ElveDor

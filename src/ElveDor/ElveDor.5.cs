@@ -154,7 +154,7 @@ namespace ElveDor
         public void dung(string loi)
         {
 
-            ChayLaiHoSo(LayDuLieu_XML1_New("MA_LK", false));
+            ChayLaiHoSo(MA_LK);
             LenhDieuKhien.Lenh_XML2 = "STOP";
             LenhDieuKhien.Lenh_XML3 = "STOP";
             LenhDieuKhien.Lenh_XML4 = "STOP";
@@ -340,9 +340,9 @@ namespace ElveDor
 
             string path_xml_full = txt_path_checkout_his.Text + @"XML_Full_" + MA_LK + "_" + DateTime.Now.ToString("HHmmss") + ".xml";
             XMLFullCreator.TaoFileXMLFull(
-                 inputFolder: "Temp_XML",
-                 outputPath: path_xml_full,
-                 ma_cskcb: MA_CSKCB
+                 thuMucXML: "Temp_XML",
+                 fileOutput: path_xml_full,
+                 maCSKCB: MA_CSKCB
              );
         }
 

@@ -26,15 +26,10 @@ using Keys = System.Windows.Forms.Keys;
 using Rectangle = System.Drawing.Rectangle;
 using Microsoft.CSharp.RuntimeBinder;
 using static ObsaVio.HamDungChung;
-using static ElveDor.Modules;
-using static ElveDor.HamDungChungXML;
-using static ElveDor.HamDungChungKiemTra;
 using System.Security.Policy;
 using System.Xml.Serialization;
 using System.Linq.Expressions;
 using System.Runtime.InteropServices.Expando;
-using Spire.Xls;
-using static ObsaVio.HamDungChung.HamDungChungBoPhan;
 
 
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Spire.Xls;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -548,7 +548,7 @@ namespace ElveDor
             {
                 TabPage tabPage = new TabPage();
 
-                Kiem_Tra_The_BHYT f2 = new Kiem_Tra_The_BHYT();
+                Kiem_Tra_T_Tin_The_BH f2 = new Kiem_Tra_T_Tin_The_BH("THU_CONG");
                 f2.TopLevel = false;
 
                 tabControl_130.TabPages.Add(tabPage);

@@ -19,7 +19,6 @@ using System.Xml.Linq;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using Spire.Xls;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using Newtonsoft.Json.Linq;

@@ -17,7 +17,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Spire.Xls;
-using Spire.Xls.Core;
 using System.IO;
 
 namespace ElveDor

@@ -290,7 +290,6 @@ namespace ElveDor
         private void ExportToExcel_UsingEPPlus(DataGridView dgv, string filePath)
         {
             // EPPlus requires a license context before a package is created.
-            ExcelPackage.LicenseContext = LicenseContext.Commercial;
 
             using (ExcelPackage excelPackage = new ExcelPackage())
             {

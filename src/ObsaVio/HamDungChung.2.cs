@@ -27,16 +27,14 @@ namespace ObsaVio
     using System.Data.SqlClient;
     using System.Net.NetworkInformation;
     using System.Management;
-    using KCB4750;
     using System.Threading;
     using Microsoft.VisualBasic.FileIO;
-    using static ElveDor.FormManager;
     using System.Media;
     using Microsoft.VisualBasic.Logging;
     using Microsoft.VisualBasic.Devices;
 using ElveDor;
 
-    public class HamDungChung
+    public partial class HamDungChung
     {
         public static string ver_his;
         private static Dictionary<string, string> _maBenhPL2Cache;
@@ -663,7 +661,7 @@ using ElveDor;
         /// <param name="connectionString"></param>
         /// <param name="sql"></param>
         /// <returns></returns>
-        public static bool ExecuteSqlCommand(string connectionString, string sql, string noi_gui,[CallerMemberName] string memberName = "",[CallerFilePath] string sourceFilePath = "",[CallerLineNumber] int sourceLineNumber = 0)
+        public static bool ExecuteSqlCommand(string connectionString, string sql, string noi_gui = "",[CallerMemberName] string memberName = "",[CallerFilePath] string sourceFilePath = "",[CallerLineNumber] int sourceLineNumber = 0)
         {
             int maxRetries = 3; // Số lần thử lại tối đa
             int delay = 100; // Thời gian chờ giữa các lần thử lại (ms)

@@ -1,12 +1,11 @@
 /*
  * Static helpers that share no state, so each call stands alone. One group works with SQL Server:
- * it checks whether a login opens a connection, and it builds the main connection string from
- * settings loaded on every call. Another group shapes Windows Forms controls. It adds a label with
+ * it checks whether a login opens a connection (the main connection string is built in
+ * HamDungChung.2.cs from config.sys). Another group shapes Windows Forms controls. It adds a label with
  * a text box to a panel, walks a control tree to bold captions, and forces every item of a checked
  * list box to checked. The rest read free physical memory through WMI and copy a file to a
  * timestamped name beside it, logging each outcome.
  */
-using Config;
 using Newtonsoft.Json;
 using System;
 using System.Data.SqlClient;
@@ -18,7 +17,7 @@ using System.Windows.Forms;
 
 namespace ObsaVio
 {
-    internal class HamDungChung
+    public partial class HamDungChung
     {
         /// <summary>
         /// Returns true only when a connection to the master database opens with the given server
@@ -156,25 +155,6 @@ namespace ObsaVio
                 Log.Error($"[BackupFile] Lỗi: {ex.Message}");
                 return null;
             }
-        }
-
-        /// <summary>
-        /// Settings are reloaded on each call. The server comes from SERVER and the database from
-        /// TenDataLIS. MultipleActiveResultSets lets one connection hold several open readers.
-        /// </summary>
-        public static string GetConnectionString()
-        {
-            Connect thamsokn = Program.LoadServerNameAppSetting();
-            string tencsdl = thamsokn.TenDataLIS;
-            SqlConnectionStringBuilder connection = new SqlConnectionStringBuilder();
-            connection.DataSource = thamsokn.SERVER;
-            connection.IntegratedSecurity = true;
-            connection.InitialCatalog = tencsdl;
-            connection.UserID = thamsokn.USERNAME;
-            connection.Password = thamsokn.PASSWORD;
-            connection.PersistSecurityInfo = true;
-            connection.MultipleActiveResultSets = true;
-            return connection.ConnectionString;
         }
     }
 }

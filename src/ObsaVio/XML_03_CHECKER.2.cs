@@ -1,4 +1,3 @@
-using AutoClosingMessageBox;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
@@ -20,7 +19,7 @@ using System.Windows.Forms;
 
 using System.Xml.Linq;
 
-using static HamDungChung;
+using static ObsaVio.HamDungChung;
 
 
 

@@ -1,4 +1,3 @@
-using AutoClosingMessageBox;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
@@ -12,11 +11,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
-using static ElveDor.HamDungChung;
-using static ElveDor.LOi_XML2;
-using static ElveDor.LOi_XML3;
-using static ElveDor.XML1_Checker;
-using static ElveDor.XML2_Checker;
+using static ObsaVio.HamDungChung;
 
 namespace ObsaVio
 {

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace ElveDor
+{
+    public partial class QuanLyChamCong : Form
+    {
+        public QuanLyChamCong()
+        {
+        }
+    }
+}

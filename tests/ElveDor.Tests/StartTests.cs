@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ObsaVio;
+using Xunit;
+
+namespace ElveDor.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void MainFormBuildsWithItsTabsMenusAndResources()
+        {
+            using (var form = new global::ElveDor.ElveDor())
+            {
+                var tabs = (TabControl)form.Controls.Find("tabControl_130", true).Single();
+                Assert.Equal(new[] { "tabPage_thongbao", "tabPage_XML", "tabPage_trang_thai", "tabPage_thiet_lap" }.OrderBy(x => x),
+                    tabs.TabPages.Cast<TabPage>().Select(t => t.Name).OrderBy(x => x));
+                var menu = (MenuStrip)form.Controls.Find("menuStrip1", true).Single();
+                Assert.Equal(4, menu.Items.Count);
+                Assert.NotNull(form.Icon);
+            }
+        }
+
+        [Fact]
+        public void SavedConfigIsReadBackAsTheConnectionString()
+        {
+            var config = new LoadConfig.Load_Config();
+            string dir = Path.Combine(Path.GetTempPath(), "elvedor_cfg_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string old = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = dir;
+                File.WriteAllLines("config.sys", new[] {
+                    config.Save_config("127.0.0.1,1433", "1"), config.Save_config("sa", "2"),
+                    config.Save_config("mật khẩu", "3"), config.Save_config("GiamDinh4750", "4") });
+                Assert.DoesNotContain("GiamDinh4750", File.ReadAllText("config.sys"));
+                Assert.Equal("Data Source=127.0.0.1,1433;Initial Catalog=GiamDinh4750;User ID=sa;Password=mật khẩu;",
+                    HamDungChung.GetConnectionString());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = old;
+            }
+        }
+    }
+}
