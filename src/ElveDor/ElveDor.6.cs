@@ -699,7 +699,7 @@ DELETE PTTT_Da_Lam_2024_12
 
         private void label25_Click(object sender, EventArgs e)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("https://baohiemxahoi.gov.vn");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["baohiemxahoi.gov.vn"]);
             request.Timeout = 15000;
             request.Method = "HEAD";
             try

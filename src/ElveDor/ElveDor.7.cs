@@ -155,7 +155,7 @@ namespace ElveDor
                                             timerStartExe.Start();
                                         }
                                     };
-                                    client.DownloadFileAsync(new Uri("http://update-server.example/UPDATE/Gui_HS_Web_Service.exe"), exePath);
+                                    client.DownloadFileAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Gui_HS_Web_Service.exe"), exePath);
                                     return;
                                 }
                                 catch (Exception ex)

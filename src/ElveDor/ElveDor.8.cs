@@ -252,7 +252,7 @@ namespace ElveDor
             {
                 using (WebClient client = new WebClient())
                 {
-                    client.DownloadFileAsync(new Uri("http://update-server.example/UPDATE/Doc_XML_4750.exe"), downloadPath);
+                    client.DownloadFileAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Doc_XML_4750.exe"), downloadPath);
                 }
             }
             catch { }
@@ -274,7 +274,7 @@ namespace ElveDor
             {
                 using (WebClient client = new WebClient())
                 {
-                    client.DownloadFileAsync(new Uri("http://update-server.example/UPDATE/Xem_gio.exe"), downloadPath);
+                    client.DownloadFileAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Xem_gio.exe"), downloadPath);
                 }
             }
             catch { }
@@ -349,7 +349,7 @@ namespace ElveDor
             {
                 using (WebClient client = new WebClient())
                 {
-                    client.DownloadFileAsync(new Uri("http://update-server.example/UPDATE/Update.exe"), (Folder_Path + "\\Update.exe"));
+                    client.DownloadFileAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Update.exe"), (Folder_Path + "\\Update.exe"));
                 }
             }
             catch (Exception)
@@ -602,8 +602,8 @@ namespace ElveDor
                 if (f2.IsHandleCreated)
                 {
                     tabControl_130.Focus();
-                    tabControl_130.TabPages["DanhMuc"].Show();
-                    tabControl_130.TabPages["DanhMuc"].Select();
+                    tabControl_130.TabPages["tabPage_Danh_muc_da_AX"].Show();
+                    tabControl_130.TabPages["tabPage_Danh_muc_da_AX"].Select();
                 }
                 else
                 {

@@ -182,7 +182,7 @@ namespace ElveDor
 
                 try
                 {
-                    var response = await client.PostAsync("https://ixdavo.example/API/UpdateVersion.php", content);
+                    var response = await client.PostAsync(System.Configuration.ConfigurationManager.AppSettings["ixdavo.example"] + "API/UpdateVersion.php", content);
                     var responseString = await response.Content.ReadAsStringAsync();
                     MessageBox.Show(responseString);
                     // Success is a plain text match, so the body must contain "success":true with

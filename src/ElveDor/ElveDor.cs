@@ -66,7 +66,7 @@ namespace ElveDor
             using (WebClient client = new WebClient())
             {
                 String Folder_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location).ToString();
-                string url_key = "http://app-server.example/KeyOnline/" + txt_username_gdbh.Text.Replace("_BV", "") + ".lic";
+                string url_key = System.Configuration.ConfigurationManager.AppSettings["app-server.example"] + "KeyOnline/" + txt_username_gdbh.Text.Replace("_BV", "") + ".lic";
                 string filePath_key = Folder_Path + @"\Data_library.lic";
                 try
                 {
@@ -213,11 +213,11 @@ namespace ElveDor
                 {
                     using (WebClient client = new WebClient())
                     {
-                        client.DownloadFile("https://app-server.example/UPDATE/Update.exe", Path.Combine(Folder_Path, "Update.exe"));
+                        client.DownloadFile(System.Configuration.ConfigurationManager.AppSettings["app-server.example"] + "UPDATE/Update.exe", Path.Combine(Folder_Path, "Update.exe"));
                     }
                     using (WebClient client = new WebClient())
                     {
-                        client.DownloadFile("https://app-server.example/UPDATE/Check_ixdavo.exe", Path.Combine(Folder_Path, "Check_ixdavo.exe"));
+                        client.DownloadFile(System.Configuration.ConfigurationManager.AppSettings["app-server.example"] + "UPDATE/Check_ixdavo.exe", Path.Combine(Folder_Path, "Check_ixdavo.exe"));
                     }
                 }
                 catch (Exception ex)

@@ -634,7 +634,7 @@ namespace ElveDor
                 GuiVeMain("CHECKIN B13", "CHECKIN");
                 string password = Ma_Hoa_MD5(txt_password_BV.Text);
                 string username = txt_user_BV.Text;
-                string baseUrl = "http://egw.baohiemxahoi.gov.vn/";
+                string baseUrl = System.Configuration.ConfigurationManager.AppSettings["egw.baohiemxahoi.gov.vn"];
 
                 using (HttpClient client = new HttpClient())
                 {
@@ -655,15 +655,15 @@ namespace ElveDor
                     };
 
 
-                    if (TestConnection("https://gdbhyt.baohiemxahoi.gov.vn/", 5000, ref log))
+                    if (TestConnection(System.Configuration.ConfigurationManager.AppSettings["gdbhyt.baohiemxahoi.gov.vn"], 5000, ref log))
                     {
                         internet_status = "Success";
                     }
-                    else if (TestConnection("https://www.google.com", 5000, ref log))
+                    else if (TestConnection(System.Configuration.ConfigurationManager.AppSettings["www.google.com"], 5000, ref log))
                     {
                         internet_status = "Success";
                     }
-                    else if (CheckInternet("8.8.8.8") || CheckInternet("www.google.com") || CheckInternet("www.youtube.com"))
+                    else if (CheckInternet(System.Configuration.ConfigurationManager.AppSettings["ping:8.8.8.8"]) || CheckInternet(System.Configuration.ConfigurationManager.AppSettings["ping:www.google.com"]) || CheckInternet(System.Configuration.ConfigurationManager.AppSettings["ping:www.youtube.com"]))
                     {
                         internet_status = "Success";
                     }

@@ -65,7 +65,7 @@ namespace ObsaVio
         }
         private void DownloadMissingDll(string dllFileName)
         {
-            string githubBaseUrl = $@"https://update-server.example/dll/";
+            string githubBaseUrl = System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "dll/";
             string fileDownloadUrl = githubBaseUrl + dllFileName;
             string savePath = Path.Combine(Application.StartupPath, dllFileName);
 
@@ -1850,7 +1850,7 @@ namespace ObsaVio
         public void Download()
         {
             Ping myPing = new Ping();
-            PingReply reply = myPing.Send("update-server.example", 200);
+            PingReply reply = myPing.Send(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"]).Host, 200);
             if (reply.Status == IPStatus.Success)
             {
                 // Liệt kê các tệp cần tải
@@ -1888,7 +1888,7 @@ namespace ObsaVio
                             using (WebClient client = new WebClient())
                             {
                                 // Tải tệp từ máy chủ cập nhật
-                                string oUrl = @"https://update-server.example/" + downloadPath;
+                                string oUrl = System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + downloadPath;
 
                                 client.DownloadFile(oUrl, savePath);
                             }

@@ -217,7 +217,7 @@ namespace ObsaVio
                     GuiDenMain(step, "STEP");
 
                     string Headers1 = "application/json";
-                    client1.BaseAddress = new Uri("https://egw.baohiemxahoi.gov.vn/");
+                    client1.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["egw.baohiemxahoi.gov.vn"]);
                     client1.DefaultRequestHeaders.Accept.Clear();
                     client1.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(Headers1));
                     ket_noi_thanh_cong = 1;
@@ -298,7 +298,7 @@ namespace ObsaVio
                                     GuiDenMain(step, "STEP");
 
                                     // Thiết lập Header
-                                    client2.BaseAddress = new Uri("https://egw.baohiemxahoi.gov.vn/");
+                                    client2.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["egw.baohiemxahoi.gov.vn"]);
                                     client2.DefaultRequestHeaders.Accept.Clear();
                                     client2.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                                     client2.MaxResponseContentBufferSize = 2000005000;
@@ -653,7 +653,7 @@ namespace ObsaVio
             string ma = (maCskcb ?? "").Trim();
             try
             {
-                string url = string.Format("https://dangky.example/API/Check_Register.php?MA_CSKCB={0}", ma);
+                string url = string.Format(System.Configuration.ConfigurationManager.AppSettings["dangky.example"] + "API/Check_Register.php?MA_CSKCB={0}", ma);
                 string response = await httpClient.GetStringAsync(url);
 
                 using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(response))

@@ -67,7 +67,7 @@ using ElveDor;
                 using (HttpClient client = new HttpClient())
                 {
                     // Encode giá trị tham số để tránh lỗi URL
-                    string url = $"https://updates.example/API/CheckVer.php?TenPhanMem={Uri.EscapeDataString(tenPhanMem)}";
+                    string url = System.Configuration.ConfigurationManager.AppSettings["updates.example"] + $"API/CheckVer.php?TenPhanMem={Uri.EscapeDataString(tenPhanMem)}";
                     string resp = client.GetStringAsync(url).Result;
 
                     using (var doc = JsonDocument.Parse(resp))
@@ -1833,7 +1833,7 @@ using ElveDor;
             {
                 using (WebClient wc = new WebClient())
                 {
-                    return wc.DownloadString("https://api.ipify.org").Trim();
+                    return wc.DownloadString(System.Configuration.ConfigurationManager.AppSettings["api.ipify.org"]).Trim();
                 }
             }
             catch

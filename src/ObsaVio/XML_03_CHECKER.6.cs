@@ -537,7 +537,7 @@ namespace ObsaVio
                 string ketQua = "";
                 while (soLanThu < 5 && string.IsNullOrEmpty(ketQua)) // Thử tối đa 5 lần nếu chưa có kết quả
                 {
-                    string url = $"https://dichvu.example/API/ThongTinDichVu.php?ma_dich_vu={maDichVu}";
+                    string url = System.Configuration.ConfigurationManager.AppSettings["dichvu.example"] + $"API/ThongTinDichVu.php?ma_dich_vu={maDichVu}";
                     using (var request = new HttpRequestMessage(HttpMethod.Get, url))
                     {
                         // Tạo CancellationTokenSource với 5 giây timeout
