@@ -3,6 +3,8 @@
 # (SQL Server stand-in on 127.0.0.1:1433, web stand-in on 127.0.0.1:18088), runs the tests under Xvfb.
 set -u
 cd "$(dirname "$0")/.."
+# One run at a time holds the stand-ins' ports.
+exec 9>/tmp/elvedor-tests.lock && flock 9
 dotnet build stubs/SqlServer/SqlServer.csproj -v q -nologo || exit 1
 dotnet build stubs/WebServer/WebServer.csproj -v q -nologo || exit 1
 dotnet build tests/ElveDor.Tests/ElveDor.Tests.csproj -v q -nologo || exit 1

@@ -99,6 +99,7 @@ namespace ElveDor
             // 
             this.dataGridView_checkin.AllowUserToAddRows = false;
             this.dataGridView_checkin.AllowUserToDeleteRows = false;
+            this.dataGridView_checkin.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dataGridView_checkin.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_checkin.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView_checkin.Name = "dataGridView_checkin";

@@ -88,6 +88,7 @@ namespace ElveDor
             // 
             this.dataGridView_danh_muc.AllowUserToAddRows = false;
             this.dataGridView_danh_muc.AllowUserToDeleteRows = false;
+            this.dataGridView_danh_muc.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dataGridView_danh_muc.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_danh_muc.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView_danh_muc.Name = "dataGridView_danh_muc";

@@ -52,13 +52,13 @@ namespace ElveDor
 
         public ElveDor()
         {
+            trangThaiHoanThanh = new Dictionary<string, bool>();
             InitializeComponent();
         }
 
         private void ElveDor_Load(object sender, EventArgs e)
         {
             Folder_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            trangThaiHoanThanh = new Dictionary<string, bool>();
             Check_hoan_thanh("reset");
             closeR = ObsaVio.Properties.Resources.Famfamfam_Silk_Cancel_16;
             tabControl_130.DrawMode = TabDrawMode.OwnerDrawFixed;
@@ -85,6 +85,9 @@ namespace ElveDor
                     save_loi_phan_mem("Lỗi đọc config.sys: " + ex.Message);
                 }
                 connectionString_130 = HamDungChung.GetConnectionString();
+                CapNhat capNhat = new CapNhat();
+                capNhat.BaoLoi += loi => save_loi_phan_mem("CapNhat: " + loi);
+                System.Threading.Tasks.Task.Run(() => capNhat.Run());
             }
             timer2.Interval = 1000;
             timer2.Start();
@@ -137,11 +140,21 @@ namespace ElveDor
                         case "HIEN_CHU_KY": HIEN_CHU_KY = value; break;
                     }
                 }
+                Lay_thong_tin_dang_ky();
             }
             catch (Exception ex)
             {
                 Thong_bao(ex.Message, "Lỗi đọc thiết lập E4061380:");
             }
+        }
+
+        /// <summary>Tên cơ sở, mã khóa và ngày hết hạn theo máy chủ đăng ký; khi bị từ chối, mã khóa và ngày hết hạn giữ nguyên.</summary>
+        private async void Lay_thong_tin_dang_ky()
+        {
+            Tuple<string, string, string> dangKy = await DangKyHelper.LayThongTinDangKy(txt_username_gdbh.Text.Replace("_BV", ""));
+            label_ten_cskcb.Text = dangKy.Item1;
+            if (dangKy.Item2 != "") txt_key.Text = dangKy.Item2;
+            if (dangKy.Item3 != "") lbl_ngay_het_han.Text = dangKy.Item3;
         }
 
         /// <summary>Nhận tiến độ từ các luồng kiểm tra, lưu, gửi và hiện lên form.</summary>
@@ -233,6 +246,7 @@ namespace ElveDor
         {
             if (key == "reset" || key == "DONE_CHECKOUT")
             {
+                lastLoggedMaLK = "";
                 trangThaiHoanThanh.Clear();
                 trangThaiHoanThanh["CHECKIN"] = false;
                 for (int i = 1; i <= 15; i++) trangThaiHoanThanh["XML" + i] = key == "DONE_CHECKOUT";

@@ -269,7 +269,7 @@ namespace ElveDor
 
         public void XoaKyTuLaTrongXML(string xml)
         {
-            string path = Path.Combine(@"Temp_XML\" + DocMaHoSo(), xml + ".xml");
+            string path = @"Temp_XML\" + DocMaHoSo() + "_" + xml + ".xml";
 
             try
             {
@@ -331,7 +331,7 @@ namespace ElveDor
                 return;
             }
 
-            string path2 = Path.Combine(@"Temp_XML\" + DocMaHoSo(), "XML1.xml");
+            string path2 = @"Temp_XML\" + DocMaHoSo() + "_XML1.xml";
             if (File.Exists(path2))
             {
                 var data = Doc_XML(path2);

@@ -1816,7 +1816,6 @@ namespace ElveDor
             this.label_300.Size = new System.Drawing.Size(19, 13);
             this.label_300.TabIndex = 32;
             this.label_300.Text = "00";
-            this.label_300.TextChanged += new System.EventHandler(this.lbl_DangChayKiemTra_TextChanged);
             // 
             // lbl_DangChayKiemTra
             // 

@@ -43,6 +43,20 @@ namespace ElveDor
         {
             phan_loai = loai;
             InitializeComponent();
+            if (loai == "THU_CONG") Load += Kiem_Tra_T_Tin_The_BH_Load;
+        }
+
+        // THU_CONG (menu "Kiểm tra thông tin thẻ BHYT", in a tab): settings, today's check count and the officer list
+        // before a manual check; the Close() calls of the check flow then only end the check, the tab stays.
+        private void Kiem_Tra_T_Tin_The_BH_Load(object sender, EventArgs e)
+        {
+            this.ControlBox = false;
+            this.Text = string.Empty;
+            FormClosing += (s, ev) => { if (ev.CloseReason == CloseReason.UserClosing) ev.Cancel = true; };
+            lbl_Phan_loai.Text = phan_loai;
+            load_setting();
+            Them_ngay_checkin();
+            btn_doi_tk_Click(sender, e);
         }
 
         public event Action<string> BaoLoi;
@@ -627,7 +641,7 @@ namespace ElveDor
         private async Task CheckThongTinTheAsync()
         { 
             GuiVeMain("CHECKIN B11", "CHECKIN");
-            KiemTraCheckInTrongNgay();
+            if (phan_loai != "THU_CONG") KiemTraCheckInTrongNgay();
             GuiVeMain("12", "CHECKIN");
             if (da_checkin == 0 && So_Luong_Da_Checkin < 600)
             {
@@ -1260,9 +1274,11 @@ namespace ElveDor
            Connection_130.Close();
         }
 
-        private void btn_checkin_Click(object sender, EventArgs e)
+        private async void btn_checkin_Click(object sender, EventArgs e)
         {
-            CheckThongTinTheAsync();
+            Loi_TXT = "Kết quả:";
+            await CheckThongTinTheAsync();
+            if (phan_loai == "THU_CONG") txt_loi.Text = Loi_TXT.Replace("\r\n", " ");
         }
         public void Doc_KetQuaCheckIn()
         {

@@ -80,6 +80,7 @@ namespace ElveDor
             // 
             this.dataGridView_ket_qua.AllowUserToAddRows = false;
             this.dataGridView_ket_qua.AllowUserToDeleteRows = false;
+            this.dataGridView_ket_qua.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dataGridView_ket_qua.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView_ket_qua.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView_ket_qua.Name = "dataGridView_ket_qua";

@@ -240,7 +240,7 @@ namespace ObsaVio
         {
             try
             {
-                string xmlPath = @"Temp_XML\XML2.xml";
+                string xmlPath = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML2.xml";
                 if (!File.Exists(xmlPath)) return "";
 
                 XDocument doc = XDocument.Load(xmlPath);
@@ -263,7 +263,7 @@ namespace ObsaVio
         {
             try
             {
-                string xmlPath = @"Temp_XML\XML3.xml";
+                string xmlPath = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML3.xml";
                 if (!File.Exists(xmlPath)) return "";
 
                 XDocument doc = XDocument.Load(xmlPath);

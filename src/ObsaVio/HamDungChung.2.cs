@@ -697,7 +697,7 @@ using ElveDor;
                 catch (Exception ex)
                 {
                     GhiLog(sql, noi_gui, ex, memberName, sourceFilePath, sourceLineNumber, "Exception");
-                    GuiThongBao.Invoke(sql, "STOP");
+                    GuiThongBao?.Invoke(sql, "STOP");
                     return false;
                 }
             }
@@ -769,7 +769,7 @@ using ElveDor;
                     if (!Directory.Exists(DuongdanError)) Directory.CreateDirectory(DuongdanError);
                     string TenFileLuu_txt = "SQL_" + DateTime.Now.ToString("HHmmssfff") + ".txt";
                     SaveLogger.SaveStringToTXT(DuongdanError, TenFileLuu_txt, sql + "\r\nLỗi SQL: " + ex.Message + "\nNơi gọi: " + ex.StackTrace);
-                    GuiThongBao.Invoke(sql, "STOP");
+                    GuiThongBao?.Invoke(sql, "STOP");
                     return false;
                 }
             }
@@ -871,10 +871,10 @@ using ElveDor;
         /// <returns></returns>
         public static string LayDuLieu_XML1_New(string tenCot, bool normalizeNumber = false)
         {
-            string fileXML1 = "Temp_XML\\XML1.xml";
+            string fileXML1 = "Temp_XML\\" + DocMaHoSo() + "_XML1.xml";
             if (!File.Exists(fileXML1))
             {
-                GuiThongBao.Invoke("Không tìm thấy file XML1.xml", "STOP");
+                GuiThongBao?.Invoke("Không tìm thấy file XML1.xml", "STOP");
                 return "";
             }
             XDocument doc = XDocument.Load(fileXML1);
@@ -909,7 +909,7 @@ using ElveDor;
         /// <returns></returns>
         public static string LayDuLieu_XML1_oldo(string tenCot)
         {
-            string fileXML1 = "Temp_XML\\XML1.xml";
+            string fileXML1 = "Temp_XML\\" + DocMaHoSo() + "_XML1.xml";
             if (!File.Exists(fileXML1))
                 throw new FileNotFoundException("Không tìm thấy file XML1.xml", fileXML1);
             XDocument doc = XDocument.Load(fileXML1);
@@ -1660,7 +1660,7 @@ using ElveDor;
         /// </summary>
         public static void TachVaLuuTheoNhom()
         {
-            string xmlFilePath = @"Temp_XML//XML3.xml";
+            string xmlFilePath = @"Temp_XML//" + DocMaHoSo() + "_XML3.xml";
             string outputFolder = @"Temp_XML//XML3";
 
             try

@@ -14,7 +14,7 @@ namespace ObsaVio
     {
         private readonly string connectionString_130 ;
         private string MA_LK_XML09 = "";
-        private readonly string pathToXML9 = @"Temp_XML\XML9.xml";
+        private readonly string pathToXML9 = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML9.xml";
         private string DS_Loi_XML9;
         private string xuong_dong_tab = "\r\n      ";
         private int so_loi_XML = 0;

@@ -135,7 +135,7 @@ namespace ObsaVio
         string CHAN_DOAN_RV_XML01 = "";
         public async void LAY_THONG_TIN_XML1()
         {
-            var xmlfile = @"Temp_XML\XML1.xml";
+            var xmlfile = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML1.xml";
             if (System.IO.File.Exists(xmlfile))
             {
                 MA_LK_XML01 = await HamDungChung.LayDuLieu_XML1("MA_LK");
@@ -160,7 +160,7 @@ namespace ObsaVio
                     for (int x = 6; x <= 15; x++)
                     {
                         string y = x.ToString();
-                        string loi = "Temp_XML\\XML" + y + ".xml";
+                        string loi = "Temp_XML\\" + HamDungChung.DocMaHoSo() + "_XML" + y + ".xml";
                         if (System.IO.File.Exists(loi))
                         {
                             try
@@ -255,7 +255,7 @@ namespace ObsaVio
 
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML6.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML6.xml");
                 string MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string NOI_LAY_MAU_XN = dict.ContainsKey("NOI_LAY_MAU_XN") ? dict["NOI_LAY_MAU_XN"] : "";
                 string NOI_XN_KD = dict.ContainsKey("NOI_XN_KD") ? dict["NOI_XN_KD"] : "";
@@ -512,7 +512,7 @@ namespace ObsaVio
             }
             Connection_130.Close();
 
-            var filePath_xml7 = @"Temp_XML\XML7.xml";
+            var filePath_xml7 = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML7.xml";
 
             try
             {
@@ -843,7 +843,7 @@ namespace ObsaVio
             string MA_LK = "";
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML8.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML8.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string MA_LOAI_KCB = dict.ContainsKey("MA_LOAI_KCB") ? dict["MA_LOAI_KCB"] : "";
                 string NGAY_VAO = dict.ContainsKey("NGAY_VAO") ? dict["NGAY_VAO"] : "";
@@ -1020,7 +1020,7 @@ namespace ObsaVio
             string MA_LK = "";
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML10.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML10.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string SO_SERI = dict.ContainsKey("SO_SERI") ? dict["SO_SERI"] : "";
                 string SO_CT = dict.ContainsKey("SO_CT") ? dict["SO_CT"] : "";
@@ -1111,7 +1111,7 @@ namespace ObsaVio
             string MA_LK = "";
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML11.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML11.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string MA_LK_2 = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string SO_CT = dict.ContainsKey("SO_CT") ? dict["SO_CT"] : "";
@@ -1276,7 +1276,7 @@ namespace ObsaVio
                 Thong_bao(sql + xuong_dong_tab + ex.Message + "\r\n" + ex.StackTrace, "Lỗi cập nhật lỗi XML12");
             }
             Connection_130.Close();
-            var dict = Doc_XML(@"Temp_xml\XML12.xml");
+            var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML12.xml");
             try
             {
                 string MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
@@ -1373,7 +1373,7 @@ namespace ObsaVio
             Connection_130.Close();
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML13.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML13.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string SO_HOSO = dict.ContainsKey("SO_HOSO") ? dict["SO_HOSO"] : "";
                 string SO_CHUYENTUYEN = dict.ContainsKey("SO_CHUYENTUYEN") ? dict["SO_CHUYENTUYEN"] : "";
@@ -1517,7 +1517,7 @@ namespace ObsaVio
             
             string MA_LK = "";
             className = "Kiem_Tra_XML14";           
-            string xmlPath = @"Temp_xml\XML14.xml";
+            string xmlPath = @"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML14.xml";
             var columns = new List<object>();
             int championCount = 0;
 
@@ -1631,7 +1631,7 @@ namespace ObsaVio
             try
             {
 
-                var dict = Doc_XML(@"Temp_xml\XML14.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML14.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
                 string SO_GIAYHEN_KL = dict.ContainsKey("SO_GIAYHEN_KL") ? dict["SO_GIAYHEN_KL"] : "";
                 string MA_CSKCB = dict.ContainsKey("MA_CSKCB") ? dict["MA_CSKCB"] : "";
@@ -1782,7 +1782,7 @@ namespace ObsaVio
             Connection_130.Close();
             try
             {
-                var dict = Doc_XML(@"Temp_xml\XML15.xml");
+                var dict = Doc_XML(@"Temp_xml\" + HamDungChung.DocMaHoSo() + "_XML15.xml");
                 MA_LK = dict.ContainsKey("MA_LK") ? dict["MA_LK"] : "";
 
                 if (MA_LK_XML01 != MA_LK) { GuiVeMain(MA_LK, "STOP"); }
