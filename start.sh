@@ -8,6 +8,7 @@ cd "$(dirname "$0")"
 dotnet build stubs/SqlServer/SqlServer.csproj -v q -nologo || exit 1
 dotnet build stubs/WebServer/WebServer.csproj -v q -nologo || exit 1
 dotnet build src/ElveDor.csproj -v q -nologo || exit 1
+mkdir -p stubs/WinPaths/bin && gcc -shared -fPIC -O2 -o stubs/WinPaths/bin/libwinpaths.so stubs/WinPaths/winpaths.c -ldl || exit 1
 DATA=stubs/SqlServer/runtime
 SEED=""
 [ -f "$DATA/GiamDinh4750.db" ] || SEED="--seed GiamDinh4750=src/Database/ElveDor.sql --seed HIS=stubs/SqlServer/seed/HIS.sql"
@@ -23,5 +24,6 @@ if [ ! -f "$EXE/config.sys" ]; then
   n=1; for v in 127.0.0.1 sa sa GiamDinh4750; do echo "$n:$(printf %s "$v" | base64)"; n=$((n+1)); done > "$EXE/config.sys"
 fi
 sleep 2
+export LD_PRELOAD="$PWD/stubs/WinPaths/bin/libwinpaths.so"
 cd "$EXE"
-if [ -n "${DISPLAY:-}" ]; then MONO_IOMAP=all mono ElveDor.exe; else MONO_IOMAP=all xvfb-run -a mono ElveDor.exe; fi
+if [ -n "${DISPLAY:-}" ]; then MONO_IOMAP=all mono ElveDor.exe; else MONO_IOMAP=all xvfb-run -a env LD_PRELOAD="$LD_PRELOAD" mono ElveDor.exe; fi

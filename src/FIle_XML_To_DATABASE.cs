@@ -513,6 +513,7 @@ public class File_XML_To_DATABASE
             catch (Exception ex)
             {
                 Thong_bao("\r\n" + ex.Message + "\r\n" + file_name, "E4882205");
+                DiChuyenFile(file_path, _thuMucCheckinHIS + "LOI\\" + file_name, "E4882205"); // không đọc được: ra khỏi thư mục, không lặp mãi
             }
 
         }

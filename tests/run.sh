@@ -3,11 +3,13 @@
 # (SQL Server stand-in on 127.0.0.1:1433, web stand-in on 127.0.0.1:18088), runs the tests under Xvfb.
 set -u
 cd "$(dirname "$0")/.."
-# One run at a time holds the stand-ins' ports.
-exec 9>/tmp/elvedor-tests.lock && flock 9
+# One build at a time.
+exec 9>/tmp/elvedor-build.lock && flock 9
 dotnet build stubs/SqlServer/SqlServer.csproj -v q -nologo || exit 1
 dotnet build stubs/WebServer/WebServer.csproj -v q -nologo || exit 1
 dotnet build tests/ElveDor.Tests/ElveDor.Tests.csproj -v q -nologo || exit 1
+mkdir -p stubs/WinPaths/bin && gcc -shared -fPIC -O2 -o stubs/WinPaths/bin/libwinpaths.so stubs/WinPaths/winpaths.c -ldl || exit 1
+flock -u 9
 RUN=$(mktemp -d)
 cp -r stubs/WebServer/data "$RUN/webdata"
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 1433 --data "$RUN/sql" \
@@ -20,5 +22,25 @@ for i in $(seq 1 100); do
   (exec 3<>/dev/tcp/127.0.0.1/1433) 2>/dev/null && (exec 3<>/dev/tcp/127.0.0.1/18088) 2>/dev/null && break
   sleep 0.2
 done
-RUNNER="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
-MONO_IOMAP=all xvfb-run -a mono "$RUNNER" tests/ElveDor.Tests/bin/Debug/net48/ElveDor.Tests.dll -noshadow
+# A copy of the runner per run: the main form writes Temp_XML beside the program that started it (here the runner).
+cp -r "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472" "$RUN/runner"
+RUNNER="$RUN/runner/xunit.console.exe"
+run() {
+  MONO_IOMAP=all timeout 900 xvfb-run -a env LD_PRELOAD="$PWD/stubs/WinPaths/bin/libwinpaths.so" \
+    mono "$RUNNER" tests/ElveDor.Tests/bin/Debug/net48/ElveDor.Tests.dll -noshadow "$@"
+}
+if [ $# -gt 0 ]; then run "$@"; exit $?; fi
+# Each test class in a process of its own: the forms' timers, static state and message loops don't carry over.
+total=0; errors=0; failed=0; skipped=0; rc=0
+for class in $(grep -ho "public class [A-Za-z]*Tests\b" tests/ElveDor.Tests/*.cs | awk '{print $3}' | sort); do
+  run -class "ElveDor.Tests.$class" > "$RUN/$class.log" 2>&1 || rc=1
+  cat "$RUN/$class.log"
+  line=$(grep -a "Total: " "$RUN/$class.log" | tail -1)
+  [ -z "$line" ] && { rc=1; errors=$((errors + 1)); continue; }
+  total=$((total + $(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/')))
+  errors=$((errors + $(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')))
+  failed=$((failed + $(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/')))
+  skipped=$((skipped + $(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')))
+done
+echo "=== ALL CLASSES === Total: $total, Errors: $errors, Failed: $failed, Skipped: $skipped"
+exit $rc

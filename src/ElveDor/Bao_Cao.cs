@@ -45,7 +45,7 @@ namespace ElveDor
             cbo_ngay_xem.SelectedIndex = 0;
             DateTime bay_gio = DateTime.Now;
             dateTimePicker_tu_ngay.Value = new DateTime(bay_gio.Year, bay_gio.Month, 1);
-            dateTimePicker_den_ngay.Text = bay_gio.ToString();
+            dateTimePicker_den_ngay.Value = bay_gio;
         }
         /// <summary>
         /// Copies the four HIS connection values from CAUHINH into the hidden controls and joins
@@ -138,25 +138,25 @@ namespace ElveDor
             if (cbo_ngay_xem.Text == "Ngày vào viện")
             {
                 sql = sql + "AND CONVERT(float, NGAY_VAO) >= "
-                          + "'" + DateTime.Parse(dateTimePicker_tu_ngay.Text).ToString("yyyyMMddHHmm") + "' "
+                          + "'" + dateTimePicker_tu_ngay.Value.ToString("yyyyMMddHHmm") + "' "
                           + "AND CONVERT(float, NGAY_VAO) <= "
-                          + "'" + DateTime.Parse(dateTimePicker_den_ngay.Text).ToString("yyyyMMdd") + "2359'";
+                          + "'" + dateTimePicker_den_ngay.Value.ToString("yyyyMMdd") + "2359'";
             }
 
             if (cbo_ngay_xem.Text == "Ngày ra viện")
             {
                 sql = sql + "AND CONVERT(float, NGAY_RA) >= "
-                          + "'" + DateTime.Parse(dateTimePicker_tu_ngay.Text).ToString("yyyyMMddHHmm") + "' "
+                          + "'" + dateTimePicker_tu_ngay.Value.ToString("yyyyMMddHHmm") + "' "
                           + "AND CONVERT(float, NGAY_RA) <= "
-                          + "'" + DateTime.Parse(dateTimePicker_den_ngay.Text).ToString("yyyyMMdd") + "2359'";
+                          + "'" + dateTimePicker_den_ngay.Value.ToString("yyyyMMdd") + "2359'";
             }
 
             if (cbo_ngay_xem.Text == "Ngày thanh toán")
             {
                 sql = sql + "AND CONVERT(float, NGAY_TTOAN) >= "
-                          + "'" + DateTime.Parse(dateTimePicker_tu_ngay.Text).ToString("yyyyMMddHHmm") + "' "
+                          + "'" + dateTimePicker_tu_ngay.Value.ToString("yyyyMMddHHmm") + "' "
                           + "AND CONVERT(float, NGAY_TTOAN) <= "
-                          + "'" + DateTime.Parse(dateTimePicker_den_ngay.Text).ToString("yyyyMMdd") + "2359'";
+                          + "'" + dateTimePicker_den_ngay.Value.ToString("yyyyMMdd") + "2359'";
             }
 
             // The connection is opened outside the try block, so a failure to open is not handled
@@ -287,8 +287,8 @@ namespace ElveDor
                     // Both bounds are exclusive string comparisons on the 12-character text. From
                     // 01/03 to 09/03 this matches values after 202103010000 and before
                     // 202103092359.
-                    string tuNgay = DateTime.Parse(dateTimePicker_tu_ngay.Text).ToString("yyyyMMdd");
-                    string denNgay = DateTime.Parse(dateTimePicker_den_ngay.Text).ToString("yyyyMMdd");
+                    string tuNgay = dateTimePicker_tu_ngay.Value.ToString("yyyyMMdd");
+                    string denNgay = dateTimePicker_den_ngay.Value.ToString("yyyyMMdd");
 
                     // When the text is neither "Ngày tạo" nor "Ngày gửi", the query has no date
                     // filter and no ORDER BY.
@@ -438,10 +438,12 @@ namespace ElveDor
                         }
                         else
                         {
-                            // Any other text that parses as a number is stored as a number. Other
+                            // Any other text that parses as a number is stored as a number, except codes
+                            // with a leading zero (MA_CSKCB 01001, MA_KHOA 01), which stay text. Other
                             // text keeps its line breaks as single LF characters.
                             double numberValue;
-                            if (double.TryParse(value.ToString(), out numberValue))
+                            string text = value.ToString();
+                            if (double.TryParse(text, out numberValue) && !(text.Length > 1 && text[0] == '0' && text[1] != '.'))
                                 sheet.Cells[r + 2, c + 1].Value = numberValue;
                             else
                                 sheet.Cells[r + 2, c + 1].Value = value.ToString().Replace("\r\n", "\n");
@@ -540,7 +542,7 @@ namespace ElveDor
         /// <summary>
         /// Rebuilds the date-field list for the new report type. The 3360 list has no default
         /// selection, so its query has no date filter until a field is picked. The third report
-        /// type leaves the list empty and does not change which grid is visible.
+        /// type leaves the list empty and shows the XML grid, which it loads.
         /// </summary>
         private void cbo_loai_bao_cao_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -556,6 +558,11 @@ namespace ElveDor
                 dataGridView_bao_cao_3360.Visible = true;
                 dataGridView_bao_cao_xml.Visible = false;
 
+            }
+            if (cbo_loai_bao_cao.Text == "HS đã thanh toán chưa gửi")
+            {
+                dataGridView_bao_cao_3360.Visible = false;
+                dataGridView_bao_cao_xml.Visible = true;
             }
             if (cbo_loai_bao_cao.Text == "Báo cáo đẩy XML")
             {

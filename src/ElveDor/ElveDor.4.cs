@@ -345,7 +345,7 @@ namespace ElveDor
                     // Chuyển hồ sơ đánh dấu giá có lỗi
                     if (TL_Gui_HS_qua_WEB_SERVICE == "2" && all_loi.IndexOf("($)") == -1)
                     {
-                        GUI_HS_WEB_SERVICE(lbl_file_name.Text, "3");
+                        GUI_HS_WEB_SERVICE("3", lbl_file_name.Text);
                     }
                     // Chuyển hồ sơ bị lỗi sang thư mục lỗi - WindowsFormsApp1 / CheckIn ( lịch sử )
                     if (LOAI_HS == "CHECKIN")

@@ -477,10 +477,11 @@ namespace ElveDor
                 }
                 catch (Exception ex)
                 {
+                    isLuuFileXmlRunning = false;
                     MessageBox.Show(ex.Message + "\r\n" + ex.StackTrace, "LƯU FILE XML");
                 }
             }
-            finally
+            catch // khi đã chạy, Task.Run mở lại cờ sau dem_file
             {
                 isLuuFileXmlRunning = false;
             }

@@ -359,11 +359,12 @@ namespace ElveDor
 
             // Lấy toàn bộ file .xml trong thư mục
             string[] files = Directory.GetFiles(tempPath, "*.xml");
+            string maHoSo = DocMaHoSo() + "_"; // các bảng tách ra là <MA>_XMLn.xml
 
             // Xử lý lấy tên file, sắp xếp và kiểm tra định dạng
             var xmlList = files
-                .Select(f => Path.GetFileNameWithoutExtension(f)) // Lấy tên không đuôi (VD: XML10)
-                .Where(name => name.StartsWith("XML") && name.Length > 3) // Phải bắt đầu bằng XML và còn số đi kèm
+                .Select(f => Path.GetFileNameWithoutExtension(f).Replace(maHoSo, "")) // <MA>_XML10 → XML10
+                .Where(name => name.StartsWith("XML") && int.TryParse(name.Substring(3), out _)) // Phải bắt đầu bằng XML và còn số đi kèm
                 .Select(name => new
                 {
                     Original = name,
@@ -380,12 +381,12 @@ namespace ElveDor
 
         private void Cbo_XML_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (Cbo_XML.SelectedItem == null) return; // Items.Clear() cũng gọi vào đây
+            string selectedFile = Cbo_XML.SelectedItem.ToString().Replace("XML 0", "XML").Replace("XML ", "XML"); // "XML 01" (nút mở file) → "XML1"
             
-            string selectedFile = Cbo_XML.SelectedItem.ToString();
-            
-            string filePath = Path.Combine(Application.StartupPath, "Temp_XML", selectedFile + ".XML");
+            string filePath = Path.Combine(Application.StartupPath, "Temp_XML", DocMaHoSo() + "_" + selectedFile + ".xml");
 
-            if (!File.Exists(filePath) && (filePath).IndexOf("Check") == -1)
+            if (!File.Exists(filePath))
             {
                 ShowE("E57311040 Không tìm thấy file: " + filePath + " " + Cbo_XML.Text);
                 return;
@@ -400,7 +401,6 @@ namespace ElveDor
             string tableName = "";
             XmlNode node = null;
             DataTable resultTable = new DataTable();
-            ShowE(xmlData);
 
             switch (selectedFile)
             {
@@ -418,7 +418,7 @@ namespace ElveDor
 
                     DataSet dataSet13 = new DataSet();
                     dataSet13.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet13.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet13.Tables[tableName] ?? dataSet13.Tables[dataSet13.Tables.Count - 1]; // ReadXml lấy thẻ gốc làm DataSet: bảng các dòng là bảng cuối
                     break;
 
                 case "XML3":
@@ -427,7 +427,7 @@ namespace ElveDor
 
                     DataSet dataSet2 = new DataSet();
                     dataSet2.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet2.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet2.Tables[tableName] ?? dataSet2.Tables[dataSet2.Tables.Count - 1];
                     break;
 
                 case "XML4": 
@@ -436,7 +436,7 @@ namespace ElveDor
 
                     DataSet dataSet3 = new DataSet();
                     dataSet3.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet3.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet3.Tables[tableName] ?? dataSet3.Tables[dataSet3.Tables.Count - 1];
                     break;
 
                 case "XML5": 
@@ -445,7 +445,7 @@ namespace ElveDor
 
                     DataSet dataSet4 = new DataSet();
                     dataSet4.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet4.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet4.Tables[tableName] ?? dataSet4.Tables[dataSet4.Tables.Count - 1];
                     break;
 
                 case "XML6":
@@ -454,7 +454,7 @@ namespace ElveDor
 
                     DataSet dataSet5 = new DataSet();
                     dataSet5.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet5.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet5.Tables[tableName] ?? dataSet5.Tables[dataSet5.Tables.Count - 1];
 
                     
                     break;
@@ -462,7 +462,7 @@ namespace ElveDor
                 case "XML7":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_RAVIEN");
+                    node = xmlDoc.SelectSingleNode("//GIAY_RAVIEN") ?? xmlDoc.DocumentElement; // tên thẻ gốc theo 4750 khác tên này
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -471,7 +471,7 @@ namespace ElveDor
                 case "XML8":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//HOSO_TOMTAT");
+                    node = xmlDoc.SelectSingleNode("//HOSO_TOMTAT") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -484,13 +484,13 @@ namespace ElveDor
 
                     DataSet dataSet10 = new DataSet();
                     dataSet10.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet10.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet10.Tables[tableName] ?? dataSet10.Tables[dataSet10.Tables.Count - 1];
                     break;
 
                 case "XML10":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_NGHI_DUONG_THAI");
+                    node = xmlDoc.SelectSingleNode("//GIAY_NGHI_DUONG_THAI") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -499,7 +499,7 @@ namespace ElveDor
                 case "XML11":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_NGHI_VIEC_BHXH");
+                    node = xmlDoc.SelectSingleNode("//GIAY_NGHI_VIEC_BHXH") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -508,7 +508,7 @@ namespace ElveDor
                 case "XML12":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_XN_CHE_DO_NAO");
+                    node = xmlDoc.SelectSingleNode("//GIAY_XN_CHE_DO_NAO") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -517,7 +517,7 @@ namespace ElveDor
                 case "XML13":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_CHUYEN_TUYEN");
+                    node = xmlDoc.SelectSingleNode("//GIAY_CHUYEN_TUYEN") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -526,7 +526,7 @@ namespace ElveDor
                 case "XML14":
                     richTextBox_XML.Text = xmlData;
 
-                    node = xmlDoc.SelectSingleNode("//GIAY_HEN_KHAM_LAI");
+                    node = xmlDoc.SelectSingleNode("//GIAY_HEN_KHAM_LAI") ?? xmlDoc.DocumentElement;
                     resultTable = XmlToSingleRowDataTable(node);
 
                     dataGridView_XML.DataSource = resultTable;
@@ -539,7 +539,7 @@ namespace ElveDor
 
                     DataSet dataSet15 = new DataSet();
                     dataSet15.ReadXml(filePath);
-                    dataGridView_XML.DataSource = dataSet15.Tables[tableName];
+                    dataGridView_XML.DataSource = dataSet15.Tables[tableName] ?? dataSet15.Tables[dataSet15.Tables.Count - 1];
                     break;
 
                 default:

@@ -632,7 +632,7 @@ namespace ElveDor
 
             using (X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser))
             {
-                store.Open(OpenFlags.OpenExistingOnly);
+                store.Open(OpenFlags.ReadOnly); // Mono chưa có kho "My" thì OpenExistingOnly ném lỗi
                 foreach (var cert in store.Certificates)
                 {
                     if (cert.HasPrivateKey && DateTime.Now >= cert.NotBefore && DateTime.Now <= cert.NotAfter)

@@ -37,15 +37,14 @@ namespace ElveDor
                         dataGridView_ds_hs_gui_loi.ClearSelection();
                         dataGridView_ds_hs_gui_loi.Refresh();
                         dataGridView_ds_hs_gui_loi.Rows[i].Selected = true;
-                        GUI_HS_WEB_SERVICE(txt_ten_hs_dm.Text, "4");
+                        GUI_HS_WEB_SERVICE("4", txt_ten_hs_dm.Text);
                         try
                         {
                             int dang_chay = 1;
                             while (dang_chay > 0)
                             {
                                 await Task.Delay(100);
-                                var program = Process.GetProcessesByName("Gui_HS_Web_Service");
-                                dang_chay = program.GetUpperBound(0) + 1;
+                                dang_chay = Gui_WEB_Service_isRunning ? 1 : 0; // người gửi chạy ngay trong chương trình
                             }
                         }
                         catch (Exception ex)
@@ -58,7 +57,7 @@ namespace ElveDor
                 else
                 {
                     txt_ma_lk_hs.Text = "";
-                    GUI_HS_WEB_SERVICE(txt_ten_hs_dm.Text, "5");
+                    GUI_HS_WEB_SERVICE("5", txt_ten_hs_dm.Text);
                     btn_thuc_hien_xu_tri_hs.Enabled = false;
                     try
                     {
@@ -66,8 +65,7 @@ namespace ElveDor
                         while (dang_chay > 0)
                         {
                             await Task.Delay(100);
-                            var program = Process.GetProcessesByName("Gui_HS_Web_Service");
-                            dang_chay = program.GetUpperBound(0) + 1;
+                            dang_chay = Gui_WEB_Service_isRunning ? 1 : 0; // người gửi chạy ngay trong chương trình
                         }
                     }
                     catch (Exception ex)
@@ -104,7 +102,7 @@ namespace ElveDor
             }
             else
             {
-                GUI_HS_WEB_SERVICE(txt_xml_bo_loi.Text, "2");
+                GUI_HS_WEB_SERVICE("2", txt_xml_bo_loi.Text);
             }
         }
 
@@ -771,7 +769,8 @@ namespace ElveDor
             {
                 Path_XML_ERR = Folder_Path + "\\" + "ERROR";
             }
-            Process.Start("explorer.exe", Path_XML_ERR);
+            try { Process.Start("explorer.exe", Path_XML_ERR); }
+            catch (Exception ex) { MessageBox.Show(Path_XML_ERR + "\r\n" + ex.Message, "Xem lỗi phần mềm"); } // máy không có explorer.exe (Mono)
         }
 
         private void danhSáchCheckinThẻBHYTToolStripMenuItem_Click(object sender, EventArgs e)
@@ -858,10 +857,13 @@ namespace ElveDor
 
         private void tạoLạiXMLToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (File.Exists("Temp_XML\\XML1.xml"))
+            string ma_ho_so = HamDungChung.DocMaHoSo(); // các bảng tách ra là Temp_XML\<MA>_XMLn.xml
+            string xml1 = Path.Combine("Temp_XML", ma_ho_so + "_XML1.xml");
+            if (File.Exists(xml1))
             {
-                Dictionary<string, string> dicXML1 = Doc_XML("Temp_xml\\XML1.xml");
+                Dictionary<string, string> dicXML1 = Doc_XML(xml1);
                 MA_CSKCB = dicXML1.ContainsKey("MA_CSKCB") ? dicXML1["MA_CSKCB"] : "";
+                HamDungChung.XMLFullCreator.TaoFileXMLFull("Temp_XML", txt_path_checkout_his.Text + "XML_Full_" + ma_ho_so + "_" + DateTime.Now.ToString("HHmmss") + ".xml", MA_CSKCB);
             }
         }
 

@@ -197,6 +197,7 @@ namespace ElveDor
         public async void Check_update()
         {
             HamDungChung.VersionData version = HamDungChung.CheckVer(this.Name);
+            if (version == null) return; // chưa có phiên bản nào được công bố hoặc mất kết nối
             new_ver = version.PhienBan;
 
             bool isCtrlAltPressed = (Control.ModifierKeys & Keys.Control) == Keys.Control &&

@@ -47,13 +47,15 @@ namespace ElveDor
         }
 
         // THU_CONG (menu "Kiểm tra thông tin thẻ BHYT", in a tab): settings, today's check count and the officer list
-        // before a manual check; the Close() calls of the check flow then only end the check, the tab stays.
+        // before a manual check (visit dates default to now, as yyyyMMddHHmm like XML1); the Close() calls of the
+        // check flow then only end the check, the tab stays.
         private void Kiem_Tra_T_Tin_The_BH_Load(object sender, EventArgs e)
         {
             this.ControlBox = false;
             this.Text = string.Empty;
             FormClosing += (s, ev) => { if (ev.CloseReason == CloseReason.UserClosing) ev.Cancel = true; };
             lbl_Phan_loai.Text = phan_loai;
+            txt_ngay_vv.Text = txt_ngay_rv.Text = DateTime.Now.ToString(format_date);
             load_setting();
             Them_ngay_checkin();
             btn_doi_tk_Click(sender, e);
@@ -684,7 +686,6 @@ namespace ElveDor
 
                     if (internet_status == "Success")
                     {
-                        var content = new FormUrlEncodedContent(values);
                         HttpResponseMessage response = null;
 
                         max_time = 10;
@@ -696,7 +697,8 @@ namespace ElveDor
                                 using (var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5)))
                                 {
                                     GuiVeMain("Response2", "CHECKIN");
-                                    response = await client.PostAsync("/api/token/take", content, cts.Token);
+                                    // A new body for each try: .NET Framework's HttpClient disposes the one it has sent.
+                                    response = await client.PostAsync("/api/token/take", new FormUrlEncodedContent(values), cts.Token);
                                     GuiVeMain("Response3", "CHECKIN");
                                     if (response.IsSuccessStatusCode)
                                         break;

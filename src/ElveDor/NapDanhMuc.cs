@@ -833,9 +833,13 @@ namespace ElveDor
                         MessageBox.Show("Nap danh mục " + cbo_loai_dm.Text + " thành công", "Thông báo");
                     }
                 }
-                // The collected UPDATE text goes to the clipboard for the user to run separately.
-                MessageBox.Show("Chạy SQL cập nhật DM", "Thông báo");
-                Clipboard.SetText(ma_tt);
+                // The collected UPDATE text goes to the clipboard for the user to run separately; only 'Thuốc' collects
+                // any, and an empty text would throw.
+                if (ma_tt != "")
+                {
+                    MessageBox.Show("Chạy SQL cập nhật DM", "Thông báo");
+                    Clipboard.SetText(ma_tt);
+                }
             }
             catch (Exception er)
             {

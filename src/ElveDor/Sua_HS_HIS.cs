@@ -201,11 +201,6 @@ namespace ElveDor
                 label8.Text = "Số phiếu";
                 richTextBox_sql.Text = "update dangky set ngayhen = '" + txt_ngayhenkham.Text + "' where makcb='" + txt_ma_kcb.Text + "'";
             }
-            if (cbo_noi_dung.Text == "Ngày y lệnh lớn hơn ngày thực hiện y lệnh (Thuốc)")
-            {
-                label8.Text = "Số phiếu";
-                richTextBox_sql.Text = "";
-            }
             if (cbo_noi_dung.Text == "Điều trị ngoại trú các bệnh mạn tính dài ngày (05)] không có số ngày")
             {
                 label8.Text = "Số ngày điều trị";

@@ -54,6 +54,7 @@ namespace ElveDor
             this.txt_cap_nhat.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txt_cap_nhat.Size = new System.Drawing.Size(560, 280);
             this.txt_cap_nhat.TabIndex = 1;
+            this.txt_cap_nhat.TabStop = false;
             // 
             // btn_dong
             // 

@@ -50,11 +50,9 @@ namespace ElveDor
 
             if (cbo_dang_xem.Text == "Xem theo ngày")
             {
-                // The picker text is parsed as dd/MM/yyyy with the invariant culture and rewritten
-                // as yyyy-MM-dd, so 05/03/2024 becomes 2024-03-05 and bounds the day from 00:00 to
-                // 23:59. ParseExact throws a FormatException if the picker shows its short date in
-                // any other layout.
-                string ngay = DateTime.ParseExact(dateTimePicker_ngay_log.Text, "dd/MM/yyyy", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd");
+                // The picker's date as yyyy-MM-dd, so 05/03/2024 becomes 2024-03-05 and bounds the
+                // day from 00:00 to 23:59, whatever layout the short date has on this machine.
+                string ngay = dateTimePicker_ngay_log.Value.ToString("yyyy-MM-dd");
                 sql = sql + " AND NGAY_RV > '" + ngay + " 00:00' AND NGAY_RV < '" + ngay + " 23:59'";
             }
 

@@ -102,9 +102,9 @@ namespace ObsaVio
                 if (cbo_ngay_theo.Text == "Ngày Checkin")
                 {
                     // Check-in dates are matched as dd/MM/yyyy text rather than yyyyMMdd, so
-                    // 05/03/2025 gives ngay_checkin LIKE N' %05/03/2025%'.
+                    // 05/03/2025 gives ngay_checkin LIKE N'%05/03/2025%'.
                     _ngay = DateTime.Parse(dateTimePicker_xem_checkin.Text).ToString("dd/MM/yyyy");
-                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N' %" + _ngay + "%'";
+                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N'%" + _ngay + "%'";
                 }
             }
             if (cbo_dang_xem_checkin.Text == "Xem theo tháng")
@@ -120,8 +120,8 @@ namespace ObsaVio
                 }
                 if (cbo_ngay_theo.Text == "Ngày Checkin")
                 {
-                    // The same month in the check-in text form becomes the pattern ' %/03/2025%'.
-                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N' %/' + @thang + N'/' + @nam + N'%'";
+                    // The same month in the check-in text form becomes the pattern '%/03/2025%'.
+                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N'%/' + @thang + N'/' + @nam + N'%'";
                 }
             }
             if (cbo_dang_xem_checkin.Text == "Xem theo năm")
@@ -136,7 +136,7 @@ namespace ObsaVio
                 }
                 if (cbo_ngay_theo.Text == "Ngày Checkin")
                 {
-                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N' %/' + @nam + N'/%'";
+                    chuoi_cau_lenh = chuoi_cau_lenh + "AND ngay_checkin LIKE N'%/' + @nam + N' %'";
                 }
             }
             // The error-type fragments are independent ifs. For "Tất cả", or any period text not

@@ -69,7 +69,7 @@ namespace ObsaVio
                             {
                                 MK_DN_Cong = Gia_tri;
                             }
-                            if (Bien == "TL_Gui_HS_qua_WEB_SERVICE")
+                            if (Bien == "Gui_HS_qua_WEB_SERVICE")
                             {
                                 TL_Gui_HS_qua_WEB_SERVICE = Gia_tri;
                             }
@@ -96,7 +96,7 @@ namespace ObsaVio
             {
                 if (local_sent == "Auto")
                 {
-                    LayTop1XML();
+                    LayTop1XML().Wait();
                 }
                 else
                 {
@@ -150,6 +150,7 @@ namespace ObsaVio
                         String loai_hs = reader["LOAI_HS"].ToString();
                         file_name_sent = reader["FILE_NAME"].ToString();
                         ma_lk = reader["MA_LK"].ToString();
+                        file_name = file_name_sent; // KET_QUA ghi kết quả theo file_name, cả khi gửi tay
 
                         // Đánh dấu file này đã gửi
                         danhSachFileDaGui.Add(file_name_sent);
@@ -161,7 +162,7 @@ namespace ObsaVio
                             LOG += "\r\nSend file: " + file_name_sent;
 
                             GuiDenMain(file_name_sent, "GUI_XML");
-                            Gui_HS_XML(loai_hs);
+                            Gui_HS_XML(loai_hs).Wait();
 
                             step = "H7";
                             GuiDenMain(step, "STEP");
@@ -187,7 +188,7 @@ namespace ObsaVio
         }
 
         // ──────────────────────────────────────────────────────────────────────
-        public async void Gui_HS_XML(string LOAI_HS)
+        public async Task Gui_HS_XML(string LOAI_HS)
         {
             string step = "A0";
 
@@ -361,7 +362,7 @@ namespace ObsaVio
 
                                         step = "D2";
                                         GuiDenMain(step, "STEP");
-                                        KET_QUA(result);
+                                        await KET_QUA(result);
                                     }
                                     else
                                     {
@@ -385,6 +386,7 @@ namespace ObsaVio
                             GuiDenMain(step, "STEP");
 
                             save_loi_phan_mem("Connnect False 4: " + Response1.StatusCode.ToString());
+                            Luu_Loi_Gui_XML(DateTime.Now.ToString() + " - Response1=" + Response1.StatusCode.ToString());
                         }
                     }
                     else
@@ -404,9 +406,9 @@ namespace ObsaVio
         }
 
         // Lấy nội dung XML chưa gửi (Load 1 cái)
-        public async void LayTop1XML()
+        public async Task LayTop1XML()
         {
-            if (RUN_ == "START")
+            while (RUN_ == "START")
             {
                 file_name_sent = "";
                 GuiDenMain("G0", "STEP");
@@ -473,15 +475,16 @@ namespace ObsaVio
                         }
                         await Task.Delay(20);
                         GuiDenMain("J1", "STEP");
-                        LayTop1XML();
+                        continue;
                     }
                     else
                     {
                         GuiDenMain("J2", "STEP");
                         LayNoiDungXML();
-                        LayTop1XML();
+                        continue;
                     }
                 }
+                break;
             }
         }
 
@@ -545,7 +548,7 @@ namespace ObsaVio
         {
             BaoCaoTienDo?.Invoke(dong, phanloai);
         }
-        public async void KET_QUA(string result)
+        public async Task KET_QUA(string result)
         {
             step_try = 0;
             string step = "E1";
@@ -565,6 +568,11 @@ namespace ObsaVio
                 new SqlParameter("@NgayGui", DateTime.Now.ToString("yyyyMMddHHmm")),
                 new SqlParameter("@FileName", file_name ?? ""),
                 new SqlParameter("@NgayLuu", Ngay_luu ?? ""));
+            if (Ngay_luu == null) // gửi tay: không có NGAY_LUU của hàng đợi
+                ThucThiSql("UPDATE LOG_GUI_XML SET MA_GIAO_DICH = @MaGiaoDich, NGAY_GUI = @NgayGui WHERE FILE_NAME = @FileName",
+                    new SqlParameter("@MaGiaoDich", "" + kqua.maGiaoDich),
+                    new SqlParameter("@NgayGui", DateTime.Now.ToString("yyyyMMddHHmm")),
+                    new SqlParameter("@FileName", file_name ?? ""));
 
             step = "E4";
             GuiDenMain(step, "STEP");

@@ -1729,8 +1729,8 @@ using ElveDor;
                         )
                     );
 
-                    // Lấy tất cả file XML*
-                    string[] xmlFiles = Directory.GetFiles(thuMucXML, "XML*.xml");
+                    // Lấy các bảng của hồ sơ đang kiểm tra: <MA>_XML*.xml
+                    string[] xmlFiles = Directory.GetFiles(thuMucXML, DocMaHoSo() + "_XML*.xml");
 
                     XElement hosoNode = giamdinhhs
                         .Element("THONGTINHOSO")?
@@ -1740,6 +1740,7 @@ using ElveDor;
                     foreach (string file in xmlFiles)
                     {
                         string fileName = Path.GetFileNameWithoutExtension(file);
+                        fileName = fileName.Substring(fileName.LastIndexOf("_XML") + 1);
                         string base64 = Convert.ToBase64String(File.ReadAllBytes(file));
 
                         // Loại bỏ "77u/" (BOM) ở đầu chuỗi base64

@@ -228,7 +228,7 @@ static class Program
         if (card == null)
             return SendJson(ctx, 200, new { maKetQua = "050", ghiChu = $"Không tìm thấy thông tin thẻ {maThe}" });
 
-        string ma = "000", ghiChu = "Thông tin thẻ chính xác";
+        string ma = "000", ghiChu = "Thẻ còn giá trị sử dụng";
         if (!string.Equals(Str(card, "hoTen").Normalize(), hoTen.Normalize(), StringComparison.InvariantCultureIgnoreCase)) { ma = "060"; ghiChu = "Thẻ sai họ tên"; }
         else if (Str(card, "ngaySinh") != ngaySinh) { ma = "070"; ghiChu = "Thẻ sai ngày sinh"; }
         else if (!new[] { "gtTheDen", "gtTheDenMoi" }.Any(n => DateTime.TryParseExact(Str(card, n), "dd/MM/yyyy", null,

@@ -26,6 +26,9 @@ namespace ElveDor.Tests
         /// </summary>
         public static string NewDatabase()
         {
+            // Forms an earlier test left open keep their timers (and the main form's checking loop) running.
+            foreach (System.Windows.Forms.Form form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms)))
+                form.Dispose();
             string name = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
             using (var conn = new SqlConnection(ConnectionString("master")))
             {
@@ -52,6 +55,20 @@ namespace ElveDor.Tests
             File.WriteAllLines("config.sys", new[] {
                 config.Save_config(Server, "1"), config.Save_config("sa", "2"),
                 config.Save_config("sa", "3"), config.Save_config(database, "4") });
+        }
+
+        /// <summary>
+        /// Moves the working folder to the program's start folder (the main form writes Temp_XML there and reads it
+        /// back relative to the current directory, which the program's Main makes the same folder), with the data
+        /// files that CapNhat downloads from the update server (the web stand-in's UPDATE folder).
+        /// </summary>
+        public static void UseStartupFolder()
+        {
+            string dir = System.Windows.Forms.Application.StartupPath;
+            File.Copy("config.sys", Path.Combine(dir, "config.sys"), true);
+            foreach (string file in Directory.GetFiles(Path.Combine(TestFolder, "UPDATE"), "*.xml"))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)), true);
+            Environment.CurrentDirectory = dir;
         }
 
         public static string TestFolder

@@ -1,0 +1,216 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using ObsaVio;
+using Xunit;
+
+namespace ElveDor.Tests
+{
+    /// <summary>
+    /// The checking loop's work on one record, as Lay_du_lieu_XML does it after the registration gate:
+    /// split the record into Temp_XML, run the checkers, record the result and free the loop for the next record.
+    /// </summary>
+    public class PipelineTests
+    {
+        public static string TongHop(string maLk, string maBenhChinh, string ngayVao, string ngayRa)
+        {
+            return "<TONG_HOP><MA_LK>" + maLk + "</MA_LK><STT>1</STT><MA_BN>BN01</MA_BN><HO_TEN>NGUYỄN VĂN THỬ</HO_TEN>"
+                + "<NGAY_SINH>198003150000</NGAY_SINH><GIOI_TINH>1</GIOI_TINH><MA_QUOCTICH>000</MA_QUOCTICH><MA_DANTOC>01</MA_DANTOC>"
+                + "<MA_NGHE_NGHIEP>00000</MA_NGHE_NGHIEP><DIA_CHI>Phường 1, Quận 1</DIA_CHI><MATINH_CU_TRU>79</MATINH_CU_TRU><MAXA_CU_TRU>79001</MAXA_CU_TRU>"
+                + "<MA_THE_BHYT>GD4797900000001</MA_THE_BHYT><MA_DKBD>79999</MA_DKBD><GT_THE_TU>20260101</GT_THE_TU>"
+                + "<GT_THE_DEN>20261231</GT_THE_DEN><LY_DO_VV>Sốt</LY_DO_VV><CHAN_DOAN_VAO>Viêm họng cấp</CHAN_DOAN_VAO>"
+                + "<CHAN_DOAN_RV>Viêm họng cấp</CHAN_DOAN_RV><MA_BENH_CHINH>" + maBenhChinh + "</MA_BENH_CHINH><MA_BENH_KT></MA_BENH_KT>"
+                + "<MA_DOITUONG_KCB>1.1</MA_DOITUONG_KCB><NGAY_VAO>" + ngayVao + "</NGAY_VAO><NGAY_RA>" + ngayRa + "</NGAY_RA>"
+                + "<SO_NGAY_DTRI>0</SO_NGAY_DTRI><KET_QUA_DTRI>1</KET_QUA_DTRI><MA_LOAI_RV>1</MA_LOAI_RV><NGAY_TTOAN>" + ngayRa + "</NGAY_TTOAN>"
+                + "<T_THUOC>0</T_THUOC><T_VTYT>0</T_VTYT><T_TONGCHI_BV>0</T_TONGCHI_BV><T_TONGCHI_BH>0</T_TONGCHI_BH><T_BNTT>0</T_BNTT>"
+                + "<T_BNCCT>0</T_BNCCT><T_BHTT>0</T_BHTT><T_NGUONKHAC>0</T_NGUONKHAC><NAM_QT>2026</NAM_QT><THANG_QT>12</THANG_QT>"
+                + "<MA_LOAI_KCB>01</MA_LOAI_KCB><MA_KHOA>K01</MA_KHOA><MA_CSKCB>79999</MA_CSKCB><CAN_NANG>60</CAN_NANG><MA_HSBA>HSBA01</MA_HSBA></TONG_HOP>";
+        }
+
+        /// <summary>A claim in the 4750 envelope: each table base64-encoded in a FILEHOSO.</summary>
+        public static string HoSo(params string[] loaiVaNoiDung)
+        {
+            var files = new StringBuilder();
+            for (int i = 0; i < loaiVaNoiDung.Length; i += 2)
+                files.Append("<FILEHOSO><LOAIHOSO>" + loaiVaNoiDung[i] + "</LOAIHOSO><NOIDUNGFILE>"
+                    + Convert.ToBase64String(Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + loaiVaNoiDung[i + 1]))
+                    + "</NOIDUNGFILE></FILEHOSO>");
+            return "<GIAMDINHHS><THONGTINDONVI><MACSKCB>79999</MACSKCB></THONGTINDONVI><THONGTINHOSO><NGAYLAP>20261218</NGAYLAP>"
+                + "<SOLUONGHOSO>1</SOLUONGHOSO><DANHSACHHOSO><HOSO>" + files + "</HOSO></DANHSACHHOSO></THONGTINHOSO>"
+                + "<CHUKYDONVI></CHUKYDONVI></GIAMDINHHS>";
+        }
+
+        /// <summary>
+        /// Runs a test's form work on the one thread that makes the forms of this test process, whose message loop
+        /// (Pump) carries the form's awaits, as the program's main thread does.
+        /// </summary>
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> uiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
+        static Thread uiThread;
+
+        public static void OnUiThread(Action body)
+        {
+            lock (uiWork)
+            {
+                if (uiThread == null)
+                {
+                    uiThread = new Thread(() => { foreach (Action work in uiWork.GetConsumingEnumerable()) work(); }) { IsBackground = true };
+                    uiThread.SetApartmentState(ApartmentState.STA);
+                    uiThread.Start();
+                }
+            }
+            Exception error = null;
+            var done = new ManualResetEventSlim();
+            uiWork.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            done.Wait();
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        public static object Call(object form, string name, params object[] args)
+        {
+            return form.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(form, args);
+        }
+
+        public static object Field(object form, string name)
+        {
+            return form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        public static void SetField(object form, string name, object value)
+        {
+            form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(form, value);
+        }
+
+        /// <summary>Message boxes the code showed while Pump ran; each is closed as it opens, as a user pressing OK would.</summary>
+        public static readonly System.Collections.Generic.List<string> Boxes = new System.Collections.Generic.List<string>();
+
+        public static bool Pump(Func<bool> until, int seconds)
+        {
+            var closer = new System.Windows.Forms.Timer { Interval = 200 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    Boxes.Add(box.Text + ": " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
+                    box.Close();
+                }
+            };
+            closer.Start();
+            try { return PumpUntil(until, seconds); } finally { closer.Stop(); }
+        }
+
+        static bool PumpUntil(Func<bool> until, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!until())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        static object Scalar(string cs, string sql, string maLk)
+        {
+            using (var conn = new SqlConnection(cs))
+            {
+                conn.Open();
+                var cmd = new SqlCommand(sql, conn);
+                cmd.Parameters.AddWithValue("@MA_LK", maLk);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>Queues the claim in XML_LIST, opens the main form and runs the record through the form's own steps.</summary>
+        public static global::ElveDor.ElveDor ChayHoSo(string cs, string maLk, string loaiHs, string noiDung)
+        {
+            using (var conn = new SqlConnection(cs))
+            {
+                conn.Open();
+                var cmd = new SqlCommand("INSERT INTO XML_LIST (MA_LK, NOIDUNGFILE, FILE_NAME, LOAI_HS) VALUES (@MA_LK, @ND, @FN, @LOAI)", conn);
+                cmd.Parameters.AddWithValue("@MA_LK", maLk);
+                cmd.Parameters.AddWithValue("@ND", noiDung);
+                cmd.Parameters.AddWithValue("@FN", maLk + ".xml");
+                cmd.Parameters.AddWithValue("@LOAI", loaiHs);
+                cmd.ExecuteNonQuery();
+            }
+            StandIns.UseStartupFolder();
+            var form = new global::ElveDor.ElveDor();
+            form.Show();
+            ((System.Windows.Forms.Timer)Field(form, "timer2")).Stop();
+            string temp = Path.Combine(Application.StartupPath, "Temp_XML");
+            if (Directory.Exists(temp)) Directory.Delete(temp, true);
+            Directory.CreateDirectory(temp);
+            File.WriteAllText(Path.Combine(temp, "MaHoSo.txt"), maLk, Encoding.UTF8);
+            SetField(form, "MA_LK", maLk);
+            SetField(form, "LOAI_HS", loaiHs);
+            ((Label)Field(form, "lbl_file_name")).Text = maLk + ".xml";
+            ((TextBox)Field(form, "txt_ma_lk")).Text = maLk;
+            ((RichTextBox)Field(form, "richTextBox_xml_full")).Text = noiDung;
+            Call(form, "TachVaLuuFileXML", noiDung, loaiHs);
+            Call(form, "Kiem_Tra_Ky_Tu_La");
+            Call(form, "ClearThongTinBenhNhan");
+            Call(form, "PhanTich_XML", loaiHs);
+            Boxes.Clear();
+            Assert.True(Pump(() => Scalar(cs, "SELECT NGAY_KIEM_TRA FROM XML_LIST WHERE MA_LK = @MA_LK", maLk) is string, 120),
+                "the record was not marked as checked; boxes: " + string.Join(" | ", Boxes) + "; state: " + Field(form, "TrangThaiKiemTra")
+                + "; log: " + ((RichTextBox)Field(form, "richTextBox_log_loi")).Text);
+            return form;
+        }
+
+        [Fact]
+        public void CheckoutWithErrorsIsRecordedInTheErrorLists()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                using (var form = ChayHoSo(cs, "LK_LOI_01", "CHECKOUT", HoSo("XML1", TongHop("LK_LOI_01", "Z99.99", "202612100800", "202612111000"))))
+                {
+                    Assert.True(Pump(() => Scalar(cs, "SELECT COUNT(*) FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_LOI_01") is int n && n == 1, 30));
+                    string loi = (string)Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_LOI_01");
+                    Assert.Contains("Z99.99", loi);
+                    Assert.Contains("LK_LOI_01", ((RichTextBox)Field(form, "richTextBox_log_loi")).Text);
+                    Assert.False((bool)Field(form, "DangLayDuLieu"));
+                }
+            });
+        }
+
+        [Fact]
+        public void CleanCheckoutIsRecordedOk()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO DM_QUOC_GIA (MA_QUOC_GIA) VALUES ('000') INSERT INTO DM_KHOA_AX (STT, MA, TEN) VALUES ('1', 'K01', N'Khoa khám bệnh')");
+                using (var form = ChayHoSo(cs, "LK_OK_01", "CHECKOUT", HoSo("XML1", TongHop("LK_OK_01", "J02", "202612100800", "202612101000"))))
+                {
+                    Assert.Null(Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_OK_01"));
+                    Assert.Contains("LK_OK_01", (string)Field(form, "LOG_OK"));
+                }
+            });
+        }
+
+        [Fact]
+        public void CheckinRecordIsChecked()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                string checkin = "<CHECKIN><TRANG_THAI_KCB><MA_LK>LK_CI_01</MA_LK><STT>1</STT><MA_BN>BN01</MA_BN><HO_TEN>NGUYỄN VĂN THỬ</HO_TEN>"
+                    + "<NGAY_SINH>198003150000</NGAY_SINH><GIOI_TINH>1</GIOI_TINH><MA_THE_BHYT>GD4797900000001</MA_THE_BHYT><MA_DKBD>79999</MA_DKBD>"
+                    + "<GT_THE_TU>20260101</GT_THE_TU><GT_THE_DEN>20261231</GT_THE_DEN><MA_DOITUONG_KCB>1.1</MA_DOITUONG_KCB>"
+                    + "<NGAY_VAO>202612100800</NGAY_VAO><MA_LOAI_KCB>01</MA_LOAI_KCB><MA_CSKCB>79999</MA_CSKCB></TRANG_THAI_KCB></CHECKIN>";
+                using (var form = ChayHoSo(cs, "LK_CI_01", "CHECKIN", checkin))
+                {
+                    Assert.Equal("NGUYỄN VĂN THỬ", ((TextBox)Field(form, "txt_ho_ten")).Text);
+                    Assert.True(Pump(() => !(bool)Field(form, "DangLayDuLieu"), 30));
+                }
+            });
+        }
+    }
+}
