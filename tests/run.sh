@@ -25,9 +25,13 @@ done
 # A copy of the runner per run: the main form writes Temp_XML beside the program that started it (here the runner).
 cp -r "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472" "$RUN/runner"
 RUNNER="$RUN/runner/xunit.console.exe"
+# Tests run in the runner's own AppDomain (Mono can hang unloading a test AppDomain while a timer thread runs),
+# so the runner takes the tests' configuration: binding redirects and the stand-ins' host settings.
+cp tests/ElveDor.Tests/bin/Debug/net48/ElveDor.Tests.dll.config "$RUNNER.config"
+cp stubs/stand-ins.config "$RUN/runner/"
 run() {
   MONO_IOMAP=all timeout 900 xvfb-run -a env LD_PRELOAD="$PWD/stubs/WinPaths/bin/libwinpaths.so" \
-    mono "$RUNNER" tests/ElveDor.Tests/bin/Debug/net48/ElveDor.Tests.dll -noshadow "$@"
+    mono "$RUNNER" tests/ElveDor.Tests/bin/Debug/net48/ElveDor.Tests.dll -noshadow -appdomains denied "$@"
 }
 if [ $# -gt 0 ]; then run "$@"; exit $?; fi
 # Each test class in a process of its own: the forms' timers, static state and message loops don't carry over.

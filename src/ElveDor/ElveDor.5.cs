@@ -211,7 +211,7 @@ namespace ElveDor
             {
                 if (txt_ma_lk.Text != "")
                 {
-                    ChayLaiHoSo(txt_xml_bo_loi.Text);
+                    ChayLaiHoSo(txt_ma_lk.Text);
                 }
             }
         }

@@ -492,7 +492,7 @@ namespace ObsaVio
             }
             Connection_130.Close();
 
-            GuiVeMain("1 ✅", "XML6");
+            GuiVeMain("done", "XML6");
         }
 
         public async void Kiem_Tra_XML7()
@@ -1351,6 +1351,7 @@ namespace ObsaVio
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
             }
             Connection_130.Close();
+            GuiVeMain("done", "XML12");
         }
 
         public void Kiem_tra_XML13()

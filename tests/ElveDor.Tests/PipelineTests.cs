@@ -52,7 +52,7 @@ namespace ElveDor.Tests
         static readonly System.Collections.Concurrent.BlockingCollection<Action> uiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
         static Thread uiThread;
 
-        public static void OnUiThread(Action body)
+        internal static void OnUiThread(Action body)
         {
             lock (uiWork)
             {
@@ -80,7 +80,7 @@ namespace ElveDor.Tests
             return form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form);
         }
 
-        public static void SetField(object form, string name, object value)
+        internal static void SetField(object form, string name, object value)
         {
             form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(form, value);
         }

@@ -15,6 +15,16 @@ namespace ElveDor.Tests
     {
         public const string Server = "127.0.0.1";
 
+        static StandIns()
+        {
+            // The program's background work (CapNhat, timers) may still run when the runner ends; Mono aborts those
+            // threads at exit and the code's catch blocks then open message boxes that no one closes. End here instead.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => _exit(Environment.ExitCode);
+        }
+
+        [System.Runtime.InteropServices.DllImport("libc")]
+        static extern void _exit(int status);
+
         public static string ConnectionString(string database)
         {
             return $"Data Source={Server};Initial Catalog={database};User ID=sa;Password=sa;";
