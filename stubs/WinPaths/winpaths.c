@@ -1,8 +1,8 @@
 /*
  * Stand-in for Windows file-name rules under Mono on Linux (this Mono's MONO_IOMAP covers opening files but not
  * File.Exists, Directory.Exists and the like). Loaded with LD_PRELOAD, it turns '\' into '/' in the paths given to
- * the C library's file calls, and where such a path does not exist as written, it looks each part up without regard
- * to case, as Windows does. Paths without '\' are passed on unchanged.
+ * the C library's file calls, and where a path does not exist as written, it looks each part up without regard
+ * to case, as Windows does (also for paths the runtime has already made absolute, such as XML readers' file URIs).
  * Build: gcc -shared -fPIC -O2 -o libwinpaths.so winpaths.c -ldl
  */
 #define _GNU_SOURCE
@@ -62,7 +62,7 @@ static void match_case(char *path)
 
 static const char *fix(const char *path, char *buf)
 {
-    if (path == NULL || strchr(path, '\\') == NULL || strlen(path) >= PATH_MAX) return path;
+    if (path == NULL || strlen(path) >= PATH_MAX) return path;
     char *o = buf;
     for (const char *s = path; *s; s++)
     {

@@ -96,7 +96,8 @@ namespace ElveDor.Tests
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                 {
                     Boxes.Add(box.Text + ": " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
-                    box.Close();
+                    Button ok = box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                    if (ok != null) ok.PerformClick(); else box.Close();
                 }
             };
             closer.Start();
@@ -191,6 +192,24 @@ namespace ElveDor.Tests
                 {
                     Assert.Null(Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_OK_01"));
                     Assert.Contains("LK_OK_01", (string)Field(form, "LOG_OK"));
+                }
+            });
+        }
+
+        [Fact]
+        public void CheckoutWithXml6AndXml12TablesIsRecorded()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                string maLk = "LK_612_01";
+                using (ChayHoSo(cs, maLk, "CHECKOUT", HoSo("XML1", TongHop(maLk, "B20", "202612100800", "202612101000"),
+                    "XML6", "<CHI_TIEU_HO_SO_BENH_AN_CHAM_SOC_VA_DIEU_TRI_HIV_AIDS><MA_LK>" + maLk + "</MA_LK></CHI_TIEU_HO_SO_BENH_AN_CHAM_SOC_VA_DIEU_TRI_HIV_AIDS>",
+                    "XML12", "<CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA><MA_LK>" + maLk + "</MA_LK><HO_TEN>NGUYỄN VĂN THỬ</HO_TEN></CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA>")))
+                {
+                    // XML6 and XML12 keep their findings in Log_loi_XML, the per-table check state.
+                    Assert.Contains("NOI_LAY_MAU_XN", (string)Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '6' AND @MA_LK <> ''", maLk));
+                    Assert.Contains("NGUOI_CHU_TRI", (string)Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '12' AND @MA_LK <> ''", maLk));
                 }
             });
         }
