@@ -190,7 +190,8 @@ namespace ElveDor.Tests
                 HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO DM_QUOC_GIA (MA_QUOC_GIA) VALUES ('000') INSERT INTO DM_KHOA_AX (STT, MA, TEN) VALUES ('1', 'K01', N'Khoa khám bệnh')");
                 using (var form = ChayHoSo(cs, "LK_OK_01", "CHECKOUT", HoSo("XML1", TongHop("LK_OK_01", "J02", "202612100800", "202612101000"))))
                 {
-                    Assert.Null(Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_OK_01"));
+                    object loi = Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_OK_01");
+                    Assert.True(loi == null, loi as string);
                     Assert.Contains("LK_OK_01", (string)Field(form, "LOG_OK"));
                 }
             });

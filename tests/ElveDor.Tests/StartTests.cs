@@ -12,15 +12,44 @@ namespace ElveDor.Tests
         [Fact]
         public void MainFormBuildsWithItsTabsMenusAndResources()
         {
-            using (var form = new global::ElveDor.ElveDor())
+            // On the one UI thread of the test process: Mono posts every form's awaits to the thread of the first control.
+            PipelineTests.OnUiThread(() =>
             {
-                var tabs = (TabControl)form.Controls.Find("tabControl_130", true).Single();
-                Assert.Equal(new[] { "tabPage_thongbao", "tabPage_XML", "tabPage_trang_thai", "tabPage_thiet_lap" }.OrderBy(x => x),
-                    tabs.TabPages.Cast<TabPage>().Select(t => t.Name).OrderBy(x => x));
-                var menu = (MenuStrip)form.Controls.Find("menuStrip1", true).Single();
-                Assert.Equal(4, menu.Items.Count);
-                Assert.NotNull(form.Icon);
-            }
+                using (var form = new global::ElveDor.ElveDor())
+                {
+                    var tabs = (TabControl)form.Controls.Find("tabControl_130", true).Single();
+                    Assert.Equal(new[] { "tabPage_thongbao", "tabPage_XML", "tabPage_trang_thai", "tabPage_thiet_lap" }.OrderBy(x => x),
+                        tabs.TabPages.Cast<TabPage>().Select(t => t.Name).OrderBy(x => x));
+                    var menu = (MenuStrip)form.Controls.Find("menuStrip1", true).Single();
+                    Assert.Equal(4, menu.Items.Count);
+                    Assert.NotNull(form.Icon);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The start as a user sees it, with auto-run on (the schema's default): timer2 loads the settings and starts the
+        /// checking loop; with no key the licence check at the loop's first licence tick stops it again.
+        /// </summary>
+        [Fact]
+        public void StartRunsTheCheckingLoopUntilTheLicenceCheckStopsIt()
+        {
+            PipelineTests.OnUiThread(() =>
+            {
+                StandIns.NewDatabase();
+                StandIns.UseStartupFolder();
+                PipelineTests.Boxes.Clear();
+                using (var form = new global::ElveDor.ElveDor())
+                {
+                    form.Show();
+                    var timer1 = (Timer)PipelineTests.Field(form, "timer1");
+                    Assert.True(PipelineTests.Pump(() => timer1.Enabled, 30));
+                    Assert.True(PipelineTests.Pump(() => !timer1.Enabled, 30));
+                    Assert.Contains("THỜI HẠN BẢO TRÌ PHẦN MỀM ĐÃ HẾT", ((RichTextBox)PipelineTests.Field(form, "richTextBox_log_loi")).Text);
+                    Assert.True(((Button)PipelineTests.Field(form, "btn_thuc_hien")).Visible);
+                    Assert.Contains(PipelineTests.Boxes, b => b.StartsWith("Thông báo"));
+                }
+            });
         }
 
         [Fact]
