@@ -141,6 +141,10 @@ namespace ElveDor.Tests
                 cmd.ExecuteNonQuery();
             }
             StandIns.UseStartupFolder();
+            // The database as the program leaves it after its first start: CapNhat (which Load also starts) has run,
+            // so the checkers do not race it for the settings rows it adds.
+            var capNhat = System.Threading.Tasks.Task.Run(() => new CapNhat().Run());
+            Assert.True(Pump(() => capNhat.IsCompleted, 120));
             var form = new global::ElveDor.ElveDor();
             form.Show();
             ((System.Windows.Forms.Timer)Field(form, "timer2")).Stop();

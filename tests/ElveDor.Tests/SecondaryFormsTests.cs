@@ -403,6 +403,12 @@ namespace ElveDor.Tests
                 "<MA_KHOA>K01</MA_KHOA></TONG_HOP></GIAMDINHHS>");
         }
 
+        /// <summary>The check's last steps: "Checkin ✅", the final write of KetQuaCheckIn.txt, then "done".</summary>
+        private static bool Finished(List<string> progress)
+        {
+            lock (progress) return progress.Contains("Checkin ✅") && progress[progress.Count - 1] == "done";
+        }
+
         private static Kiem_Tra_T_Tin_The_BH RunCheckout(List<string> progress)
         {
             var check = new Kiem_Tra_T_Tin_The_BH("CHECKOUT");
@@ -425,7 +431,7 @@ namespace ElveDor.Tests
             using (var boxes = new Boxes("OK"))
             {
                 check = RunCheckout(progress);
-                Wait(() => progress.Contains("Hoàn thành 1"), 30);
+                Wait(() => Finished(progress), 30);
                 Assert.Empty(boxes.Seen);
             }
 
@@ -451,7 +457,7 @@ namespace ElveDor.Tests
             using (var boxes = new Boxes("OK"))
             {
                 RunCheckout(progress);
-                Wait(() => progress.Contains("Hoàn thành 1"), 40);
+                Wait(() => Finished(progress), 40);
                 Assert.Empty(boxes.Seen);
             }
 
