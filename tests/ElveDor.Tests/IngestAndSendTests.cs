@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ObsaVio;
 using Xunit;
+using static ElveDor.Tests.MainFormAccess;
 
 namespace ElveDor.Tests
 {
@@ -287,44 +288,6 @@ namespace ElveDor.Tests
                 conn.Open();
                 cmd.ExecuteNonQuery();
             }
-        }
-
-        static string Scalar(string cs, string sql)
-        {
-            using (var conn = new SqlConnection(cs))
-            using (var cmd = new SqlCommand(sql, conn))
-            {
-                conn.Open();
-                return (cmd.ExecuteScalar() ?? "").ToString();
-            }
-        }
-
-        static void Execute(string cs, string sql)
-        {
-            using (var conn = new SqlConnection(cs))
-            using (var cmd = new SqlCommand(sql, conn))
-            {
-                conn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
-
-        static FieldInfo FieldOf(string name)
-        {
-            return typeof(global::ElveDor.ElveDor).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-        }
-
-        static T Field<T>(object form, string name) { return (T)FieldOf(name).GetValue(form); }
-
-        static void SetField(object form, string name, object value) { FieldOf(name).SetValue(form, value); }
-
-        static void Text(object form, string control, string text) { Field<Control>(form, control).Text = text; }
-
-        static object Call(object form, string method, params object[] args)
-        {
-            var m = typeof(global::ElveDor.ElveDor).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            try { return m.Invoke(form, args); }
-            catch (TargetInvocationException ex) { throw ex.InnerException; }
         }
     }
 }
