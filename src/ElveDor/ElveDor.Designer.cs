@@ -2225,6 +2225,7 @@ namespace ElveDor
             this.dataGridView_ds_hs_gui_loi.Size = new System.Drawing.Size(1153, 547);
             this.dataGridView_ds_hs_gui_loi.TabIndex = 35;
             this.dataGridView_ds_hs_gui_loi.RowHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_ds_hs_gui_loi_RowHeaderMouseClick);
+            this.dataGridView_ds_hs_gui_loi.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_ds_hs_gui_loi_RowHeaderMouseClick); // Mono raises no RowHeaderMouseClick
             // 
             // btn_nap_ds_hs
             // 
@@ -2520,6 +2521,9 @@ namespace ElveDor
     " support@vendor.example";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ElveDor_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.ElveDor_FormClosed);
+            // Mono marks the form disabled while a modal box is open and then drops its Close() and PerformClick();
+            // Windows disables only the window (input stays blocked, as Mono also does), so the form stays enabled.
+            this.EnabledChanged += (s, e) => this.Enabled = true;
             this.Load += new System.EventHandler(this.ElveDor_Load);
             this.tabPage_thiet_lap.ResumeLayout(false);
             this.tabPage_thiet_lap.PerformLayout();

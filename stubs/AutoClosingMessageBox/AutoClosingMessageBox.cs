@@ -30,7 +30,8 @@ namespace System.Windows.Forms
                 panel.Controls.Add(buttonPanel);
                 box.Controls.Add(panel);
                 bool timedOut = false;
-                timer.Tick += (s, e) => { timer.Stop(); timedOut = true; box.Close(); };
+                // Not Close(): Mono ignores it while another modal box covers this one; this ends the box at its timeout anyway.
+                timer.Tick += (s, e) => { timer.Stop(); timedOut = true; box.DialogResult = DialogResult.Cancel; box.Hide(); };
                 box.Shown += (s, e) => timer.Start();
                 DialogResult answer = box.ShowDialog();
                 return timedOut ? defaultResult : answer;

@@ -94,7 +94,15 @@ int stat(const char *path, struct stat *st) { REAL(stat); return real(fix(path, 
 int lstat(const char *path, struct stat *st) { REAL(lstat); return real(fix(path, buf1), st); }
 int access(const char *path, int mode) { REAL(access); return real(fix(path, buf1), mode); }
 int unlink(const char *path) { REAL(unlink); return real(fix(path, buf1)); }
-int mkdir(const char *path, mode_t mode) { REAL(mkdir); return real(fix(path, buf1), mode); }
+int mkdir(const char *path, mode_t mode)
+{
+    REAL(mkdir);
+    const char *p = fix(path, buf1);
+    /* Windows makes every missing parent of a '\' path too; Mono sees such a path as one name and does not. */
+    if (p == buf1 && strchr(path, '\\'))
+        for (char *s = strchr(buf1 + 1, '/'); s && s[1]; s = strchr(s + 1, '/')) { *s = 0; real(buf1, mode); *s = '/'; }
+    return real(p, mode);
+}
 int rmdir(const char *path) { REAL(rmdir); return real(fix(path, buf1)); }
 DIR *opendir(const char *path) { REAL(opendir); return real(fix(path, buf1)); }
 int chmod(const char *path, mode_t mode) { REAL(chmod); return real(fix(path, buf1), mode); }

@@ -134,8 +134,9 @@ namespace ElveDor.Tests
                 Call(form, "btn_nap_ds_hs_Click", null, EventArgs.Empty);
                 var grid = Field<DataGridView>(form, "dataGridView_ds_hs_gui_loi");
                 int row = grid.Rows.Cast<DataGridViewRow>().First(r => "checkout_ok.xml".Equals(r.Cells["FILE_NAME"].Value)).Index;
-                Call(form, "dataGridView_ds_hs_gui_loi_RowHeaderMouseClick", grid,
-                    new DataGridViewCellMouseEventArgs(-1, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                // A click on the row's cell, as Mono's grid raises it (it raises no row-header click).
+                typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+                    new object[] { new DataGridViewCellMouseEventArgs(0, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
                 Assert.Equal("checkout_ok.xml", Field<TextBox>(form, "txt_ten_hs_dm").Text);
                 Text(form, "cbo_hinh_thuc_xu_ly", "Gửi lại");
                 Call(form, "btn_thuc_hien_xu_tri_hs_Click", null, EventArgs.Empty);

@@ -85,17 +85,22 @@ namespace ElveDor.Tests
             form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(form, value);
         }
 
-        /// <summary>Message boxes the code showed while Pump ran; each is closed as it opens, as a user pressing OK would.</summary>
+        /// <summary>
+        /// Message boxes the code showed while Pump ran; each is closed as it opens, as a user pressing OK would,
+        /// except boxes titled keepOpen, which stay open until the wait is over.
+        /// </summary>
         public static readonly System.Collections.Generic.List<string> Boxes = new System.Collections.Generic.List<string>();
 
-        public static bool Pump(Func<bool> until, int seconds)
+        public static bool Pump(Func<bool> until, int seconds, string keepOpen = null)
         {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
             var closer = new System.Windows.Forms.Timer { Interval = 200 };
             closer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm"
+                    && (f.Text != keepOpen || DateTime.Now > end || until())).ToList())
                 {
-                    Boxes.Add(box.Text + ": " + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
+                    Boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                     Button ok = box.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "OK");
                     if (ok != null) ok.PerformClick(); else box.Close();
                 }

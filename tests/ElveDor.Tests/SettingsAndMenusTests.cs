@@ -26,23 +26,24 @@ namespace ElveDor.Tests
             string cs = StandIns.NewDatabase();
             string db = new SqlConnectionStringBuilder(cs).InitialCatalog;
             File.Delete("config.sys");
-            string his = Path.Combine(Environment.CurrentDirectory, "HIS_CHECKOUT") + "\\";
+            string his = "XML_HIS\\CHECKOUT\\";   // the schema's folder settings: relative, two levels
             using (var form = NewForm(cs))
             {
                 Text(form, "cbo_server_130", StandIns.Server); Text(form, "txt_username_130", "sa");
                 Text(form, "txt_password_130", "sa"); Text(form, "cbo_data_130", db);
                 Text(form, "cbo_server_his", StandIns.Server); Text(form, "cbo_data_his", "HIS");
                 Text(form, "txt_path_checkout_his", his);
-                Text(form, "txt_path_checkin_his", his.Replace("CHECKOUT", "CHECKIN"));
-                Text(form, "txt_path_checkin_vas", his.Replace("HIS_CHECKOUT", "VAS_CHECKIN"));
-                Text(form, "txt_path_checkout_vas", his.Replace("HIS_", "VAS_"));
+                Text(form, "txt_path_checkin_his", "XML_HIS\\CHECKIN\\");
+                Text(form, "txt_path_checkin_vas", "XML_VAS\\CHECKIN\\");
+                Text(form, "txt_path_checkout_vas", "XML_VAS\\CHECKOUT\\");
                 var seen = Answering(() => Call(form, "btn_save_config_Click", null, EventArgs.Empty));
                 Assert.Contains(seen, s => s.Contains("Cập nhật thành công"));
             }
             Assert.Equal(cs, HamDungChung.GetConnectionString());
             Assert.Equal("HIS", Setting(cs, "DATA_HIS"));
             Assert.Equal(his, Setting(cs, "THU_MUC_CHECKOUT_HIS"));
-            Assert.True(Directory.Exists(Path.Combine(Environment.CurrentDirectory, "HIS_CHECKOUT", "CHUA KIEM TRA")));
+            foreach (string folder in new[] { "XML_VAS/CHECKIN", "XML_VAS/CHECKOUT", "XML_HIS/CHECKIN/LOI", "XML_HIS/CHECKOUT/CHUA KIEM TRA" })
+                Assert.True(Directory.Exists(folder), folder);
         }
 
         [Fact]

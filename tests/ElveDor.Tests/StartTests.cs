@@ -29,7 +29,8 @@ namespace ElveDor.Tests
 
         /// <summary>
         /// The start as a user sees it, with auto-run on (the schema's default): timer2 loads the settings and starts the
-        /// checking loop; with no key the licence check at the loop's first licence tick stops it again.
+        /// checking loop while the registration answer's box is still open; with no key the licence check at the loop's
+        /// first licence tick stops it again.
         /// </summary>
         [Fact]
         public void StartRunsTheCheckingLoopUntilTheLicenceCheckStopsIt()
@@ -43,7 +44,9 @@ namespace ElveDor.Tests
                 {
                     form.Show();
                     var timer1 = (Timer)PipelineTests.Field(form, "timer1");
-                    Assert.True(PipelineTests.Pump(() => timer1.Enabled, 30));
+                    bool startedUnderBox = false;
+                    Assert.True(PipelineTests.Pump(() => startedUnderBox = startedUnderBox
+                        || timer1.Enabled && Application.OpenForms.Cast<Form>().Any(f => f.Text == "THÔNG BÁO"), 30, "THÔNG BÁO"));
                     Assert.True(PipelineTests.Pump(() => !timer1.Enabled, 30));
                     Assert.Contains("THỜI HẠN BẢO TRÌ PHẦN MỀM ĐÃ HẾT", ((RichTextBox)PipelineTests.Field(form, "richTextBox_log_loi")).Text);
                     Assert.True(((Button)PipelineTests.Field(form, "btn_thuc_hien")).Visible);
