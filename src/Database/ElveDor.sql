@@ -53,7 +53,7 @@ CREATE TABLE XML01 (MA_DOITUONG_KCB nvarchar(10) NULL);
 
 -- Catalogues mapped on the insurance gateway (filled by NapDanhMuc from Excel). CapNhat's SET_PRIMARY_KEY wants a key on
 -- DM_THIET_BI_AX, DM_THUOC_AX, DM_NHAN_VIEN, DM_DICH_VU_AX (it drops and re-adds ID otherwise); ID comes from the sheet.
-CREATE TABLE DM_DICH_VU_AX (ID int NOT NULL PRIMARY KEY, STT nvarchar(50) NULL, MA_DICH_VU nvarchar(50) NULL, TEN_DICH_VU nvarchar(1024) NULL,
+CREATE TABLE DM_DICH_VU_AX (ID bigint NOT NULL PRIMARY KEY, STT nvarchar(50) NULL, MA_DICH_VU nvarchar(50) NULL, TEN_DICH_VU nvarchar(1024) NULL,
   DON_GIA nvarchar(50) NULL, DON_GIA_01 nvarchar(50) NULL, DON_GIA_02 nvarchar(50) NULL, GIA_TT23 nvarchar(50) NULL, TEN_TT23 nvarchar(max) NULL,
   QUY_TRINH nvarchar(255) NULL, CSKCB_CGKT nvarchar(255) NULL, CSKCB_CLS nvarchar(255) NULL, TUNGAY nvarchar(50) NULL, DENNGAY nvarchar(50) NULL);
 CREATE TABLE DM_THUOC_AX (ID int NOT NULL PRIMARY KEY, STT nvarchar(50) NULL, MA_THUOC nvarchar(255) NULL, TEN_HOAT_CHAT nvarchar(1024) NULL,

@@ -400,7 +400,6 @@ namespace ElveDor
 
         private void ExportToExcel_UsingEPPlus(DataGridView dgv, string filePath)
         {
-            // EPPlus requires a license context before a package is created.
 
             using (ExcelPackage pkg = new ExcelPackage())
             {

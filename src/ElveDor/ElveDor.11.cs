@@ -196,10 +196,10 @@ namespace ElveDor
                     break;
                 case "LUU_XML":
                     chk_HoanThanhLuu.Text = dong;
+                    if (dong.StartsWith("Đang lưu Check")) SL_HS_Da_Luu++;   // one report per file saved
                     if (dong == "done")
                     {
                         chk_HoanThanhLuu.Checked = true;
-                        SL_HS_Da_Luu++;
                     }
                     break;
                 case "GUI_XML":

@@ -287,7 +287,6 @@ namespace ElveDor
         /// </summary>
         private void ExportToExcel_UsingEPPlus(DataGridView dgv, string filePath)
         {
-            // EPPlus requires a license context before a package is created.
 
             using (ExcelPackage excelPackage = new ExcelPackage())
             {

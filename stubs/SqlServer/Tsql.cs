@@ -304,6 +304,7 @@ partial class Engine
         Funcs(t);
         Top(t);
         Plus(t);
+        Compare(t);
         for (int i = 0; i + 3 < t.Count; i++) // table hints: WITH (NOLOCK)
             if (t[i].Is("WITH") && t[i + 1].K == TK.LP && t[i + 2].Is("NOLOCK") && t[i + 3].K == TK.RP) t.RemoveRange(i, 4);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, Tsql.W("FROM"));
@@ -483,6 +484,28 @@ partial class Engine
             }
         }
         foreach (int i in plus) if (str[i]) t[i] = new Tok(TK.Op, "||");
+    }
+
+    // A string literal compared with a number is converted to the number's type, as SQL Server does (type precedence);
+    // SQLite would compare text with a number as it is and sort every number below every text.
+    static void Compare(List<Tok> t)
+    {
+        string NumberType(int s, int e)
+        {
+            if (s == e && t[s].K == TK.Num) return t[s].V.IndexOfAny(new[] { '.', 'e', 'E' }) < 0 ? "int" : "float";
+            if (t[s].Is("__convert") && t[s + 1].K == TK.LP && Tsql.Match(t, s + 1) == e && t[s + 2].K == TK.Str
+                && Conv.FromDecl(t[s + 2].V).Type is CT.Int or CT.Bit or CT.Float or CT.Decimal) return t[s + 2].V;
+            return null;
+        }
+        void Wrap(int k, string type) => t.InsertRange(k, new[] { Tsql.W("__convert"), new Tok(TK.LP, "("), Tsql.S(type), new Tok(TK.Comma, ",") });
+        for (int i = 1; i + 1 < t.Count; i++)
+        {
+            if (t[i].K != TK.Op || t[i].V is not ("=" or "<>" or "!=" or "<" or ">" or "<=" or ">=")) continue;
+            int ls = OperandStart(t, i - 1), re = OperandEnd(t, i + 1);
+            string left = NumberType(ls, i - 1), right = NumberType(i + 1, re);
+            if (left != null && re == i + 1 && t[re].K == TK.Str) { t.Insert(re + 1, new Tok(TK.RP, ")")); Wrap(re, left); }
+            else if (right != null && ls == i - 1 && t[ls].K == TK.Str) { t.Insert(ls + 1, new Tok(TK.RP, ")")); Wrap(ls, right); i += 5; }
+        }
     }
 
     static bool IsKeyword(Tok x) => x.Is("SELECT") || x.Is("WHERE") || x.Is("AND") || x.Is("OR") || x.Is("THEN") || x.Is("ELSE") || x.Is("WHEN")

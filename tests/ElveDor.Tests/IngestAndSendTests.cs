@@ -33,6 +33,8 @@ namespace ElveDor.Tests
                 Call(form, "LUU_FILE_XML");
                 Assert.True(Field<bool>(form, "isLuuFileXmlRunning"));   // held while dem_file runs
                 Assert.True(WaitFor(() => !Field<bool>(form, "isLuuFileXmlRunning"), 30000));
+                Assert.True(WaitFor(() => Field<CheckBox>(form, "chk_HoanThanhLuu").Text == "done", 5000));
+                Assert.Equal(2, Field<int>(form, "SL_HS_Da_Luu"));   // the files saved, not the runs
             }
             Assert.Equal("CHECKOUT|checkout_ok.xml|202503101015", Scalar(cs, "SELECT LOAI_HS + '|' + FILE_NAME + '|' + NGAY_TT FROM XML_LIST WHERE MA_LK = 'KCB0001' AND LOAI_HS = 'CHECKOUT'"));
             Assert.Contains("<GIAMDINHHS>", Scalar(cs, "SELECT NOIDUNGFILE FROM XML_LIST WHERE FILE_NAME = 'checkout_ok.xml'"));

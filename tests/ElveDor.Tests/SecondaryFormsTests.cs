@@ -173,6 +173,18 @@ namespace ElveDor.Tests
                 Assert.True(gridXml.Visible);
                 Assert.False(grid3360.Visible);
                 Assert.Contains("KCB0002", gridXml.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ma_lk_xml"].Value as string));
+
+                // The 3360 date filters compare CONVERT(float, NGAY_RA) with a quoted yyyyMMddHHmm bound: as numbers.
+                loai.SelectedItem = "Báo cáo 3360";
+                Ctl<ComboBox>(bc, "cbo_ngay_xem").SelectedItem = "Ngày ra viện";
+                Ctl<DateTimePicker>(bc, "dateTimePicker_tu_ngay").Value = new DateTime(2025, 3, 1);
+                Ctl<DateTimePicker>(bc, "dateTimePicker_den_ngay").Value = new DateTime(2025, 3, 10);
+                Click(bc, "btn_nap_baocao_Click");
+                Assert.Equal("0012345", grid3360.Rows[0].Cells["MA_BN"].Value);
+                Ctl<DateTimePicker>(bc, "dateTimePicker_tu_ngay").Value = new DateTime(2025, 3, 11);
+                Ctl<DateTimePicker>(bc, "dateTimePicker_den_ngay").Value = new DateTime(2025, 3, 31);
+                Click(bc, "btn_nap_baocao_Click");
+                Assert.DoesNotContain(grid3360.Rows.Cast<DataGridViewRow>(), r => !r.IsNewRow);
             }
         }
 
