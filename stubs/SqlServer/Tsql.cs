@@ -486,13 +486,12 @@ partial class Engine
         foreach (int i in plus) if (str[i]) t[i] = new Tok(TK.Op, "||");
     }
 
-    // A string literal compared with a number is converted to the number's type, as SQL Server does (type precedence);
-    // SQLite would compare text with a number as it is and sort every number below every text.
+    // A string literal compared with a CONVERT/CAST to a number type is converted to that type, as SQL Server does
+    // (type precedence); SQLite would compare text with a number as it is and sort every number below every text.
     static void Compare(List<Tok> t)
     {
         string NumberType(int s, int e)
         {
-            if (s == e && t[s].K == TK.Num) return t[s].V.IndexOfAny(new[] { '.', 'e', 'E' }) < 0 ? "int" : "float";
             if (t[s].Is("__convert") && t[s + 1].K == TK.LP && Tsql.Match(t, s + 1) == e && t[s + 2].K == TK.Str
                 && Conv.FromDecl(t[s + 2].V).Type is CT.Int or CT.Bit or CT.Float or CT.Decimal) return t[s + 2].V;
             return null;

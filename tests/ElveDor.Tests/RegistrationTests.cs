@@ -1,4 +1,3 @@
-using System.Data.SqlClient;
 using System.Windows.Forms;
 using Xunit;
 using static ElveDor.Tests.PipelineTests;
@@ -42,14 +41,8 @@ namespace ElveDor.Tests
             OnUiThread(() =>
             {
                 string cs = StandIns.NewDatabase();
-                using (var conn = new SqlConnection(cs))
-                {
-                    conn.Open();
-                    var cmd = new SqlCommand("INSERT INTO XML_LIST (MA_LK, NOIDUNGFILE, FILE_NAME, LOAI_HS) VALUES (@MA_LK, @ND, 'LK_DK_01.xml', 'CHECKOUT')", conn);
-                    cmd.Parameters.AddWithValue("@MA_LK", "LK_DK_01");
-                    cmd.Parameters.AddWithValue("@ND", HoSo("XML1", TongHop("LK_DK_01", "J02", "202612100800", "202612101000")));
-                    cmd.ExecuteNonQuery();
-                }
+                MainFormAccess.Execute(cs, "INSERT INTO XML_LIST (MA_LK, NOIDUNGFILE, FILE_NAME, LOAI_HS) VALUES ('LK_DK_01', '"
+                    + HoSo("XML1", TongHop("LK_DK_01", "J02", "202612100800", "202612101000")) + "', 'LK_DK_01.xml', 'CHECKOUT')");
                 StandIns.UseStartupFolder();
                 using (var form = new global::ElveDor.ElveDor())
                 {
