@@ -24,7 +24,7 @@ namespace ElveDor
                 label.Visible = true;
                 try
                 {
-                    Task.Run(() => chayKiemTra());
+                    Task.Run(() => chayKiemTra()).ContinueWith(t => Thong_bao(t.Exception.InnerException.Message + "\r\n" + t.Exception.InnerException.StackTrace, "Mã lỗi " + maLoi_TienDo), TaskContinuationOptions.OnlyOnFaulted);
                 }
                 catch (Exception ex)
                 {
