@@ -289,8 +289,8 @@ namespace ElveDor
                 }
                 else
                 {
-                    so_loi_XML15 = 0;
-                    loi_XML15 = string.Empty;
+                    so_loi_checkin = 0;
+                    loi_checkin_the = string.Empty;
                 }
                 if (so_loi_checkin == 0)
                 {
@@ -335,6 +335,7 @@ namespace ElveDor
                     save_loi_phan_mem("E55220742 " + exx.Message + "\r\n" + exx.StackTrace); // log lỗi
                 }
                 Connection_ttt.Close();
+                all_loi += loi_ttthe_bhyt;
 
                 string luu_log = "";
 
@@ -433,7 +434,7 @@ namespace ElveDor
                         }
                     }
                     label_loi.Text = "Số hồ sơ lỗi: " + hs_loi;
-                    string xoa_loi = " DELETE DS_HS_LOI WHERE MA_LK = '" + SqlText(txt_ma_lk.Text) + "' AND LOAI_HS = 'CHECKOUT'";
+                    string xoa_loi = " DELETE DS_HS_LOI WHERE MA_LK = '" + SqlText(txt_ma_lk.Text) + "' AND LOAI_HS = N'" + SqlText(LOAI_HS) + "'";
                     string ten_loai_kcb = txt_ma_loai_kcb.Text + "-" + GetLoaiKCB(txt_ma_loai_kcb.Text);
                     all_loi = all_loi.Replace("'", "''");
                     luu_log = xoa_loi + " INSERT INTO DS_HS_LOI (MA_LK,NGAY,LOI,NGAY_RV,khoa,LOAI_HS,SO_LOI) VALUES ('" + SqlText(txt_ma_lk.Text) + "','" + s_now + "',"
