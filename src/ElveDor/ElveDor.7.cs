@@ -454,6 +454,7 @@ namespace ElveDor
             }
             catch (Exception ex)
             {
+                thisConnection.Close();
                 Thong_bao(ex.Message + "\r\n", "Mã lỗi E4061372:");
             }
         }
@@ -506,8 +507,9 @@ namespace ElveDor
                                 cbo_data_his.DataSource = drow;
                                 conn2.Close();
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                MessageBox.Show("Không lấy được danh sách cơ sở dữ liệu: " + ex.Message, "LỖI", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
                     }
@@ -553,8 +555,9 @@ namespace ElveDor
                                 cbo_data_130.DataSource = drow;
                                 conn2.Close();
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                MessageBox.Show("Không lấy được danh sách cơ sở dữ liệu: " + ex.Message, "LỖI", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
                     }
@@ -580,8 +583,10 @@ namespace ElveDor
                 }
                 thisConnection.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                thisConnection.Close();
+                MessageBox.Show("Không nạp được XML: " + ex.Message, "LỖI", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private void btn_save_config_Click(object sender, EventArgs e)
