@@ -321,17 +321,24 @@ namespace ElveDor
             try
             {
                 conn.Open();
-                SqlDataReader rdInvoice = cmd.ExecuteReader();
+                using (SqlDataReader rdInvoice = cmd.ExecuteReader())
+                {
                 if (rdInvoice.Read())
                 {
                     // SUM over no matching rows gives NULL, and DBNull.ToString() returns an empty
                     // string, so "" means either no rows or a failed query.
                     tien = rdInvoice["TIEN"].ToString();
                 }
+                }
                 conn.Close();
             }
             catch
             {
+            }
+            finally
+            {
+                cmd.Dispose();
+                conn.Dispose();
             }
             return tien;
         }
