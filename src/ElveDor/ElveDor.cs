@@ -154,7 +154,7 @@ namespace ElveDor
                     cmd.Parameters.AddWithValue("@ma_mo_khoa_phan_mem", txt_key_unlock.Text);
                     SqlDataReader reader = cmd.ExecuteReader();
                     conn.Close();
-                    MessageBox.Show("Cập nhật thành công", "CẬP NHẬT THÀNH CÔNG", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Cập nhật thành công", "CẬP NHẬT THÀNH CÔNG", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
                 {
@@ -382,6 +382,11 @@ namespace ElveDor
                     }
                    
                     string[] fileArray = Directory.GetFiles(txt_path_checkin_his.Text);
+                    if (file_local >= fileArray.Length)
+                    {
+                        file_local = -2;
+                        return;
+                    }
                     txt_file_path.Text = fileArray[file_local];
                     int xml_file = txt_file_path.Text.IndexOf(".xml");
                     if (xml_file == -1)
@@ -582,7 +587,7 @@ namespace ElveDor
                                         this.Close();
                                     }
                                     
-                                    while (richTextBox_xml_full.Text == "") { await Task.Delay(50); }
+                                    while (richTextBox_xml_full.Text == "" && noiDungXML != "") { await Task.Delay(50); }
                                    
                                     lbl_step_kien_count.Text = "B2";
                                     if (!string.IsNullOrEmpty(LOAI_HS))
