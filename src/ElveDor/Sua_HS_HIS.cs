@@ -21,10 +21,11 @@ namespace ElveDor
 
         public void load_setting()
         {
+            SqlConnection connect_get_cauhinh = null;
             try
             {
                 string sql_load_cauhinh = "SELECT * FROM CAUHINH";
-                SqlConnection connect_get_cauhinh = new SqlConnection(connectionString_130);
+                connect_get_cauhinh = new SqlConnection(connectionString_130);
                 SqlCommand command_get_cauhinh = new SqlCommand(sql_load_cauhinh, connect_get_cauhinh);
                 connect_get_cauhinh.Open();
                 SqlDataAdapter da_cauhinh = new SqlDataAdapter(command_get_cauhinh);
@@ -68,8 +69,13 @@ namespace ElveDor
 
                 connectionString_HIS = string.Format("Data Source={0};Initial Catalog={1};User ID={2};Password={3};", txt_server_his.Text, cbo_data_his.Text, txt_username_his.Text, txt_password_his.Text);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (connect_get_cauhinh != null)
+                {
+                    connect_get_cauhinh.Close();
+                }
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -132,13 +138,16 @@ namespace ElveDor
             {
                 try
                 {
-                    SqlConnection connection_update = new SqlConnection(connectionString_HIS);
+                    using (SqlConnection connection_update = new SqlConnection(connectionString_HIS))
+                    {
                     connection_update.Open();
 
                     SqlCommand sqlcom = new SqlCommand(richTextBox_sql.Text, connection_update);
                     SqlDataReader dataReader = sqlcom.ExecuteReader();
+                    dataReader.Close();
                     connection_update.Close();
-                    MessageBox.Show("Cập nhật thành công", "CẬP NHẬT THÀNH CÔNG", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                    MessageBox.Show("Cập nhật thành công", "CẬP NHẬT THÀNH CÔNG", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                 }
                 catch (Exception ex)
@@ -215,15 +224,15 @@ namespace ElveDor
             SqlConnection cnn = new SqlConnection(connectionString_HIS);
             SqlCommand cmm = new SqlCommand(getDataSQL, cnn);
             cmm.Parameters.AddWithValue("@makcb", txt_ma_kcb.Text);
-            cnn.Open();
             try
             {
+                cnn.Open();
                 SqlDataReader read_thongtin = cmm.ExecuteReader();
 
                 if (read_thongtin.Read())
                 {
                     txt_hoten.Text = read_thongtin["hoten"].ToString();
-                    txt_ngayhenkham.Text = DateTime.Parse(read_thongtin["ngayhen"].ToString()).ToString("yyyy-MM-dd HH:mm");
+                    txt_ngayhenkham.Text = read_thongtin["ngayhen"] == DBNull.Value ? "" : DateTime.Parse(read_thongtin["ngayhen"].ToString()).ToString("yyyy-MM-dd HH:mm");
                 }
 
             }
@@ -286,9 +295,9 @@ namespace ElveDor
 
                     if (sql_xoa != "")
                     {
-                        connect_xoa_tt.Open();
                         try
                         {
+                            connect_xoa_tt.Open();
                             SqlCommand command_xoa = new SqlCommand(sql_xoa, connect_xoa_tt);
                             command_xoa.Parameters.AddWithValue("@ma_lk", txt_ma_lk_01.Text);
                             SqlDataReader da_xoa_tt = command_xoa.ExecuteReader();
