@@ -30,7 +30,8 @@ public class File_XML_To_DATABASE
         try
         {
             string sqlstr = "SELECT * FROM CAUHINH";
-            SqlConnection sqlConnect = new SqlConnection(connectionString_130);
+            using (SqlConnection sqlConnect = new SqlConnection(connectionString_130))
+            {
             SqlCommand sqlCmd = new SqlCommand(sqlstr, sqlConnect);
             sqlConnect.Open();
             SqlDataAdapter sqlDA = new SqlDataAdapter(sqlCmd);
@@ -64,6 +65,7 @@ public class File_XML_To_DATABASE
             }
 
             sqlConnect.Close();
+            }
         }
         catch (Exception ex)
         {
@@ -193,6 +195,7 @@ public class File_XML_To_DATABASE
             connectionString_130 = ObsaVio.HamDungChung.GetConnectionString();
             load_setting();
 
+            int soFileTruoc = int.MaxValue;
             while (true)
             {
                 int checkExist = 0;
@@ -224,6 +227,8 @@ public class File_XML_To_DATABASE
                     GuiDenMain("Hoàn thành lưu XML còn " + checkExist.ToString() + " file chờ " + DateTime.Now.ToString(), "LUU_XML");
                     break;
                 }
+                if (checkExist >= soFileTruoc) break;
+                soFileTruoc = checkExist;
             }
         }
         finally
@@ -397,11 +402,11 @@ public class File_XML_To_DATABASE
         try
         {
             fileContent = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
-            if (fileContent.Substring(0, 100).Contains("GIAMDINHHS")) loai_hs = "CHECKOUT";
+            if (fileContent.Substring(0, Math.Min(100, fileContent.Length)).Contains("GIAMDINHHS")) loai_hs = "CHECKOUT";
         }
         catch (Exception ex)
         {
-            XoaFile(filePath);
+            if (!(ex is IOException)) XoaFile(filePath);
             save_loi_phan_mem("E482583:  " + loai_hs + "\r\n" + ex.ToString() + "\r\n" + filePath);
             dem_file();
             return;
@@ -513,7 +518,7 @@ public class File_XML_To_DATABASE
             catch (Exception ex)
             {
                 Thong_bao("\r\n" + ex.Message + "\r\n" + file_name, "E4882205");
-                DiChuyenFile(file_path, _thuMucCheckinHIS + "LOI\\" + file_name, "E4882205"); // không đọc được: ra khỏi thư mục, không lặp mãi
+                if (!(ex is SqlException)) DiChuyenFile(file_path, _thuMucCheckinHIS + "LOI\\" + file_name, "E4882205"); // không đọc được: ra khỏi thư mục, không lặp mãi
             }
 
         }
@@ -533,8 +538,8 @@ public class File_XML_To_DATABASE
                     try
                     {
                         string strTenFile = row[0].ToString();
-                        string strFileType = row[1].ToString();
-                        string noidung = Encoding.UTF8.GetString(Convert.FromBase64String(strFileType.Replace("77u/", "")));
+                        string strFileType = row[1].ToString().TrimStart();
+                        string noidung = Encoding.UTF8.GetString(Convert.FromBase64String(strFileType.StartsWith("77u/") ? strFileType.Substring(4) : strFileType));
                         if (!string.IsNullOrEmpty(noidung))
                         {
                             DataSet dseFileType = new DataSet();
@@ -649,6 +654,7 @@ public class File_XML_To_DATABASE
                     catch (Exception ex)
                     {
                         save_loi_phan_mem("Lỗi DB: " + ex.Message);
+                        return;
                     }
 
                     DiChuyenFile(_thuMucCheckOutHIS + fileName, _thuMucCheckOutVAS + fileName, "");
@@ -664,7 +670,7 @@ public class File_XML_To_DATABASE
             catch (Exception ex)
             {
                 save_loi_phan_mem("E4882206 - " + ex.Message);
-                XoaFile(filePath);  // Đóng giải phóng file trước
+                if (!(ex is SqlException) && !(ex is IOException)) XoaFile(filePath);  // Đóng giải phóng file trước
             }
             GuiDenMain("S9", "STEP");
         }
