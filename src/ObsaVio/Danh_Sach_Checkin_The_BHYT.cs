@@ -71,6 +71,7 @@ namespace ObsaVio
             }
             catch (Exception ex)
             {
+                conn.Close();
                 MessageBox.Show("\r\n Lỗi mã E004: " + ex.Message, "E49397");
             }
         }
@@ -205,6 +206,7 @@ namespace ObsaVio
                 }
                 catch (Exception xe)
                 {
+                    conn.Close();
                     MessageBox.Show("Lỗi: " + xe.Message, "Lỗi thực thi E001", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
