@@ -200,6 +200,7 @@ namespace ObsaVio
                 string maMay = maMayCell;
                 for (int ngay = 1; ngay <= soNgay; ngay++)
                 {
+                    if (!dataGridView_May_CLS.Columns.Contains($"day{ngay}")) continue;
                     // Days with no results, and machines absent from the query, show an empty cell
                     // instead of 0. Counts for machines not in the grid are never shown.
                     if (dict.ContainsKey(maMay) && dict[maMay][ngay] > 0)
