@@ -153,7 +153,7 @@ namespace ObsaVio
                                 // Nếu không có dữ liệu, lấy cấu trúc từ chính bảng đó
                                 if (tempData.Rows.Count == 0)
                                 {
-                                    string sqlSchema = $"IF OBJECT_ID('{tableName}', 'U') IS NOT NULL SELECT TOP 10 * FROM {tableName}";
+                                    string sqlSchema = $"IF OBJECT_ID('{tableName}', 'U') IS NOT NULL SELECT TOP 0 * FROM {tableName}";
                                     using (SqlCommand cmdSchema = new SqlCommand(sqlSchema, conn))
                                     using (SqlDataAdapter adapterSchema = new SqlDataAdapter(cmdSchema))
                                     {
@@ -196,6 +196,7 @@ namespace ObsaVio
             catch (Exception ex)
             {
                 save_loi_phan_mem("MA_LK = "+ row.ToString() +" - DATA_ROW = " +row.ToString()+"\r\n" + ex.ToString()+ "DuLieuDungChung - E584755");
+                IsLoaded = false;
             }
 
             return DATA_PTTT_DaLam;
@@ -204,7 +205,7 @@ namespace ObsaVio
         public static void save_loi_phan_mem(string log)
         {
             SaveLogger logger_quetma = new SaveLogger(AppDomain.CurrentDomain.BaseDirectory, "DuLieuDungChung");
-            logger_quetma.SaveLoiPhanMem("MA_LK = " + HamDungChung.LayDuLieu_XML1("MA_LK") + " - " + log, "DuLieuDungChung", "DuLieuDungChung");
+            logger_quetma.SaveLoiPhanMem("MA_LK = " + System.Threading.Tasks.Task.Run(() => HamDungChung.LayDuLieu_XML1("MA_LK")).Result + " - " + log, "DuLieuDungChung", "DuLieuDungChung");
         }
 
         public static void Luu_PTTT_Da_Lam_vao_RAM(string ngay_vao_data, string ngay_ra_data)
@@ -222,8 +223,8 @@ namespace ObsaVio
             int namDen = int.Parse(ngay_ra_data.Substring(0, 4));
             int thangDen = int.Parse(ngay_ra_data.Substring(4, 2));
 
-            DATA_PTTT_DaLam = Nap_PTTT_DataTable(HamDungChung.GetConnectionString(), namTu, namDen, thangTu, thangDen);
             IsLoaded = true;
+            DATA_PTTT_DaLam = Nap_PTTT_DataTable(HamDungChung.GetConnectionString(), namTu, namDen, thangTu, thangDen);
         }
 
         // Kiểm tra dữ liệu đã được nạp đúng khoảng thời gian chưa
@@ -254,7 +255,8 @@ namespace ObsaVio
             }
             catch (Exception ex)
             {
-                return "Lỗi khi đọc XML: " + ex.Message;
+                save_loi_phan_mem("Lỗi khi đọc XML: " + ex.Message);
+                return "";
             }
         }
 
@@ -277,7 +279,8 @@ namespace ObsaVio
             }
             catch (Exception ex)
             {
-                return "Lỗi khi đọc XML: " + ex.Message;
+                save_loi_phan_mem("Lỗi khi đọc XML: " + ex.Message);
+                return "";
             }
         }
     }
