@@ -415,7 +415,7 @@ namespace ObsaVio
 
                 await Task.Delay(1000);
 
-                string SQL_XML = "SELECT TOP 1 * FROM LOG_GUI_XML WHERE (MA_GIAO_DICH = '' OR MA_GIAO_DICH IS NULL OR MA_GIAO_DICH = NULL)";
+                string SQL_XML = "SELECT TOP 1 * FROM LOG_GUI_XML WHERE (MA_GIAO_DICH = '' OR MA_GIAO_DICH IS NULL OR MA_GIAO_DICH = NULL) ORDER BY NEWID()";
                 try
                 {
                     using (SqlConnection conn = new SqlConnection(connectionString_130))
@@ -582,7 +582,7 @@ namespace ObsaVio
                         WHERE FILE_NAME = @FileName;";
             ThucThiSql(sql,
                 new SqlParameter("@MaKetQua", kqua.maKetQua ?? ""),
-                new SqlParameter("@ThongDiep", kqua.thongDiep.Replace("'", "|")),
+                new SqlParameter("@ThongDiep", (kqua.thongDiep ?? "").Replace("'", "|")),
                 new SqlParameter("@MaGiaoDich", "" + kqua.maGiaoDich),
                 new SqlParameter("@ThoiGianTiepNhan", "" + kqua.thoiGianTiepNhan),
                 new SqlParameter("@FileName", file_name ?? ""));
