@@ -130,7 +130,14 @@ namespace ObsaVio
 
             SqlDataAdapter adapter = new SqlDataAdapter(cmd);
             DataTable dataSet_CAUHINH = new DataTable();
-            adapter.Fill(dataSet_CAUHINH);
+            try
+            {
+                adapter.Fill(dataSet_CAUHINH);
+            }
+            finally
+            {
+                conn.Close();
+            }
             System.Threading.Thread.Sleep(200);
 
             if (dataSet_CAUHINH.Rows.Count > 0)
@@ -203,6 +210,10 @@ namespace ObsaVio
                         if (ten_cau_hinh == "Cap_Dia_Chi")
                         {
                             Cap_Dia_Chi = cau_hinh;
+                        }
+                        if (ten_cau_hinh == "MA_LOAI_KCB_CAM_SU_DUNG")
+                        {
+                            MA_LOAI_KCB_CAM_SU_DUNG = cau_hinh;
                         }
                     }
                     catch
@@ -283,7 +294,7 @@ namespace ObsaVio
             return false;
         }
 
-        public async void Kiem_tra_XML1()
+        public void Kiem_tra_XML1()
         {
             int lan_thu = 0;
             string noiDungXML1 = "";
@@ -299,7 +310,7 @@ namespace ObsaVio
                 }
 
                 lan_thu++;
-                await Task.Delay(1000);
+                System.Threading.Thread.Sleep(1000);
             }
 
 
@@ -395,9 +406,9 @@ namespace ObsaVio
             string code_kcb = "UPDATE LOG_GUI_XML SET MA_THE_BHYT = '" + ma_the_dau.Replace("'", "''") + "', NGAY_THANH_TOAN = '" + NGAY_TTOAN.Replace("'", "''") + "' WHERE MA_LK='" + MA_LK.Replace("'", "''") + "'";
             HamDungChung.ExecuteSqlCommand(connectionString_130, code_kcb, "XML_01_CHECKER");
 
-            if (KET_QUA_DTRI == "")
+            if (!duLieu.ContainsKey("KET_QUA_DTRI"))
             {
-                loi_XML1 += xuong_dong_tab + "(*) KET_QUA_DTRI [" + MA_NOI_DEN + "] không tồn tại, kiểm tra lại định dạng XML";
+                loi_XML1 += xuong_dong_tab + "(*) KET_QUA_DTRI [" + KET_QUA_DTRI + "] không tồn tại, kiểm tra lại định dạng XML";
                 so_loi_xml1++;
             }
 
@@ -449,7 +460,7 @@ namespace ObsaVio
             }
 
             // Đưa công tắc loại mã MA_LOAI_KCB_CAM_SU_DUNG
-            if (MA_LOAI_KCB_CAM_SU_DUNG.IndexOf(MA_LOAI_KCB) != -1)
+            if (MA_LOAI_KCB != "" && MA_LOAI_KCB_CAM_SU_DUNG.Split(';').Any(x => x.Trim() == MA_LOAI_KCB))
             {
                 loi_XML1 += xuong_dong_tab + "($) Mã loại KCB [" + MA_LOAI_KCB + "] Không cho phép sử dụng tại đơn vị. Cổng GĐBH không nhận hồ sơ";
                 so_loi_xml1++;
@@ -508,7 +519,7 @@ namespace ObsaVio
                     so_loi_xml1++;
                 }
 
-                if (LY_DO_VNT == "" && (MA_LOAI_KCB == "09"))
+                else if (LY_DO_VNT == "" && (MA_LOAI_KCB == "09"))
                 {
                     loi_XML1 += xuong_dong_tab + "($) Lý do vào nội trú trống khi mã loại KCB là 09 (Điều trị nội trú dưới 04 (bốn) giờ.) Cổng GĐBH không nhận hồ sơ";
                     so_loi_xml1++;
@@ -679,7 +690,7 @@ namespace ObsaVio
             }
             else
             {
-                DIEU_KIEN_LY_DO_VV_TRONG++;
+                DIEU_KIEN_LY_DO_VV_TRONG = 0;
             }
 
 
@@ -756,9 +767,10 @@ namespace ObsaVio
 
             if (MA_DOITUONG_KCB == "1.16")
             {
-                if (HamDungChung.GetMaBenhPL2(MA_BENH_CHINH) == "Không tồn tại" && HamDungChung.GetMaBenhPL2(MA_BENH_CHINH.Substring(0, 3)) == "Không tồn tại")
+                string ma_benh_pl2 = MA_BENH_CHINH.Length > 3 ? MA_BENH_CHINH.Substring(0, 3) : MA_BENH_CHINH;
+                if (HamDungChung.GetMaBenhPL2(MA_BENH_CHINH) == "Không tồn tại" && HamDungChung.GetMaBenhPL2(ma_benh_pl2) == "Không tồn tại")
                 {
-                    loi_XML1 += xuong_dong_tab + "[30]($) MA_DOITUONG_KCB " + MA_DOITUONG_KCB + " sử dụng mã bệnh (" + MA_BENH_CHINH.Substring(0, 3) + ") Không nằm trong danh mục bệnh thuộc Phụ lục 2 Thông tư 01/2025/TT-BYT";
+                    loi_XML1 += xuong_dong_tab + "[30]($) MA_DOITUONG_KCB " + MA_DOITUONG_KCB + " sử dụng mã bệnh (" + ma_benh_pl2 + ") Không nằm trong danh mục bệnh thuộc Phụ lục 2 Thông tư 01/2025/TT-BYT";
                     so_loi_xml1++;
                 }
             }
@@ -775,12 +787,12 @@ namespace ObsaVio
                 so_loi_xml1++;
             }
 
-            if (KET_QUA_DTRI == "")
+            if (KET_QUA_DTRI == "" && duLieu.ContainsKey("KET_QUA_DTRI"))
             {
                 loi_XML1 += xuong_dong_tab + "[41]($) KET_QUA_DTRI không được để trống. Cổng GĐBH không nhận hồ sơ";
                 so_loi_xml1++;
             }
-            else
+            else if (KET_QUA_DTRI != "")
             {
                 if (KET_QUA_DTRI != "1" && KET_QUA_DTRI != "2" && KET_QUA_DTRI != "3" && KET_QUA_DTRI != "4" && KET_QUA_DTRI != "5" && KET_QUA_DTRI != "6" && KET_QUA_DTRI != "7")
                 {
@@ -906,6 +918,10 @@ namespace ObsaVio
                     catch (Exception ex)
                     {
                         Thong_bao(ex.Message, "Mã lỗi E47503176:");
+                    }
+                    finally
+                    {
+                        Connection_130.Close();
                     }
 
                 }
@@ -1060,6 +1076,7 @@ namespace ObsaVio
                         HamDungChung.ExecuteSqlCommand(connectionString_130, sql_them_benh, "XML_01_CHECKER");
 
 
+                    Connection_130.Close();
                     // Kết thúc bổ sung mã bệnh mới
                     step = 190;
                     if (cho_phep != "1")
@@ -1109,7 +1126,7 @@ namespace ObsaVio
 
                     string[] arrListStr = MA_BENH_CHINH.Split(';');
                     int iii = 0;
-                    while (iii <= sl_benh - 1)
+                    while (iii < arrListStr.Length)
                     {
 
                         try
@@ -1158,6 +1175,7 @@ namespace ObsaVio
                             {
 
                             }
+                            Connection_130.Close();
 
                             step = 230;
                             if (cho_phep != "1")
@@ -1238,6 +1256,7 @@ namespace ObsaVio
                     {
 
                     }
+                    Connection_130.Close();
                     if (sql_them_benh != "")
                         HamDungChung.ExecuteSqlCommand(connectionString_130, sql_them_benh, "XML_01_CHECKER");
 
@@ -1287,7 +1306,7 @@ namespace ObsaVio
 
                     string[] arrListStr = MA_BENH_KT.Split(';');
                     int iii = 0;
-                    while (iii <= sl_benh - 1)
+                    while (iii < arrListStr.Length)
                     {
 
                         try
@@ -1335,6 +1354,7 @@ namespace ObsaVio
                             {
 
                             }
+                            Connection_130.Close();
                             step = 230;
                             if (cho_phep != "1")
                             {
@@ -1400,6 +1420,7 @@ namespace ObsaVio
                     {
 
                     }
+                    Connection_130.Close();
 
                     if (sql_them_benh != "")
                         HamDungChung.ExecuteSqlCommand(connectionString_130, sql_them_benh, "XML_01_CHECKER");
@@ -1481,6 +1502,7 @@ namespace ObsaVio
                             {
 
                             }
+                            Connection_130.Close();
 
                             if (cho_phep != "1")
                             {
@@ -1533,6 +1555,7 @@ namespace ObsaVio
                 {
 
                 }
+                Connection_130.Close();
             }
 
             step = 290;
@@ -1551,7 +1574,7 @@ namespace ObsaVio
                 string ma_khoa = "";
                 string[] arrListStr = MA_KHOA.Split(';');
                 int iii = 0;
-                while (iii <= sl_khoa - 1)
+                while (iii < arrListStr.Length)
                 {
                     try
                     {
