@@ -141,7 +141,7 @@ namespace ObsaVio
                     connection.Open();
                     string insertTrangThai = @"
                         INSERT INTO TRANG_THAI_KIEM_TRA (XML, Thread, NGAY_BD) 
-                        VALUES ('3', 'XML03', @NgayBD);
+                        VALUES ('2', 'XML02', @NgayBD);
                         UPDATE Log_loi_XML SET TRANG_THAI = 'CHECKER' WHERE XML = '2';
                     ";
 
@@ -167,7 +167,7 @@ namespace ObsaVio
                     }
                     try
                     {
-                        Kiem_tra_XML2();
+                        await Kiem_tra_XML2();
                     }
                     catch (Exception ex)
                     {
@@ -298,12 +298,13 @@ namespace ObsaVio
             return dt;
         }
 
-        public async void Kiem_tra_XML2()
+        public async Task Kiem_tra_XML2()
         {
             int lan_thu = 0;
             string noiDungXML2 = "";
 
             string MA_LK_XML1 = await HamDungChung.LayDuLieu_XML1("MA_LK");
+            MA_LK = MA_LK_XML1;
 
             string path = "Temp_XML\\" + MA_HS + "_XML2.xml";
             string MA_LK_XML02 = "";
@@ -314,7 +315,7 @@ namespace ObsaVio
                 {
                     noiDungXML2 = File.ReadAllText(path, Encoding.UTF8);
                 }
-                else
+                if (string.IsNullOrEmpty(noiDungXML2))
                 {
                     lan_thu++; // Tăng số lần đã thử
                     await Task.Delay(1000); // Delay 1 giây giữa mỗi lần thử
@@ -336,10 +337,17 @@ namespace ObsaVio
 
             if (File.Exists(filePath_xml3))
             {
-                XDocument doc3 = XDocument.Load(filePath_xml3);
+                try
+                {
+                    XDocument doc3 = XDocument.Load(filePath_xml3);
 
-                CoTienKham = doc3.Descendants("CHI_TIET_DVKT")
-                .Count(x => (string)x.Element("MA_NHOM") == "13");
+                    CoTienKham = doc3.Descendants("CHI_TIET_DVKT")
+                    .Count(x => (string)x.Element("MA_NHOM") == "13");
+                }
+                catch (Exception ex)
+                {
+                    save_loi_phan_mem("Kiem_tra_XML2 XML3: " + ex.Message);
+                }
             }
             if (CoTienKham > 0)
             {
@@ -490,7 +498,7 @@ namespace ObsaVio
                         decimal T_BHTT_tam_tinh = HamDungChung.CHUAN_TIEN_DECIMAL(THANH_TIEN_BH_NUMBER * (MUC_HUONG_NUMBER / 100), 2);
                         decimal T_BNCCT_tam_tinh = HamDungChung.CHUAN_TIEN_DECIMAL(THANH_TIEN_BV_NUMBER - T_BHTT_tam_tinh, 2);
                         decimal T_BNTT_DUNG = 0;  // kiểm tra khi cộng BN có BHYT 0%
-                        decimal T_BHTT_DUNG = HamDungChung.CHUAN_TIEN_DECIMAL(THANH_TIEN_BV_NUMBER * (MUC_HUONG_NUMBER / TYLE_TT_BH_NUMBER), 2);
+                        decimal T_BHTT_DUNG = TYLE_TT_BH_NUMBER == 0 ? 0 : HamDungChung.CHUAN_TIEN_DECIMAL(THANH_TIEN_BV_NUMBER * (MUC_HUONG_NUMBER / TYLE_TT_BH_NUMBER), 2);
                         decimal T_BNCCT_DUNG = 0;  // kiểm tra khi cộng BN có BHYT 0% 
 
                         if (THANH_TIEN_BH != THANH_TIEN_BH_DUNG.ToString().Replace(",", "."))
@@ -533,7 +541,7 @@ namespace ObsaVio
 
 
 
-                        if (Math.Round(Convert.ToDouble(T_BNTT), 1) != Math.Round(Convert.ToDouble(T_BNTT_DUNG), 1))
+                        if (Math.Round(Convert.ToDouble(T_BNTT, CultureInfo.InvariantCulture), 1) != Math.Round(Convert.ToDouble(T_BNTT_DUNG), 1))
                         {
                             if (T_BNTT != T_BNTT_DUNG.ToString().Replace(",", "."))
                             {
@@ -1154,6 +1162,7 @@ namespace ObsaVio
         public void Kiem_tra_nghi_lam(string STT, string MA_BAC_SI, string NGAY_YL, string TEN_THUOC)
         {
             SqlConnection Connection_130 = new SqlConnection(connectionString_130);
+            if (NGAY_YL.Length < 8) return;
             string NGAY_YL_8 = NGAY_YL.Substring(0, 8);
             string SQL_BS = "SELECT * FROM DM_Nhan_Vien WHERE MACCHN = @MACCHN AND NGAY_XIN_NGHI LIKE '%' + @NGAY + '%'";
 
@@ -1282,7 +1291,7 @@ namespace ObsaVio
                         if (DuLieuDungChung.DATA_PTTT_DaLam != null)
                         {
                             // 📌 Tạo DataView để lọc dữ liệu mà không ảnh hưởng đến `DuLieuDungChung.DATA_PTTT_DaLam`
-                            DataView dv = DuLieuDungChung.DATA_PTTT_DaLam.DefaultView;
+                            DataView dv = new DataView(DuLieuDungChung.DATA_PTTT_DaLam);
 
                             if (dv != null)
                             {
@@ -1295,7 +1304,7 @@ namespace ObsaVio
                                     DataTable dt_thu = null;
                                     lock (this)
                                     {
-                                        if (dv != null && dv.Table != null && dv.Table.Columns.Count > 0 && dv.Table.Rows.Count > 0 && dv.Count > 1)
+                                        if (dv != null && dv.Table != null && dv.Table.Columns.Count > 0 && dv.Table.Rows.Count > 0 && dv.Count > 0)
                                         {
                                             try
                                             {
@@ -1605,7 +1614,7 @@ namespace ObsaVio
                 string hoten = "";
                 string doi_tuong = "";
                 string thoigian_tuan = "";
-                if (BAT_LOI_AX_THUOC == "1")
+                if (co_cham_cong == "1")
                 {
                     string sql_bs = "SELECT HO_TEN,CHUCDANH_NN, THOIGIAN_TUAN FROM DM_Nhan_Vien WHERE MACCHN = @MACCHN";
                     SqlCommand cmd_bs = new SqlCommand(sql_bs, Connection_130);
