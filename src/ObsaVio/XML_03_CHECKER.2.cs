@@ -138,7 +138,11 @@ namespace ObsaVio
                                                         int YearSinh = Int32.Parse(NGAY_SINH_BN.Substring(0, 4));
                                                         int YearCurrent = Int32.Parse(DateTime.Now.ToString("yyyy"));
                                                         int Kett = YearCurrent - YearSinh;
-                                                        if (YearCurrent - YearSinh >= 16)
+                                                        if (NGAY_SINH_BN.Length >= 8 && NGAY_YL.Length >= 8)
+                                                        {
+                                                            Kett = (Int32.Parse(NGAY_YL.Substring(0, 8)) - Int32.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
+                                                        }
+                                                        if (Kett >= 16)
                                                         {
                                                             loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + chuyen_doi_ngay(NGAY_YL) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + YearSinh + ") ";
                                                             so_loi_xml3++;
@@ -148,7 +152,7 @@ namespace ObsaVio
                                             }
 
                                             Surve = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
-                                            if (Surve > 1 && MA_NHOM != "14" && MA_NHOM != "15" && MA_NHOM != "16" && MA_NHOM != "18")
+                                            if (Surve > 1 && MA_NHOM != "13" && MA_NHOM != "14" && MA_NHOM != "15" && MA_NHOM != "16" && MA_NHOM != "18")
                                             {
                                                 loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], Có số lượng (" + Surve + ") > 1";
                                                 so_loi_xml3++;
@@ -303,9 +307,9 @@ namespace ObsaVio
                                                             so_ky_tu++;
                                                         }
                                                     }
-                                                    string[] ma_bệnh_yêu_cầu = MA_BENH_YEU_CAU.Split(';');
+                                                    string[] ma_bệnh_yêu_cầu = MA_BENH_YEU_CAU.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                                                     int kk = 0;
-                                                    while (kk <= so_ky_tu)
+                                                    while (kk < ma_bệnh_yêu_cầu.Length)
                                                     {
                                                         try
                                                         {
@@ -443,7 +447,7 @@ namespace ObsaVio
                                                                             }
                                                                             else
                                                                             {
-                                                                                if (DON_GIA_TA00_01 != DON_GIA_BH)
+                                                                                if (!double.TryParse(DON_GIA_TA00_01.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out double donGia01) || Math.Round(donGia01, 3) != donGiaBH)
                                                                                 {
                                                                                     save_loi_phan_mem(ket_qua_query);
                                                                                     loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] Chưa ánh xạ ĐG1";
@@ -852,7 +856,7 @@ namespace ObsaVio
                                                     }
                                                 }
 
-                                                if (Surve > 1)
+                                                if (Surve > 1 && MA_NHOM != "13")
                                                 {
                                                     loi_dich_vu += "\r\n        [" + STTt + "] - " + NGAY_YL + " [" + STTt + "] - Dịch vụ: " + TEN_DICH_VU + " -  Có số lượng = " + Surve + " > 1 STT-" + STTt + "";
                                                     so_loi_xml3++;
@@ -867,7 +871,7 @@ namespace ObsaVio
                                             {
                                                 stt_kham += ";" + STTt;
                                             }
-                                            if (ma_dv_kham.IndexOf(MA_DICH_VU) != -1)
+                                            if (ma_dv_kham.IndexOf(";" + MA_DICH_VU + ";") != -1)
                                             {
                                                 if (stt_kham.IndexOf(";") != -1)
                                                 {
@@ -875,7 +879,7 @@ namespace ObsaVio
                                                     so_loi_xml3++;
                                                 }
                                             }
-                                            ma_dv_kham += MA_DICH_VU;
+                                            ma_dv_kham += ";" + MA_DICH_VU + ";";
 
                                             float Surve_kham;
                                             Surve_kham = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
