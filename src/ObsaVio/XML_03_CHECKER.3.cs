@@ -123,7 +123,11 @@ namespace ObsaVio
                                                 int Nam_bn = int.Parse(NGAY_SINH_BN.Substring(0, 4));
                                                 int Nam_hien_tai = int.Parse(DateTime.Now.ToString("yyyy"));
                                                 int Nam_tuoi = Nam_hien_tai - Nam_bn;
-                                                if (Nam_hien_tai - Nam_bn >= 16)
+                                                if (NGAY_SINH_BN.Length >= 8 && NGAY_YL.Length >= 8)
+                                                {
+                                                    Nam_tuoi = (int.Parse(NGAY_YL.Substring(0, 8)) - int.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
+                                                }
+                                                if (Nam_tuoi >= 16)
                                                 {
                                                     loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STT + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + Nam_bn + ") ";
                                                     so_loi_xml3++;
@@ -291,7 +295,7 @@ namespace ObsaVio
                                                     try
                                                     {
                                                         a = words[ixy];
-                                                        if (MA_BENH.IndexOf(a) != -1)
+                                                        if (a != "" && MA_BENH.IndexOf(a) != -1)
                                                         {
                                                             SO_LAN_TIM_THAY++;
                                                         }
@@ -404,7 +408,7 @@ namespace ObsaVio
                                                                     }
                                                                     else
                                                                     {
-                                                                        if (DON_GIA_p1_AX != DON_GIA_BH)
+                                                                        if (!double.TryParse(DON_GIA_p1_AX.Replace(",", "."), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double donGia01) || Math.Round(donGia01, 3) != DON_GIA_2)
                                                                         {
                                                                             save_loi_phan_mem(sql);
                                                                             loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STT + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] Chưa ánh xạ ĐG1";
