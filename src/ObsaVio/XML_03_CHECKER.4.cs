@@ -106,7 +106,12 @@ namespace ObsaVio
                                         {
                                             int num2 = int.Parse(NGAY_SINH_BN.Substring(0, 4));
                                             int num3 = int.Parse(DateTime.Now.ToString("yyyy"));
-                                            if (num3 - num2 >= 16)
+                                            int tuoi = num3 - num2;
+                                            if (NGAY_SINH_BN.Length >= 8 && text40.Length >= 8)
+                                            {
+                                                tuoi = (int.Parse(text40.Substring(0, 8)) - int.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
+                                            }
+                                            if (tuoi >= 16)
                                             {
                                                 loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + num2.ToString() + ") ";
                                                 so_loi_xml3++;
@@ -167,7 +172,7 @@ namespace ObsaVio
                                                 try
                                                 {
                                                     text55 = array[j];
-                                                    if (text38.IndexOf(text55) != -1)
+                                                    if (text55 != "" && text38.IndexOf(text55) != -1)
                                                     {
                                                         num6++;
                                                     }
@@ -259,7 +264,7 @@ namespace ObsaVio
                                                                     loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "] chưa nhập DON_GIA_02 trong danh mục dịch vụ đã ánh xạ";
                                                                     so_loi_xml3++;
                                                                 }
-                                                                else if (text59 != text18)
+                                                                else if (!(double.TryParse(text59.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out var gia01) && Math.Round(gia01, 3) == result2))
                                                                 {
                                                                     save_loi_phan_mem(cmdText);
                                                                     loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + " - " + text18 + "] Chưa ánh xạ ĐG1";
