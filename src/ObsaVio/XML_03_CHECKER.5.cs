@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace ObsaVio
 {
@@ -63,7 +64,7 @@ namespace ObsaVio
                                     dvvat = Lay_Ma_Nhom_Dich_vu(MA_DICH_VU);
                                     if (dvvat == "")
                                     {
-                                        dvvat = MA_DICH_VU.Substring(0, 7);
+                                        dvvat = MA_DICH_VU.Length > 7 ? MA_DICH_VU.Substring(0, 7) : MA_DICH_VU;
                                     }
 
 
@@ -100,7 +101,7 @@ namespace ObsaVio
                                             {
 
 
-                                                if (dvkt_khac.IndexOf(Lay_Ma_Nhom_Dich_vu(MA_DICH_VU)) == -1)
+                                                if (dvkt_khac.IndexOf(dvvat) == -1)
                                                 {
                                                     DS_Loi_XML3 += xuong_dong_tab + ho_ten + " - Mã CCHN " + MA_CCHN + " " + nhom_bs + " dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] ngoài phạm vi phân công";
                                                     so_loi_xml3++;
@@ -114,7 +115,7 @@ namespace ObsaVio
                                     string temp_chucdanhnn = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "CHUCDANH_NN");
                                     if (temp_chucdanhnn != "")
                                     {
-                                        if (temp_chucdanhnn.IndexOf(chucdanh_nn) == -1)
+                                        if (!Regex.Split(temp_chucdanhnn, @"[^0-9.]+").Where(s => s != "").Contains(chucdanh_nn))
                                         {
                                             DS_Loi_XML3 += xuong_dong_tab + ho_ten + " - Mã CCHN " + MA_CCHN + " " + nhom_bs + " dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] không đúng chức danh nghề nghiệp";
                                             so_loi_xml3++;
@@ -270,7 +271,7 @@ namespace ObsaVio
                             so_loi_xml3++;
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception exnl) { save_loi_phan_mem(exnl.Message + "\r\n" + exnl.StackTrace); }
 
                     con4.Close();
 
@@ -290,7 +291,7 @@ namespace ObsaVio
                             {
                                 string HO_TEN = reader4["HO_TEN"].ToString();
                                 string Thoi_gian_tuan = reader4["THOIGIAN_TUAN"].ToString();
-                                string thu = HamDungChung.Lay_thu_trong_tuan(NGAY_YL.Substring(0, 8));
+                                string thu = HamDungChung.Lay_thu_trong_tuan(NGAY_TH_YL.Substring(0, 8));
 
                                 if (Thoi_gian_tuan.IndexOf(thu) == -1)
                                 {
@@ -299,7 +300,7 @@ namespace ObsaVio
                                 }
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception exnl) { save_loi_phan_mem(exnl.Message + "\r\n" + exnl.StackTrace); }
 
                         con4.Close();
                     }
@@ -353,7 +354,7 @@ namespace ObsaVio
                                     so_loi_xml3++;
                                 }
                             }
-                            catch (Exception) { }
+                            catch (Exception exnl) { save_loi_phan_mem(exnl.Message + "\r\n" + exnl.StackTrace); }
 
                             con4.Close();
 
@@ -373,7 +374,7 @@ namespace ObsaVio
                                     {
                                         string HO_TEN = reader4["HO_TEN"].ToString();
                                         string Thoi_gian_tuan = reader4["THOIGIAN_TUAN"].ToString();
-                                        string thu = HamDungChung.Lay_thu_trong_tuan(NGAY_YL.Substring(0, 8));
+                                        string thu = HamDungChung.Lay_thu_trong_tuan(NGAY_TH_YL.Substring(0, 8));
 
                                         if (Thoi_gian_tuan.IndexOf(thu) == -1)
                                         {
@@ -382,7 +383,7 @@ namespace ObsaVio
                                         }
                                     }
                                 }
-                                catch (Exception) { }
+                                catch (Exception exnl) { save_loi_phan_mem(exnl.Message + "\r\n" + exnl.StackTrace); }
 
                                 con4.Close();
                             }
@@ -468,7 +469,7 @@ namespace ObsaVio
                                 bool okTH = nth <= ngayTH && ngayTH <= nkq;
                                 bool okKQ = nth <= ngayKQ && ngayKQ <= nkq;
 
-                                return okTH && okKQ;
+                                return (okTH && okKQ) || (nth < ngayKQ && ngayTH < nkq);
                             });
 
                         foreach (var row in filteredRows)
