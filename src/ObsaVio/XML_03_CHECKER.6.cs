@@ -40,7 +40,7 @@ namespace ObsaVio
                     return;
                 }
                 string PHAN_LOAI = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DV, "PHAN_LOAI"); // Lấy thông tin phân loại tại danh mục (0 - Mặc định, 1 - Khám bệnh , 3 - Xét nghiệm , 4 - Nội soi)
-                if (PHAN_LOAI != "1" && BAT_LOI_TRUNG_GIO == "1")
+                if (PHAN_LOAI != "1" && BAT_LOI_TRUNG_GIO == "1" && NGAY_TH_YL != "")
                 {
                 string HoTen = "";
                 string ChuCDanh = "";
@@ -102,6 +102,10 @@ namespace ObsaVio
                     }
                     else
                     {
+                        if (string.IsNullOrEmpty(NGUOI_THUC_HIEN))
+                        {
+                            return;
+                        }
                         SQLNGUOI_THUC_HIEN = $"NGUOI_THUC_HIEN LIKE '%{EscapeRowFilterLike(NGUOI_THUC_HIEN)}%'";
                     }
 
@@ -120,7 +124,7 @@ namespace ObsaVio
                     try
                     {
                         // Tạo DataView để lọc dữ liệu từ DATA_PTTT_DaLam mà không cần SQL
-                        DataView XML3 = DuLieuDungChung.DATA_PTTT_DaLam.DefaultView;
+                        DataView XML3 = new DataView(DuLieuDungChung.DATA_PTTT_DaLam);
                         XML3.RowFilter = SQLSTRING;
                     
                         // Kiểm tra DataView có hợp lệ hay không
