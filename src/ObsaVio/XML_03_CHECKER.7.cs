@@ -50,10 +50,10 @@ namespace ObsaVio
                                 string NGAY_TH_YL1 = row1["NGAY_TH_YL"].ToString();
                                 string NGAY_KQ1 = row1["NGAY_KQ"].ToString();
 
-                                float gio1 = Single.Parse(ngay_th_yl.Substring(9));
-                                float gio2 = Single.Parse(ngay_kq.Substring(9));
-                                float gio3 = Single.Parse(NGAY_TH_YL1.Substring(9));
-                                float gio4 = Single.Parse(NGAY_KQ1.Substring(9));
+                                float gio1 = Single.Parse(ngay_th_yl.Substring(8));
+                                float gio2 = Single.Parse(ngay_kq.Substring(8));
+                                float gio3 = Single.Parse(NGAY_TH_YL1.Substring(8));
+                                float gio4 = Single.Parse(NGAY_KQ1.Substring(8));
 
                                 if (gio1 >= gio3 && gio1 <= gio4)
                                 {
@@ -63,7 +63,7 @@ namespace ObsaVio
                                     so_loi_xml3 += 1;
                                 }
 
-                                if (gio2 >= gio3 && gio2 <= gio4)
+                                if ((gio2 >= gio3 && gio2 <= gio4) || (gio1 < gio3 && gio2 > gio4))
                                 {
                                     DS_Loi_XML3 = DS_Loi_XML3 + xuong_dong_tab + "\r\n         (" + stt + ") Giờ KT giường " + ma_giuong + " kê ngày ["
                                     + HamDungChung.chuyen_doi_ngay(ngay_yl) + "] [Từ " + HamDungChung.chuyen_doi_ngay(ngay_th_yl) + " đến " + HamDungChung.chuyen_doi_ngay(ngay_kq) + "] "
@@ -186,17 +186,17 @@ namespace ObsaVio
 
                         if (DuLieuDungChung.DATA_PTTT_DaLam != null)
                         {
-                            DataView dv3 = DuLieuDungChung.DATA_PTTT_DaLam.DefaultView;
+                            DataView dv3 = new DataView(DuLieuDungChung.DATA_PTTT_DaLam);
                             dv3.RowFilter = sql;
 
-                            if (dv3 != null && dv3.Table != null && dv3.Table.Columns.Count > 0 && dv3.Table.Rows.Count > 0 && dv3.Count > 1)
+                            if (dv3 != null && dv3.Table != null && dv3.Table.Columns.Count > 0 && dv3.Table.Rows.Count > 0 && dv3.Count > 0)
                             {
                             
                                 DataTable dt = null;
 
                                 lock (this)
                                 {
-                                    if (dv3 != null && dv3.Table != null && dv3.Table.Columns.Count > 0 && dv3.Table.Rows.Count > 0 && dv3.Count > 1)
+                                    if (dv3 != null && dv3.Table != null && dv3.Table.Columns.Count > 0 && dv3.Table.Rows.Count > 0 && dv3.Count > 0)
                                     {
                                         try
                                         {
