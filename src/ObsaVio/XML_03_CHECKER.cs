@@ -358,7 +358,7 @@ namespace ObsaVio
                 var doc = System.Xml.Linq.XDocument.Load(filePath_xml3);
                 checkCount = doc.Descendants("CHI_TIET_DVKT").Count(x => (string)x.Element("MA_NHOM") == "10");
             }
-            if (checkCount > 0)
+            if (checkCount > 0 || MA_LOAI_KCB_XML01 == "03")
             {
                 Task task_1 = Task.Run(() => Kiem_tra_XML3_DV_1());
                 Task task_vt = Task.Run(() => Kiem_tra_XML3_VT());
@@ -502,7 +502,7 @@ namespace ObsaVio
                                         loi_vat_tu += xuong_dong_tab + "STT " + STT + " [" + TEN_VAT_TU + "]" + " Thông tin thầu [" + TT_THAU + "] sai định dạng.";
                                         so_loi_xml3++;
                                     }
-                                    else
+                                    else if (TT_THAU != "")
                                     {
                                         if (BAT_LOI_AX_VATTU == "1")
                                         {
