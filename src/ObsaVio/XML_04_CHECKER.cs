@@ -62,7 +62,7 @@ namespace ObsaVio
         public void save_loi_phan_mem(string log)
         {
             SaveLogger logSaver = new SaveLogger(AppDomain.CurrentDomain.BaseDirectory, className);
-            logSaver.SaveLoiPhanMem($"MA_LK = {HamDungChung.LayDuLieu_XML1("MA_LK")?.ToString()} - " + log, this, "XML4_CHECK");
+            logSaver.SaveLoiPhanMem($"MA_LK = {MA_LK_XML01} - " + log, this, "XML4_CHECK");
         }
         public void Thong_bao(string noi_dung, string XML)
         {
@@ -202,7 +202,7 @@ namespace ObsaVio
             while (lan_thu < 3 && String.IsNullOrEmpty(noiDungXML4))
             {
                 if (File.Exists(pathToXML4)) noiDungXML4 = File.ReadAllText(pathToXML4, System.Text.Encoding.UTF8);
-                else
+                if (String.IsNullOrEmpty(noiDungXML4))
                 {
                     lan_thu++;
                     await Task.Delay(1000);
@@ -223,7 +223,7 @@ namespace ObsaVio
                 while (lan_thu < 3 && String.IsNullOrEmpty(noiDungXML1))
                 {
                     if (File.Exists(pathXML1)) noiDungXML1 = File.ReadAllText(pathXML1, System.Text.Encoding.UTF8);
-                    else
+                    if (String.IsNullOrEmpty(noiDungXML1))
                     {
                         lan_thu++;
                         await Task.Delay(1000);
