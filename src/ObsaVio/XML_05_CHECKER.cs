@@ -129,8 +129,7 @@ namespace ObsaVio
                     }
                     Kiem_tra_XML5();
                 }
-                else { CapNhatTrangThaiXMLDaXuLy(); }
-                GuiTienDo("XML5_0", "Done_XML");
+                else { CapNhatTrangThaiXMLDaXuLy(); GuiTienDo("XML5_0", "Done_XML"); }
             }
             catch (Exception ex)
             {
@@ -164,6 +163,8 @@ namespace ObsaVio
             {
                 step = "1";
                 MA_LK_XML01 = await HamDungChung.LayDuLieu_XML1("MA_LK");
+                NGAY_RA_str = await HamDungChung.LayDuLieu_XML1("NGAY_RA") ?? "";
+                if (!double.TryParse(NGAY_RA_str, out NGAY_RA_double)) { NGAY_RA_str = ""; }
 
 
                 try
@@ -316,6 +317,7 @@ namespace ObsaVio
             }
 
             catch (Exception ex) { Thong_bao(MA_LK_XML01 + " - Step = " + step + " - " + $"{ex.Message}\r\n{ex.StackTrace}", $"Mã lỗi E52111502"); }
+            GuiTienDo("XML5_0", "Done_XML");
         }
 
         public void XoaKyTuLaTrongXML5()
@@ -344,7 +346,7 @@ namespace ObsaVio
             {
                 Dictionary<string, string> data = Doc_XML(@"Temp_XML\" + MA_HS + "_XML1.xml");
 
-                MA_CSKCB = data.ContainsKey("MA_LK") ? data["MA_LK"] : "";
+                MA_CSKCB = data.ContainsKey("MA_CSKCB") ? data["MA_CSKCB"] : "";
             }
             // Gọi sau khi lưu file xml5 đã xử lý
             XML_05_CHECKER.XMLFullCreator.TaoFileXMLFull(@"Temp_XML", THU_MUC_CHECKOUT_HIS + @"//XML_Full_" + MA_LK_XML01 + ".xml", MA_CSKCB);
