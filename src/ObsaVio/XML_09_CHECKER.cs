@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
@@ -51,7 +52,7 @@ namespace ObsaVio
         public void save_loi_phan_mem(string log)
         {
             SaveLogger logger = new SaveLogger(AppDomain.CurrentDomain.BaseDirectory, "XML_09_CHECKER");
-            logger.SaveLoiPhanMem("MA_LK = " + HamDungChung.LayDuLieu_XML1("MA_LK")?.ToString() + " - " + log, this, "XML9_CHECK");
+            logger.SaveLoiPhanMem("MA_LK = " + Task.Run(() => HamDungChung.LayDuLieu_XML1("MA_LK")).Result + " - " + log, this, "XML9_CHECK");
         }
         public void Thong_bao(string noi_dung, string XML)
         {
@@ -67,6 +68,7 @@ namespace ObsaVio
             SqlDataAdapter sqlDataAdapter = new SqlDataAdapter(command);
             DataTable dataTable = new DataTable();
             sqlDataAdapter.Fill(dataTable);
+            Connection_130.Close();
 
             Thread.Sleep(200);
             foreach (DataRow item in dataTable.Rows)
@@ -153,7 +155,7 @@ namespace ObsaVio
         }
 
         // Phương thức kiểm tra XML9 file
-        public async void Kiem_tra_XML09()
+        public void Kiem_tra_XML09()
         {
             GuiTienDo("XML9_1", "Done_XML");
             SqlConnection Connection_130 = new SqlConnection(connectionString_130);
@@ -218,7 +220,7 @@ namespace ObsaVio
                     string MA_TTDV = (string)chiTiet.Element("MA_TTDV") ?? "";
                     //======================================================
                     // Kiêm tra mã liên kết xml9 vs xml 1
-                    string MA_LK_XML01 = await HamDungChung.LayDuLieu_XML1("MA_LK");
+                    string MA_LK_XML01 = Task.Run(() => HamDungChung.LayDuLieu_XML1("MA_LK")).Result;
                     if (MA_LK_XML01 != MA_LK_XML09)
                     {
                         // Dừng kiểm tra 
