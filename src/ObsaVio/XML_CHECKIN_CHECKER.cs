@@ -55,9 +55,15 @@ namespace ObsaVio
                 }
             }
 
-            kien_tra_Checkin();
-            GuiTienDo("done", "XML0");
-            GuiTienDo("XML0_0", "Done_XML");
+            try
+            {
+                kien_tra_Checkin();
+            }
+            finally
+            {
+                GuiTienDo("done", "XML0");
+                GuiTienDo("XML0_0", "Done_XML");
+            }
         }
 
         private string Folder_Path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location).ToString();
@@ -142,6 +148,7 @@ namespace ObsaVio
                 catch (Exception ex)
                 {
                     HamDungChung.ShowE("Lỗi đọc XML_CHECKIN.xml: " + ex.Message);
+                    return;
                 }
 
                 string LOI_1 = "";
@@ -347,6 +354,7 @@ namespace ObsaVio
             catch (Exception ex)
             {
                 save_loi_phan_mem("Lỗi: " + ex.Message + "\n\nChi tiết: " + ex.StackTrace);
+                throw;
             }
         }
 
