@@ -83,6 +83,10 @@ namespace ObsaVio
                     // Bảng đã tồn tại: Lấy ra và XÓA SẠCH dữ liệu cũ (giữ cấu trúc)
                     dtXML = _xmlTables[tenBangXMLxx];
                     dtXML.Clear();
+                    foreach (string tenCot in cacTenCot.Where(c => !dtXML.Columns.Contains(c)))
+                    {
+                        dtXML.Columns.Add(tenCot, typeof(string)); // Bổ sung cột mới, tất cả là string
+                    }
                     save_loi_phan_mem($"Đã xóa dữ liệu cũ của bảng {tenBangXMLxx} trước khi nạp lại.");
                 }
                 else
