@@ -311,8 +311,8 @@ namespace ElveDor
                         {
                             var arr_xml = dr1.ItemArray;
                             LOAIHOSO = arr_xml[0].ToString();
-                            string NOIDUNGFILE = arr_xml[1].ToString();
-                            string NOIDUNGXML = Encoding.UTF8.GetString(Convert.FromBase64String(NOIDUNGFILE.Replace("77u/", ""))).Replace("'", "''''");
+                            string NOIDUNGFILE = arr_xml[1].ToString().TrimStart();
+                            string NOIDUNGXML = Encoding.UTF8.GetString(Convert.FromBase64String(NOIDUNGFILE.StartsWith("77u/") ? NOIDUNGFILE.Substring(4) : NOIDUNGFILE)).Replace("'", "''''");
                             try
                             {
                                 if (NOIDUNGXML != "")
