@@ -76,8 +76,8 @@ namespace ElveDor
                     string T_VTYT_TYLE = "0"; // double
                     string T_BNTT = SafeGet("T_BNTT", -1); // double
                     string T_BNCCT = SafeGet("T_BNCCT", -1); // double
-                    double t_bntt_double = double.Parse(T_BNTT) + double.Parse(T_BNCCT);
-                    T_BNTT = t_bntt_double.ToString();
+                    double t_bntt_double = double.Parse(T_BNTT, System.Globalization.CultureInfo.InvariantCulture) + double.Parse(T_BNCCT, System.Globalization.CultureInfo.InvariantCulture);
+                    T_BNTT = t_bntt_double.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                     string T_BHTT = SafeGet("T_BHTT", -1); // double
                     string T_NGUONKHAC = SafeGet("T_NGUONKHAC", -1); // double
