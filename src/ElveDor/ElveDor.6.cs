@@ -184,6 +184,7 @@ namespace ElveDor
             }
             catch
             {
+                cnn.Close();
 
             }
 
@@ -682,7 +683,7 @@ DELETE PTTT_Da_Lam_2024_12
                                     SqlCommand command = new SqlCommand(sql, connection);
                                     SqlDataReader dr = command.ExecuteReader();                                 
                                     connection.Close();
-                                    MessageBox.Show("Khôi phục cài đặt gốc thành công", "THÔNG BÁO", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show("Khôi phục cài đặt gốc thành công", "THÔNG BÁO", MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 }
                                 catch (Exception ex)
                                 {
@@ -799,6 +800,7 @@ DELETE PTTT_Da_Lam_2024_12
                 }
                 catch (Exception ex)
                 {
+                    cnn.Close();
                     Thong_bao(Sql + " - " + ex.Message + "\r\n", "Mã lỗi E4061368:");
                 }
 
