@@ -159,11 +159,9 @@ namespace ElveDor
                           + "'" + dateTimePicker_den_ngay.Value.ToString("yyyyMMdd") + "2359'";
             }
 
-            // The connection is opened outside the try block, so a failure to open is not handled
-            // by the catch below.
-            Connection_130.Open();
             try
             {
+                Connection_130.Open();
                 SqlCommand cmd = new SqlCommand(sql, Connection_130);
                 SqlDataAdapter adapters = new SqlDataAdapter(cmd);
                 SqlCommandBuilder builder = new SqlCommandBuilder(adapters);
@@ -236,12 +234,11 @@ namespace ElveDor
         }
         public void Lay_bao_cao_xml()
         {
-            // Opened before the try block. The finally block closes it only when it is still open,
+            // The finally block closes it only when it is still open,
             // so each path leaves the shared connection closed.
-            Connection_130.Open();
-
             try
             {
+                Connection_130.Open();
                 // The two SUBSTRING chains assume 12-character yyyyMMddHHmm text. For example,
                 // 202103091530 is shown as 2021/03/09 15:30.
                 string sqlxml = @"
