@@ -82,6 +82,17 @@ namespace ElveDor.Tests
             Assert.Equal("checkin.xml", Scalar(cs, "SELECT FILE_NAME FROM XML_LIST WHERE LOAI_HS = 'CHECKIN'"));
         }
 
+        [Fact]
+        public void ShortCheckinFileIsStored()
+        {
+            string cs = StandIns.NewDatabase();
+            var dirs = Folders(cs);
+            File.WriteAllText(dirs["THU_MUC_CHECKIN_HIS"] + "ngan.xml", "<DS><TRANG_THAI_KCB><MA_LK>KCB0009</MA_LK></TRANG_THAI_KCB></DS>");
+            Run(new File_XML_To_DATABASE().dem_file);
+            Assert.Equal("ngan.xml", Scalar(cs, "SELECT FILE_NAME FROM XML_LIST WHERE MA_LK = 'KCB0009' AND LOAI_HS = 'CHECKIN'"));
+            Assert.True(File.Exists(Path.Combine(dirs["THU_MUC_CHECKIN_HIS"], "CHUA KIEM TRA", "ngan.xml")));
+        }
+
         // ---------- send ----------
 
         [Fact]

@@ -225,6 +225,71 @@ namespace ElveDor.Tests
         }
 
         [Fact]
+        public void BannedCareTypeIsReportedAndTheStoredDefaultBansNone()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO CAUHINH (nhom_tl, ten_cau_hinh, cau_hinh, vitri, Hide, loai_tl) VALUES (N'XML 01', 'MA_LOAI_KCB_CAM_SU_DUNG', '02;03', '09', '0', 'PhamMem')");
+                using (ChayHoSo(cs, "LK_CAM_02", "CHECKOUT", HoSo("XML1", TongHop("LK_CAM_02", "J02", "202612100800", "202612101000").Replace("<MA_LOAI_KCB>01<", "<MA_LOAI_KCB>02<"))))
+                    Assert.Contains("Mã loại KCB [02] Không cho phép", (string)Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_CAM_02"));
+                HamDungChung.ExecuteSqlCommand(cs, "UPDATE CAUHINH SET cau_hinh = '004' WHERE ten_cau_hinh = 'MA_LOAI_KCB_CAM_SU_DUNG'");   // the value CapNhat stores
+                StandIns.UseWorkingFolder(new SqlConnectionStringBuilder(cs).InitialCatalog);   // ChayHoSo takes config.sys from there
+                using (ChayHoSo(cs, "LK_CAM_04", "CHECKOUT", HoSo("XML1", TongHop("LK_CAM_04", "J02", "202612100800", "202612101000").Replace("<MA_LOAI_KCB>01<", "<MA_LOAI_KCB>04<"))))
+                    Assert.DoesNotContain("Không cho phép", (Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_CAM_04") as string) ?? "");
+            });
+        }
+
+        [Fact]
+        public void InsuranceCardErrorsAreRecordedWithTheClaim()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                var capNhat = System.Threading.Tasks.Task.Run(() => new CapNhat().Run());   // makes DS_THE_BHYT_CHECKIN
+                Assert.True(Pump(() => capNhat.IsCompleted, 120));
+                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO DS_THE_BHYT_CHECKIN (MA_LK, ketqua, sai_gioi) VALUES ('LK_THE_01', N'Thẻ hợp lệ', N'Sai giới tính')");
+                using (ChayHoSo(cs, "LK_THE_01", "CHECKOUT", HoSo("XML1", TongHop("LK_THE_01", "J02", "202612100800", "202612101000"))))
+                    Assert.True(Pump(() => (Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_THE_01") as string ?? "").Contains("Sai giới tính"), 30));
+            });
+        }
+
+        [Fact]
+        public void InpatientBedDaysAreCheckedWithoutSupplyRows()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                string maLk = "LK_GIUONG_01";
+                string xml3 = "<CHITIEU_CHITIET_DVKT_VTYT><DSACH_CHI_TIET_DVKT><CHI_TIET_DVKT><MA_LK>" + maLk + "</MA_LK><STT>1</STT><MA_DICH_VU>K01.1915</MA_DICH_VU>"
+                    + "<MA_VAT_TU></MA_VAT_TU><MA_NHOM>15</MA_NHOM><TEN_DICH_VU>Giường nội khoa</TEN_DICH_VU><DON_VI_TINH>ngày</DON_VI_TINH><PHAM_VI>1</PHAM_VI>"
+                    + "<SO_LUONG>2</SO_LUONG><DON_GIA_BV>100000</DON_GIA_BV><DON_GIA_BH>100000</DON_GIA_BH><TYLE_TT_DV>100</TYLE_TT_DV><TYLE_TT_BH>100</TYLE_TT_BH>"
+                    + "<THANH_TIEN_BV>200000</THANH_TIEN_BV><THANH_TIEN_BH>200000</THANH_TIEN_BH><MUC_HUONG>80</MUC_HUONG><MA_KHOA>K01</MA_KHOA><MA_GIUONG>G01</MA_GIUONG>"
+                    + "<MA_BAC_SI>BS01</MA_BAC_SI><NGUOI_THUC_HIEN>BS01</NGUOI_THUC_HIEN><MA_BENH>J02</MA_BENH><NGAY_YL>202612100800</NGAY_YL>"
+                    + "<NGAY_TH_YL>202612100800</NGAY_TH_YL><NGAY_KQ>202612101000</NGAY_KQ></CHI_TIET_DVKT></DSACH_CHI_TIET_DVKT></CHITIEU_CHITIET_DVKT_VTYT>";
+                using (ChayHoSo(cs, maLk, "CHECKOUT", HoSo("XML1", TongHop(maLk, "J02", "202612100800", "202612101000").Replace("<MA_LOAI_KCB>01<", "<MA_LOAI_KCB>03<"), "XML3", xml3)))
+                    Assert.True(Pump(() => (Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '3' AND @MA_LK <> ''", maLk) as string ?? "").Contains("chỉ được phép kê 01 ngày giường"), 30),
+                        Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '3' AND @MA_LK <> ''", maLk) as string);
+            });
+        }
+
+        [Fact]
+        public void ProgressNoteAfterDischargeIsReported()
+        {
+            OnUiThread(() =>
+            {
+                string cs = StandIns.NewDatabase();
+                string maLk = "LK_DBLS_01";
+                string xml5 = "<CHITIEU_CHITIET_DIENBIENLAMSANG><DSACH_CHI_TIET_DIEN_BIEN_BENH><CHI_TIET_DIEN_BIEN_BENH><MA_LK>" + maLk + "</MA_LK><STT>1</STT>"
+                    + "<DIEN_BIEN_LS>Ổn định</DIEN_BIEN_LS><THOI_DIEM_DBLS>202612111200</THOI_DIEM_DBLS><NGUOI_THUC_HIEN>BS01</NGUOI_THUC_HIEN>"
+                    + "</CHI_TIET_DIEN_BIEN_BENH></DSACH_CHI_TIET_DIEN_BIEN_BENH></CHITIEU_CHITIET_DIENBIENLAMSANG>";
+                using (ChayHoSo(cs, maLk, "CHECKOUT", HoSo("XML1", TongHop(maLk, "J02", "202612100800", "202612101000"), "XML5", xml5)))
+                    Assert.True(Pump(() => (Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '5' AND @MA_LK <> ''", maLk) as string ?? "").Contains("lớn hơn ngày ra viện"), 30),
+                        Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '5' AND @MA_LK <> ''", maLk) as string);
+            });
+        }
+
+        [Fact]
         public void CheckinRecordIsChecked()
         {
             OnUiThread(() =>
