@@ -1,7 +1,7 @@
 /*
  * Static helpers that share no state, so each call stands alone. One group works with SQL Server:
  * it checks whether a login opens a connection (the main connection string is built in
- * HamDungChung.2.cs from config.sys). Another group shapes Windows Forms controls. It adds a label with
+ * HamDungChung.HoSoVaDanhMuc.cs from config.sys). Another group shapes Windows Forms controls. It adds a label with
  * a text box to a panel, walks a control tree to bold captions, and forces every item of a checked
  * list box to checked. The rest read free physical memory through WMI and copy a file to a
  * timestamped name beside it, logging each outcome.

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ElveDor.Tests
 {
-    /// <summary>The forms the main form's menus open (issue 7), each doing its job against the stand-ins.</summary>
+    /// <summary>The forms the main form's menus open, each doing its job against the stand-ins.</summary>
     public class FormsTests
     {
         static T Find<T>(Control form, string name) where T : Control

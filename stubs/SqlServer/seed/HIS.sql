@@ -1,7 +1,7 @@
 -- Stand-in for the outside hospital information system's (HIS) database: only the tables and columns the program touches
 -- on its HIS connection (CAUHINH SERVER_HIS/DATA_HIS), with a few made-up rows (no real people).
--- Readers and writers: HamDungChung.2.cs XuatLaiXML_V6 (thanhtoanrv, xml130chocheckin <- dangky), XML_01_CHECKER.cs and
--- FIle_XML_To_DATABASE.cs (checkin_recall, or xml130chocheckin <- dangky when phien_ban_HIS = 6.0), Bao_Cao.cs (thanhtoanrv),
+-- Readers and writers: HamDungChung.HoSoVaDanhMuc.cs XuatLaiXML_V6 (thanhtoanrv, xml130chocheckin <- dangky), XML_01_CHECKER.cs and
+-- File_XML_To_DATABASE.cs (checkin_recall, or xml130chocheckin <- dangky when phien_ban_HIS = 6.0), Bao_Cao.cs (thanhtoanrv),
 -- Sua_HS_HIS.cs (dangky, and the fix-up statements it builds: raviennt, dalam, thanhtoanct, thanhtoan, dmchitietdichvu,
 -- dmdichvu, donthuoc, chandoankhambenh, khambenh, dmbenh, dangkynhapvien).
 
