@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace ElveDor
@@ -32,7 +33,7 @@ namespace ElveDor
         public Danh_Muc()
         {
             InitializeComponent();
-            cbo_loai_dm.Items.AddRange(new List<string>(Bang_danh_muc.Keys).ToArray());
+            cbo_loai_dm.Items.AddRange(Bang_danh_muc.Keys.ToArray());
         }
 
         private void Danh_Muc_Load(object sender, EventArgs e)

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 
@@ -38,7 +39,7 @@ namespace ElveDor
         public Danh_muc_130()
         {
             InitializeComponent();
-            cbo_danh_muc.Items.AddRange(new List<string>(Nguon_danh_muc.Keys).ToArray());
+            cbo_danh_muc.Items.AddRange(Nguon_danh_muc.Keys.ToArray());
         }
 
         private void Danh_muc_130_Load(object sender, EventArgs e)

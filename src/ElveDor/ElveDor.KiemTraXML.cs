@@ -238,7 +238,7 @@ namespace ElveDor
 
 
 
-                XuLyKiemTraXML($"XML1", lbl_run_xml1, connectionString_130,
+                XuLyKiemTraXML("XML1", lbl_run_xml1, connectionString_130,
                     () => {
                         var kt = new XML_01_CHECKER();
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;
@@ -247,7 +247,7 @@ namespace ElveDor
                         Task.Run(() => kt.Run());
                     }, "E4851201", "E406211001", "OK", "0", "DONE", ref sql2);
 
-                XuLyKiemTraXML($"XML2", lbl_run_xml2, connectionString_130,
+                XuLyKiemTraXML("XML2", lbl_run_xml2, connectionString_130,
                     () => {
                         var kt = new XML_02_CHECKER();
                         kt.BaoCaoTienDo += CapNhatTienDo_XML;

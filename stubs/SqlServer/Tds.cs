@@ -135,7 +135,7 @@ sealed class TdsSession
         s.Db = s.LoginDb = db.Name;
         packetSize = reqSize >= 512 && reqSize <= 32767 ? reqSize : 4096;
         w.EnvChange(1, db.Name, "master");
-        w.U8(0xE3); w.U16(1 + 1 + 5 + 1); w.U8(7); w.U8(5); w.Bytes(Collation); w.U8(0);
+        w.U8(0xE3); w.U16((ushort)(1 + 1 + Collation.Length + 1)); w.U8(7); w.U8((byte)Collation.Length); w.Bytes(Collation); w.U8(0);
         w.EnvChange(2, "us_english", "");
         var name = "Microsoft SQL Server";
         w.U8(0xAD); w.U16((ushort)(1 + 4 + 1 + name.Length * 2 + 4));
