@@ -14,195 +14,195 @@ namespace ObsaVio
         /// </summary>
         public void Kiem_tra_XML3_DV_18()
         {
-            int i = 0;
+            int so_dong_da_lam = 0;
             if (File.Exists(filePath_xml1))
             {
                 try
                 {
                     XDocument xDocument = XDocument.Load(filePath_xml3);
-                    IEnumerable<XElement> enumerable = xDocument.Descendants("CHI_TIET_DVKT");
-                    foreach (XElement item in enumerable)
+                    IEnumerable<XElement> dsChiTietDvkt = xDocument.Descendants("CHI_TIET_DVKT");
+                    foreach (XElement chiTiet in dsChiTietDvkt)
                     {
-                        string text = "T" + (So_dong_xml3 - i);
-                        GuiTienDo(text, "XML3");
-                        i++;
-                        int num = 0;
-                        string text2 = "";
-                        string text3 = "";
+                        string tien_do = "T" + (So_dong_xml3 - so_dong_da_lam);
+                        GuiTienDo(tien_do, "XML3");
+                        so_dong_da_lam++;
+                        int buoc = 0;
+                        string du_lieu_tham_chieu = "";
+                        string STTt = "";
                         try
                         {
                             if (HamDungChung.LenhDieuKhien.Lenh_XML3 == "STOP")
                             {
                                 break;
                             }
-                            text3 = (string)item.Element("STT") ?? "";
-                            string text4 = (string)item.Element("MA_LK") ?? "";
-                            MA_LK = text4;
-                            string text5 = (string)item.Element("MA_DICH_VU") ?? "";
-                            string text6 = (string)item.Element("MA_PTTT_QT") ?? "";
-                            string text7 = (string)item.Element("MA_VAT_TU") ?? "";
-                            string text8 = (string)item.Element("MA_NHOM") ?? "";
-                            string text9 = (string)item.Element("TEN_NHOM") ?? "";
-                            string text10 = (string)item.Element("GOI_VTYT") ?? "";
-                            string text11 = (string)item.Element("TEN_VAT_TU") ?? "";
-                            string text12 = (string)item.Element("TEN_DICH_VU") ?? "";
-                            string text13 = (string)item.Element("MA_XANG_DAU") ?? "";
-                            string text14 = (string)item.Element("DON_VI_TINH") ?? "";
-                            string text15 = (string)item.Element("PHAM_VI") ?? "";
-                            string text16 = (string)item.Element("SO_LUONG") ?? "";
-                            string text17 = (string)item.Element("DON_GIA_BV") ?? "";
-                            string text18 = (string)item.Element("DON_GIA_BH") ?? "";
-                            string text19 = (string)item.Element("TT_THAU") ?? "";
-                            string text20 = (string)item.Element("TYLE_TT_DV") ?? "";
-                            string text21 = (string)item.Element("TYLE_TT_BH") ?? "";
-                            string text22 = (string)item.Element("THANH_TIEN_BV") ?? "";
-                            string text23 = (string)item.Element("THANH_TIEN_BH") ?? "";
-                            string text24 = (string)item.Element("T_TRANTT") ?? "";
-                            string text25 = (string)item.Element("MUC_HUONG") ?? "";
-                            string text26 = (string)item.Element("T_NGUONKHAC_NSNN") ?? "";
-                            string text27 = (string)item.Element("T_NGUONKHAC_VTNN") ?? "";
-                            string text28 = (string)item.Element("T_NGUONKHAC_VTTN") ?? "";
-                            string text29 = (string)item.Element("T_NGUONKHAC_CL") ?? "";
-                            string text30 = (string)item.Element("T_NGUONKHAC") ?? "";
-                            string text31 = (string)item.Element("T_BNTT") ?? "";
-                            string text32 = (string)item.Element("T_BNCCT") ?? "";
-                            string text33 = (string)item.Element("T_BHTT") ?? "";
-                            string text34 = (string)item.Element("MA_KHOA") ?? "";
-                            string text35 = (string)item.Element("MA_GIUONG") ?? "";
-                            string text36 = (string)item.Element("MA_BAC_SI") ?? "";
-                            string text37 = (string)item.Element("NGUOI_THUC_HIEN") ?? "";
-                            string text38 = (string)item.Element("MA_BENH") ?? "";
-                            string text39 = (string)item.Element("MA_BENH_YHCT") ?? "";
-                            string text40 = (string)item.Element("NGAY_YL") ?? "";
-                            string text41 = (string)item.Element("NGAY_TH_YL") ?? "";
-                            string text42 = (string)item.Element("NGAY_KQ") ?? "";
-                            string text43 = (string)item.Element("MA_PTTT") ?? "";
-                            string text44 = (string)item.Element("VET_THUONG_TP") ?? "";
-                            string text45 = (string)item.Element("PP_VO_CAM") ?? "";
-                            string text46 = (string)item.Element("VI_TRI_TH_DVKT") ?? "";
-                            string text47 = (string)item.Element("MA_MAY") ?? "";
-                            string text48 = (string)item.Element("MA_HIEU_SP") ?? "";
-                            string text49 = (string)item.Element("TAI_SU_DUNG") ?? "";
+                            STTt = (string)chiTiet.Element("STT") ?? "";
+                            string MA_LKt = (string)chiTiet.Element("MA_LK") ?? "";
+                            MA_LK = MA_LKt;
+                            string MA_DICH_VU = (string)chiTiet.Element("MA_DICH_VU") ?? "";
+                            string MA_PTTT_QT = (string)chiTiet.Element("MA_PTTT_QT") ?? "";
+                            string MA_VAT_TU = (string)chiTiet.Element("MA_VAT_TU") ?? "";
+                            string MA_NHOM = (string)chiTiet.Element("MA_NHOM") ?? "";
+                            string TEN_NHOM = (string)chiTiet.Element("TEN_NHOM") ?? "";
+                            string GOI_VTYT = (string)chiTiet.Element("GOI_VTYT") ?? "";
+                            string TEN_VAT_TU = (string)chiTiet.Element("TEN_VAT_TU") ?? "";
+                            string TEN_DICH_VU = (string)chiTiet.Element("TEN_DICH_VU") ?? "";
+                            string MA_XANG_DAU = (string)chiTiet.Element("MA_XANG_DAU") ?? "";
+                            string DON_VI_TINH = (string)chiTiet.Element("DON_VI_TINH") ?? "";
+                            string PHAM_VI = (string)chiTiet.Element("PHAM_VI") ?? "";
+                            string SO_LUONG = (string)chiTiet.Element("SO_LUONG") ?? "";
+                            string DON_GIA_BV = (string)chiTiet.Element("DON_GIA_BV") ?? "";
+                            string DON_GIA_BH = (string)chiTiet.Element("DON_GIA_BH") ?? "";
+                            string TT_THAU = (string)chiTiet.Element("TT_THAU") ?? "";
+                            string TYLE_TT_DV = (string)chiTiet.Element("TYLE_TT_DV") ?? "";
+                            string TYLE_TT_BH = (string)chiTiet.Element("TYLE_TT_BH") ?? "";
+                            string THANH_TIEN_BV = (string)chiTiet.Element("THANH_TIEN_BV") ?? "";
+                            string THANH_TIEN_BH = (string)chiTiet.Element("THANH_TIEN_BH") ?? "";
+                            string T_TRANTT = (string)chiTiet.Element("T_TRANTT") ?? "";
+                            string MUC_HUONG = (string)chiTiet.Element("MUC_HUONG") ?? "";
+                            string T_NGUONKHAC_NSNN = (string)chiTiet.Element("T_NGUONKHAC_NSNN") ?? "";
+                            string T_NGUONKHAC_VTNN = (string)chiTiet.Element("T_NGUONKHAC_VTNN") ?? "";
+                            string T_NGUONKHAC_VTTN = (string)chiTiet.Element("T_NGUONKHAC_VTTN") ?? "";
+                            string T_NGUONKHAC_CL = (string)chiTiet.Element("T_NGUONKHAC_CL") ?? "";
+                            string T_NGUONKHAC = (string)chiTiet.Element("T_NGUONKHAC") ?? "";
+                            string T_BNTT = (string)chiTiet.Element("T_BNTT") ?? "";
+                            string T_BNCCT = (string)chiTiet.Element("T_BNCCT") ?? "";
+                            string T_BHTT = (string)chiTiet.Element("T_BHTT") ?? "";
+                            string MA_KHOA = (string)chiTiet.Element("MA_KHOA") ?? "";
+                            string MA_GIUONG = (string)chiTiet.Element("MA_GIUONG") ?? "";
+                            string MA_BAC_SI = (string)chiTiet.Element("MA_BAC_SI") ?? "";
+                            string NGUOI_THUC_HIEN = (string)chiTiet.Element("NGUOI_THUC_HIEN") ?? "";
+                            string MA_BENH = (string)chiTiet.Element("MA_BENH") ?? "";
+                            string MA_BENH_YHCT = (string)chiTiet.Element("MA_BENH_YHCT") ?? "";
+                            string NGAY_YL = (string)chiTiet.Element("NGAY_YL") ?? "";
+                            string NGAY_TH_YL = (string)chiTiet.Element("NGAY_TH_YL") ?? "";
+                            string NGAY_KQ = (string)chiTiet.Element("NGAY_KQ") ?? "";
+                            string MA_PTTT = (string)chiTiet.Element("MA_PTTT") ?? "";
+                            string VET_THUONG_TP = (string)chiTiet.Element("VET_THUONG_TP") ?? "";
+                            string PP_VO_CAM = (string)chiTiet.Element("PP_VO_CAM") ?? "";
+                            string VI_TRI_TH_DVKT = (string)chiTiet.Element("VI_TRI_TH_DVKT") ?? "";
+                            string MA_MAY = (string)chiTiet.Element("MA_MAY") ?? "";
+                            string MA_HIEU_SP = (string)chiTiet.Element("MA_HIEU_SP") ?? "";
+                            string TAI_SU_DUNG = (string)chiTiet.Element("TAI_SU_DUNG") ?? "";
                             try
                             {
-                                if (!(text8 == "18"))
+                                if (!(MA_NHOM == "18"))
                                 {
                                     continue;
                                 }
-                                THEM_PHAN_LOAI_DV(text5, text12, text8);
-                                if (text41 != "")
+                                THEM_PHAN_LOAI_DV(MA_DICH_VU, TEN_DICH_VU, MA_NHOM);
+                                if (NGAY_TH_YL != "")
                                 {
-                                    Kiem_Tra_CCHN(text5, text36, text12, int.Parse(text3), "BS chỉ định", text3, text41, text8);
+                                    Kiem_Tra_CCHN(MA_DICH_VU, MA_BAC_SI, TEN_DICH_VU, int.Parse(STTt), "BS chỉ định", STTt, NGAY_TH_YL, MA_NHOM);
                                 }
-                                Kiem_tra_nghi_lam(text3, text37, text36, text40, text41, text5, text12, text11);
-                                BS_CHI_DINH(text3, text40, text36, text5, text12, text11, text8);
-                                if (text5 != "")
+                                Kiem_tra_nghi_lam(STTt, NGUOI_THUC_HIEN, MA_BAC_SI, NGAY_YL, NGAY_TH_YL, MA_DICH_VU, TEN_DICH_VU, TEN_VAT_TU);
+                                BS_CHI_DINH(STTt, NGAY_YL, MA_BAC_SI, MA_DICH_VU, TEN_DICH_VU, TEN_VAT_TU, MA_NHOM);
+                                if (MA_DICH_VU != "")
                                 {
-                                    string text50 = text5.Substring(0, 2);
-                                    if (text50 == "03")
+                                    string dau_ma_dv = MA_DICH_VU.Substring(0, 2);
+                                    if (dau_ma_dv == "03")
                                     {
-                                        string text51 = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(text5, "CHO_PHEP_NGUOI_LON");
-                                        if (text51 != "1")
+                                        string CHO_PHEP_NGUOI_LON = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "CHO_PHEP_NGUOI_LON");
+                                        if (CHO_PHEP_NGUOI_LON != "1")
                                         {
-                                            int num2 = int.Parse(NGAY_SINH_BN.Substring(0, 4));
-                                            int num3 = int.Parse(DateTime.Now.ToString("yyyy"));
-                                            int tuoi = num3 - num2;
-                                            if (NGAY_SINH_BN.Length >= 8 && text40.Length >= 8)
+                                            int nam_sinh = int.Parse(NGAY_SINH_BN.Substring(0, 4));
+                                            int nam_hien_tai = int.Parse(DateTime.Now.ToString("yyyy"));
+                                            int tuoi = nam_hien_tai - nam_sinh;
+                                            if (NGAY_SINH_BN.Length >= 8 && NGAY_YL.Length >= 8)
                                             {
-                                                tuoi = (int.Parse(text40.Substring(0, 8)) - int.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
+                                                tuoi = (int.Parse(NGAY_YL.Substring(0, 8)) - int.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
                                             }
                                             if (tuoi >= 16)
                                             {
-                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + num2.ToString() + ") ";
+                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + nam_sinh.ToString() + ") ";
                                                 so_loi_xml3++;
                                             }
                                         }
                                     }
                                 }
-                                float num5 = float.Parse(text16, CultureInfo.InvariantCulture);
-                                if (num5 > 1f && text8 != "14" && text8 != "15" && text8 != "16" && text8 != "18")
+                                float so_luong = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
+                                if (so_luong > 1f && MA_NHOM != "14" && MA_NHOM != "15" && MA_NHOM != "16" && MA_NHOM != "18")
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], Có số lượng (" + num5.ToString() + ") > 1";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], Có số lượng (" + so_luong.ToString() + ") > 1";
                                     so_loi_xml3++;
                                 }
-                                if (double.Parse(text40) < double.Parse(NGAY_VAO_XML01))
+                                if (double.Parse(NGAY_YL) < double.Parse(NGAY_VAO_XML01))
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], Ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(text40) + "] trước ngày vào";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], Ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] trước ngày vào";
                                     so_loi_xml3++;
                                 }
-                                if (!(text35 == "") && text35.Length != 4)
+                                if (!(MA_GIUONG == "") && MA_GIUONG.Length != 4)
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] MA_GIUONG [" + text35 + "] Sai định dạng";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] MA_GIUONG [" + MA_GIUONG + "] Sai định dạng";
                                     so_loi_xml3++;
                                 }
-                                if (text5.Length > 12)
+                                if (MA_DICH_VU.Length > 12)
                                 {
-                                    text5 = text5.Substring(0, 12);
+                                    MA_DICH_VU = MA_DICH_VU.Substring(0, 12);
                                 }
-                                string text52 = LAY_MA_NHOM_5937(text5).Result;
-                                if (text52 != text8 && text8 != "12" && text8 != "13" && text8 != "14" && text8 != "15")
+                                string MA_NHOM_5937 = LAY_MA_NHOM_5937(MA_DICH_VU).Result;
+                                if (MA_NHOM_5937 != MA_NHOM && MA_NHOM != "12" && MA_NHOM != "13" && MA_NHOM != "14" && MA_NHOM != "15")
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "], ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] kê sai mã nhóm 5937 [XML = " + text8 + " - " + HamDungChung.GetTenNhomBySTT(text8) + ", Mã nhóm 5937 = " + text52 + " - " + HamDungChung.GetTenNhomBySTT(text52) + "]";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] kê sai mã nhóm 5937 [XML = " + MA_NHOM + " - " + HamDungChung.GetTenNhomBySTT(MA_NHOM) + ", Mã nhóm 5937 = " + MA_NHOM_5937 + " - " + HamDungChung.GetTenNhomBySTT(MA_NHOM_5937) + "]";
                                     so_loi_xml3++;
                                 }
-                                string text53 = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(text5, "MA_BENH_YEU_CAU");
-                                if (text53 != "")
+                                string MA_BENH_YEU_CAU = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "MA_BENH_YEU_CAU");
+                                if (MA_BENH_YEU_CAU != "")
                                 {
-                                    int num6 = 0;
-                                    int num7 = 0;
-                                    if (text53.IndexOf(";") != -1)
+                                    int dem_yeu_cau = 0;
+                                    int so_dau_cham_phay = 0;
+                                    if (MA_BENH_YEU_CAU.IndexOf(";") != -1)
                                     {
-                                        char c = ';';
-                                        string[] array = text53.Split(';');
-                                        string text54 = text53;
-                                        foreach (char c2 in text54)
+                                        char dau_cham_phay = ';';
+                                        string[] ds_ma_benh_yeu_cau = MA_BENH_YEU_CAU.Split(';');
+                                        string chuoi_dem = MA_BENH_YEU_CAU;
+                                        foreach (char ky_tu in chuoi_dem)
                                         {
-                                            if (c2 == c)
+                                            if (ky_tu == dau_cham_phay)
                                             {
-                                                num7++;
+                                                so_dau_cham_phay++;
                                             }
                                         }
-                                        array = text53.Split(';');
+                                        ds_ma_benh_yeu_cau = MA_BENH_YEU_CAU.Split(';');
                                         int j = 0;
-                                        for (; j <= num7; j++)
+                                        for (; j <= so_dau_cham_phay; j++)
                                         {
                                             try
                                             {
-                                                string text55 = "";
+                                                string ma_benh_yeu_cau = "";
                                                 try
                                                 {
-                                                    text55 = array[j];
-                                                    if (text55 != "" && text38.IndexOf(text55) != -1)
+                                                    ma_benh_yeu_cau = ds_ma_benh_yeu_cau[j];
+                                                    if (ma_benh_yeu_cau != "" && MA_BENH.IndexOf(ma_benh_yeu_cau) != -1)
                                                     {
-                                                        num6++;
+                                                        dem_yeu_cau++;
                                                     }
                                                 }
                                                 catch (Exception exception)
                                                 {
-                                                    Thong_bao(text4 + " - ROW=" + text3 + " - " + exception.Message + "\r\n" + exception.StackTrace, "Mã lỗi E48242152:" + text3 + "[" + num7 + " - " + text38 + "]");
+                                                    Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + exception.Message + "\r\n" + exception.StackTrace, "Mã lỗi E48242152:" + STTt + "[" + so_dau_cham_phay + " - " + MA_BENH + "]");
                                                 }
                                             }
                                             catch (Exception exception2)
                                             {
-                                                Thong_bao(text4 + " - ROW=" + text3 + " - " + exception2.Message + "\r\n" + exception2.StackTrace, "Mã lỗi E48242153:" + text3 + "[" + num7 + " - " + text38 + "]");
+                                                Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + exception2.Message + "\r\n" + exception2.StackTrace, "Mã lỗi E48242153:" + STTt + "[" + so_dau_cham_phay + " - " + MA_BENH + "]");
                                             }
                                         }
                                     }
-                                    else if (text38.IndexOf(text53) != -1)
+                                    else if (MA_BENH.IndexOf(MA_BENH_YEU_CAU) != -1)
                                     {
-                                        num6++;
+                                        dem_yeu_cau++;
                                     }
-                                    if (num6 == 0)
+                                    if (dem_yeu_cau == 0)
                                     {
-                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "] không có mã bệnh yêu cầu [" + text53 + "]";
+                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] không có mã bệnh yêu cầu [" + MA_BENH_YEU_CAU + "]";
                                         so_loi_xml3++;
                                     }
                                 }
                                 if (BAT_LOI_AX_DICHVU == "1")
                                 {
-                                    if (text12.IndexOf("[") != -1)
+                                    if (TEN_DICH_VU.IndexOf("[") != -1)
                                     {
-                                        text12 = text12.TrimEnd().TrimStart();
+                                        TEN_DICH_VU = TEN_DICH_VU.TrimEnd().TrimStart();
                                     }
                                     string cmdText = "SELECT * FROM DM_DICH_VU_AX WHERE MA_DICH_VU = @MA_DICH_VU AND (TEN_DICH_VU = @TEN_DICH_VU OR TEN_TT23 = @TEN_DICH_VU) AND (DON_GIA LIKE @DON_GIA OR DON_GIA_01 LIKE @DON_GIA OR DON_GIA_02 LIKE @DON_GIA OR GIA_TT23 LIKE @DON_GIA)";
                                     if (int.Parse(NGAY_VAO_XML01.Substring(0, 8)) >= int.Parse(Ngay_Ap_Gia_Dich_Vu))
@@ -212,9 +212,9 @@ namespace ObsaVio
                                     using (SqlConnection sqlConnection = new SqlConnection(connectionString_130))
                                     {
                                         SqlCommand sqlCommand = new SqlCommand(cmdText, sqlConnection);
-                                        sqlCommand.Parameters.AddWithValue("@MA_DICH_VU", text5);
-                                        sqlCommand.Parameters.AddWithValue("@TEN_DICH_VU", text12);
-                                        sqlCommand.Parameters.AddWithValue("@DON_GIA", "%" + text18.Replace(".000", "") + "%");
+                                        sqlCommand.Parameters.AddWithValue("@MA_DICH_VU", MA_DICH_VU);
+                                        sqlCommand.Parameters.AddWithValue("@TEN_DICH_VU", TEN_DICH_VU);
+                                        sqlCommand.Parameters.AddWithValue("@DON_GIA", "%" + DON_GIA_BH.Replace(".000", "") + "%");
                                         sqlConnection.Open();
                                         try
                                         {
@@ -222,52 +222,52 @@ namespace ObsaVio
                                             if (!sqlDataReader.Read())
                                             {
                                                 save_loi_phan_mem(cmdText);
-                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + " - " + text18 + "] chưa ánh xạ";
+                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] chưa ánh xạ";
                                                 so_loi_xml3++;
                                             }
                                             else
                                             {
                                                 if (int.Parse(NGAY_VAO_XML01.Substring(0, 8)) >= int.Parse(Ngay_Ap_Gia_Dich_Vu))
                                                 {
-                                                    string text56 = sqlDataReader[COT_TEN_DICH_VU].ToString();
-                                                    if (text56 != text12)
+                                                    string ten_dich_vu_dm = sqlDataReader[COT_TEN_DICH_VU].ToString();
+                                                    if (ten_dich_vu_dm != TEN_DICH_VU)
                                                     {
-                                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "] Tên dịch vụ không đúng với danh mục dịch vụ đã ánh xạ [" + text56 + "]";
+                                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] Tên dịch vụ không đúng với danh mục dịch vụ đã ánh xạ [" + ten_dich_vu_dm + "]";
                                                         so_loi_xml3++;
                                                     }
                                                 }
-                                                string text57 = sqlDataReader["DON_GIA"].ToString();
-                                                if (double.TryParse(text57, NumberStyles.Any, CultureInfo.InvariantCulture, out var result) && double.TryParse(text18, NumberStyles.Any, CultureInfo.InvariantCulture, out var result2))
+                                                string don_gia_dm = sqlDataReader["DON_GIA"].ToString();
+                                                if (double.TryParse(don_gia_dm, NumberStyles.Any, CultureInfo.InvariantCulture, out var don_gia_dm_so) && double.TryParse(DON_GIA_BH, NumberStyles.Any, CultureInfo.InvariantCulture, out var don_gia_xml_so))
                                                 {
-                                                    result = Math.Round(result, 3);
-                                                    result2 = Math.Round(result2, 3);
-                                                    if (result != result2)
+                                                    don_gia_dm_so = Math.Round(don_gia_dm_so, 3);
+                                                    don_gia_xml_so = Math.Round(don_gia_xml_so, 3);
+                                                    if (don_gia_dm_so != don_gia_xml_so)
                                                     {
-                                                        string text58 = sqlDataReader[COT_GIA_DICH_VU].ToString();
-                                                        if (text58 == "")
+                                                        string gia_cot_cau_hinh = sqlDataReader[COT_GIA_DICH_VU].ToString();
+                                                        if (gia_cot_cau_hinh == "")
                                                         {
-                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + " DON_GIA_DM = " + text57 + ",DON_GIA_XML = " + text18 + "] chưa nhập " + COT_GIA_DICH_VU + " trong danh mục dịch vụ đã ánh xạ";
+                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " DON_GIA_DM = " + don_gia_dm + ",DON_GIA_XML = " + DON_GIA_BH + "] chưa nhập " + COT_GIA_DICH_VU + " trong danh mục dịch vụ đã ánh xạ";
                                                             so_loi_xml3++;
                                                         }
                                                         else
                                                         {
-                                                            result = Math.Round(double.Parse(text58.Replace(",", "."), CultureInfo.InvariantCulture), 3);
-                                                            result2 = Math.Round(double.Parse(text18, CultureInfo.InvariantCulture), 3);
-                                                            if (result != result2)
+                                                            don_gia_dm_so = Math.Round(double.Parse(gia_cot_cau_hinh.Replace(",", "."), CultureInfo.InvariantCulture), 3);
+                                                            don_gia_xml_so = Math.Round(double.Parse(DON_GIA_BH, CultureInfo.InvariantCulture), 3);
+                                                            if (don_gia_dm_so != don_gia_xml_so)
                                                             {
-                                                                string text59 = sqlDataReader["DON_GIA_01"].ToString();
+                                                                string don_gia_01 = sqlDataReader["DON_GIA_01"].ToString();
                                                                 save_loi_phan_mem(cmdText);
-                                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + " - " + text18 + "] chưa ánh xạ ĐG: " + text58;
+                                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] chưa ánh xạ ĐG: " + gia_cot_cau_hinh;
                                                                 so_loi_xml3++;
-                                                                if (text59 == "")
+                                                                if (don_gia_01 == "")
                                                                 {
-                                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "] chưa nhập DON_GIA_02 trong danh mục dịch vụ đã ánh xạ";
+                                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] chưa nhập DON_GIA_02 trong danh mục dịch vụ đã ánh xạ";
                                                                     so_loi_xml3++;
                                                                 }
-                                                                else if (!(double.TryParse(text59.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out var gia01) && Math.Round(gia01, 3) == result2))
+                                                                else if (!(double.TryParse(don_gia_01.Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out var gia01) && Math.Round(gia01, 3) == don_gia_xml_so))
                                                                 {
                                                                     save_loi_phan_mem(cmdText);
-                                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + " - " + text18 + "] Chưa ánh xạ ĐG1";
+                                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] Chưa ánh xạ ĐG1";
                                                                     so_loi_xml3++;
                                                                 }
                                                             }
@@ -282,107 +282,107 @@ namespace ObsaVio
                                         }
                                     }
                                 }
-                                if ((text8 == "1" || text8 == "2" || text8 == "3" || text8 == "8" || text8 == "18") && text37 == "")
+                                if ((MA_NHOM == "1" || MA_NHOM == "2" || MA_NHOM == "3" || MA_NHOM == "8" || MA_NHOM == "18") && NGUOI_THUC_HIEN == "")
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT: " + text3 + " - NGUOI_THUC_HIEN Dịch vụ: [" + text12 + "] Ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] trống khi mã nhóm = 1,2,3,8,18 [" + text9 + "]";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT: " + STTt + " - NGUOI_THUC_HIEN Dịch vụ: [" + TEN_DICH_VU + "] Ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] trống khi mã nhóm = 1,2,3,8,18 [" + TEN_NHOM + "]";
                                     so_loi_xml3++;
                                 }
-                                if (text33 == "0")
+                                if (T_BHTT == "0")
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + HamDungChung.chuyen_doi_ngay(text40) + " [" + text12 + text11 + "] có chi phí BHTT = 0";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + HamDungChung.chuyen_doi_ngay(NGAY_YL) + " [" + TEN_DICH_VU + TEN_VAT_TU + "] có chi phí BHTT = 0";
                                     so_loi_xml3++;
                                 }
-                                if ((text8 == "1" || text8 == "2" || text8 == "3" || text8 == "8" || text8 == "15" || text8 == "18") && !(text40 == ""))
+                                if ((MA_NHOM == "1" || MA_NHOM == "2" || MA_NHOM == "3" || MA_NHOM == "8" || MA_NHOM == "15" || MA_NHOM == "18") && !(NGAY_YL == ""))
                                 {
                                     try
                                     {
-                                        num = 1;
-                                        text2 = text40;
-                                        string text60 = DateTime.ParseExact(text40, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
+                                        buoc = 1;
+                                        du_lieu_tham_chieu = NGAY_YL;
+                                        string ngay_yl_hien_thi = DateTime.ParseExact(NGAY_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
                                         try
                                         {
-                                            double num8 = double.Parse(text40);
-                                            if (text42 != "")
+                                            double ngay_yl_so = double.Parse(NGAY_YL);
+                                            if (NGAY_KQ != "")
                                             {
-                                                double num9 = double.Parse(text42);
-                                                if (num8 > num9)
+                                                double ngay_kq_so = double.Parse(NGAY_KQ);
+                                                if (ngay_yl_so > ngay_kq_so)
                                                 {
-                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " Dịch vụ [" + text5 + " - " + text12 + "] ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(text40) + "] lớn hơn ngày kết quả[" + HamDungChung.chuyen_doi_ngay(text42) + "]";
+                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] lớn hơn ngày kết quả[" + HamDungChung.chuyen_doi_ngay(NGAY_KQ) + "]";
                                                     so_loi_xml3++;
                                                 }
                                             }
-                                            if (text41 != "")
+                                            if (NGAY_TH_YL != "")
                                             {
-                                                double num10 = double.Parse(text41);
-                                                num = 2;
-                                                string text61 = DateTime.ParseExact(text41, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
-                                                if (num8 > num10)
+                                                double ngay_th_yl_so = double.Parse(NGAY_TH_YL);
+                                                buoc = 2;
+                                                string ngay_th_yl_hien_thi = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
+                                                if (ngay_yl_so > ngay_th_yl_so)
                                                 {
-                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + text5 + " - " + text12 + "  Ngày y lệnh [" + text60 + "] lớn hơn ngày thực hiện y lệnh [" + text61 + "]";
+                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + MA_DICH_VU + " - " + TEN_DICH_VU + "  Ngày y lệnh [" + ngay_yl_hien_thi + "] lớn hơn ngày thực hiện y lệnh [" + ngay_th_yl_hien_thi + "]";
                                                     so_loi_xml3++;
                                                 }
-                                                if (text42 != "")
+                                                if (NGAY_KQ != "")
                                                 {
-                                                    num = 3;
-                                                    string text62 = DateTime.ParseExact(text42, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
-                                                    double num11 = double.Parse(text42);
-                                                    if (text41.Substring(0, 8) != text42.Substring(0, 8))
+                                                    buoc = 3;
+                                                    string ngay_kq_hien_thi = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
+                                                    double ngay_kq_so = double.Parse(NGAY_KQ);
+                                                    if (NGAY_TH_YL.Substring(0, 8) != NGAY_KQ.Substring(0, 8))
                                                     {
-                                                        DateTime d = DateTime.ParseExact(text41, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                        num = 5;
-                                                        DateTime dateTime = DateTime.ParseExact(text42, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                        TimeSpan timeSpan = dateTime - d;
-                                                        int num12 = 0;
+                                                        DateTime thoi_diem_th_yl = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                        buoc = 5;
+                                                        DateTime thoi_diem_kq = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                        TimeSpan khoang_thoi_gian = thoi_diem_kq - thoi_diem_th_yl;
+                                                        int so_phut = 0;
                                                         try
                                                         {
-                                                            num12 = (int)timeSpan.TotalMinutes;
+                                                            so_phut = (int)khoang_thoi_gian.TotalMinutes;
                                                         }
                                                         catch
                                                         {
                                                             HamDungChung.ShowE("Lỗi 766347");
                                                         }
-                                                        string text63 = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(text5, "LAM_DAI_NGAY");
-                                                        if (text63 != "1" && num12 > 480)
+                                                        string LAM_DAI_NGAY = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "LAM_DAI_NGAY");
+                                                        if (LAM_DAI_NGAY != "1" && so_phut > 480)
                                                         {
-                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + text5 + " - " + text12 + "  Ngày thực hiện y lệnh [" + HamDungChung.chuyen_doi_ngay(text41) + "] khác ngày lập kết quả [" + HamDungChung.chuyen_doi_ngay(text42) + "]" + num12 + " phút";
+                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + MA_DICH_VU + " - " + TEN_DICH_VU + "  Ngày thực hiện y lệnh [" + HamDungChung.chuyen_doi_ngay(NGAY_TH_YL) + "] khác ngày lập kết quả [" + HamDungChung.chuyen_doi_ngay(NGAY_KQ) + "]" + so_phut + " phút";
                                                             so_loi_xml3++;
                                                         }
                                                     }
-                                                    if (num10 > num11)
+                                                    if (ngay_th_yl_so > ngay_kq_so)
                                                     {
-                                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + text5 + " - " + text12 + "  Ngày thực hiện y lệnh [" + text61 + "] lớn hơn ngày lập kết quả [" + text62 + "]";
+                                                        loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + MA_DICH_VU + " - " + TEN_DICH_VU + "  Ngày thực hiện y lệnh [" + ngay_th_yl_hien_thi + "] lớn hơn ngày lập kết quả [" + ngay_kq_hien_thi + "]";
                                                         so_loi_xml3++;
                                                     }
-                                                    if (text8 != "1")
+                                                    if (MA_NHOM != "1")
                                                     {
-                                                        Kiem_Tra_Dong_Thoi(text41, text42, text3, text12, text5, text37);
+                                                        Kiem_Tra_Dong_Thoi(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, MA_DICH_VU, NGUOI_THUC_HIEN);
                                                     }
-                                                    string text64 = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(text5, "THOI_GIAN_LAM");
+                                                    string THOI_GIAN_LAM = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "THOI_GIAN_LAM");
                                                     try
                                                     {
-                                                        int num13 = int.Parse(text64);
-                                                        num = 6;
-                                                        DateTime dateTime2 = DateTime.ParseExact(text41, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                        num = 7;
-                                                        DateTime dateTime3 = DateTime.ParseExact(text42, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                        int num14 = 0;
-                                                        TimeSpan timeSpan2 = dateTime3 - dateTime2;
+                                                        int thoi_gian_lam_so = int.Parse(THOI_GIAN_LAM);
+                                                        buoc = 6;
+                                                        DateTime thoi_diem_th_yl = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                        buoc = 7;
+                                                        DateTime thoi_diem_kq = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                        int so_phut_lam = 0;
+                                                        TimeSpan khoang_thoi_gian = thoi_diem_kq - thoi_diem_th_yl;
                                                         try
                                                         {
-                                                            num14 = (int)timeSpan2.TotalMinutes + 1;
+                                                            so_phut_lam = (int)khoang_thoi_gian.TotalMinutes + 1;
                                                         }
                                                         catch
                                                         {
                                                             HamDungChung.ShowE("Lỗi 766347");
                                                         }
-                                                        if (num14 > num13 * 3)
+                                                        if (so_phut_lam > thoi_gian_lam_so * 3)
                                                         {
-                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + text5 + " - " + text12 + "  Ngày thực hiện y lệnh [" + text61 + "] đến ngày lập kết quả [" + text62 + "] có về hơi dài";
+                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + MA_DICH_VU + " - " + TEN_DICH_VU + "  Ngày thực hiện y lệnh [" + ngay_th_yl_hien_thi + "] đến ngày lập kết quả [" + ngay_kq_hien_thi + "] có về hơi dài";
                                                             so_loi_xml3++;
                                                         }
-                                                        if (num14 < num13)
+                                                        if (so_phut_lam < thoi_gian_lam_so)
                                                         {
-                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + text3 + " - " + text5 + " - " + text12 + "  Ngày thực hiện y lệnh [" + text61 + "] đến ngày lập kết quả [" + text62 + "] có về hơi ít (" + num14 + " phút)";
+                                                            loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT " + STTt + " - " + MA_DICH_VU + " - " + TEN_DICH_VU + "  Ngày thực hiện y lệnh [" + ngay_th_yl_hien_thi + "] đến ngày lập kết quả [" + ngay_kq_hien_thi + "] có về hơi ít (" + so_phut_lam + " phút)";
                                                             so_loi_xml3++;
                                                         }
                                                     }
@@ -392,126 +392,126 @@ namespace ObsaVio
                                                 }
                                                 else
                                                 {
-                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT: " + text3 + " NGAY_KQ Dịch vụ: [" + text12 + "] Ngày [" + HamDungChung.chuyen_doi_ngay(text40) + "] trống khi mã nhóm = 1,2,3,8,18 [" + text9 + "]\r\n";
+                                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "STT: " + STTt + " NGAY_KQ Dịch vụ: [" + TEN_DICH_VU + "] Ngày [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] trống khi mã nhóm = 1,2,3,8,18 [" + TEN_NHOM + "]\r\n";
                                                     so_loi_xml3++;
                                                 }
                                             }
-                                            else if (NGAY_TH_YL_GIUONG == "1" && text8 != "13")
+                                            else if (NGAY_TH_YL_GIUONG == "1" && MA_NHOM != "13")
                                             {
-                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + HamDungChung.chuyen_doi_ngay(text40) + " NGAY_TH_YL dịch vụ trống khi mã nhóm là: " + text8 + " - " + text9 + " (" + text3 + ")";
+                                                loi_dich_vu = loi_dich_vu + xuong_dong_tab + HamDungChung.chuyen_doi_ngay(NGAY_YL) + " NGAY_TH_YL dịch vụ trống khi mã nhóm là: " + MA_NHOM + " - " + TEN_NHOM + " (" + STTt + ")";
                                                 so_loi_xml3++;
                                             }
                                         }
                                         catch (Exception ex2)
                                         {
-                                            Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex2.Message + "\r\n" + ex2.StackTrace, "Mã lỗi E4862131");
+                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex2.Message + "\r\n" + ex2.StackTrace, "Mã lỗi E4862131");
                                         }
                                         try
                                         {
-                                            if (text37.IndexOf(";") != -1)
+                                            if (NGUOI_THUC_HIEN.IndexOf(";") != -1)
                                             {
-                                                int num15 = 0;
-                                                char c3 = ';';
-                                                string[] array2 = text37.Split(';');
-                                                string text65 = text37;
-                                                foreach (char c4 in text65)
+                                                int so_dau_cham_phay_nth = 0;
+                                                char dau_cham_phay_nth = ';';
+                                                string[] ds_nguoi_thuc_hien = NGUOI_THUC_HIEN.Split(';');
+                                                string chuoi_dem_nth = NGUOI_THUC_HIEN;
+                                                foreach (char ky_tu_nth in chuoi_dem_nth)
                                                 {
-                                                    if (c4 == c3)
+                                                    if (ky_tu_nth == dau_cham_phay_nth)
                                                     {
-                                                        num15++;
+                                                        so_dau_cham_phay_nth++;
                                                     }
                                                 }
-                                                if (CHI_BAT_TRUNG_THEO_NHOM == "1" && text8 != "1" && text8 != "15")
+                                                if (CHI_BAT_TRUNG_THEO_NHOM == "1" && MA_NHOM != "1" && MA_NHOM != "15")
                                                 {
-                                                    Kiem_Tra_Trung_Gio(text41, text42, text3, text12, text37, MA_LK, text5, text8);
+                                                    Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, NGUOI_THUC_HIEN, MA_LK, MA_DICH_VU, MA_NHOM);
                                                 }
-                                                array2 = text37.Split(';');
+                                                ds_nguoi_thuc_hien = NGUOI_THUC_HIEN.Split(';');
                                                 int k = 0;
-                                                for (; k <= num15; k++)
+                                                for (; k <= so_dau_cham_phay_nth; k++)
                                                 {
                                                     try
                                                     {
-                                                        string text66 = "";
+                                                        string mot_nguoi_thuc_hien = "";
                                                         try
                                                         {
-                                                            text66 = array2[k];
+                                                            mot_nguoi_thuc_hien = ds_nguoi_thuc_hien[k];
                                                         }
                                                         catch (Exception ex3)
                                                         {
-                                                            Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex3.Message + "\r\n" + ex3.StackTrace, "Mã lỗi E407072206:" + text3 + "[" + num15 + " - " + text37 + "]");
+                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex3.Message + "\r\n" + ex3.StackTrace, "Mã lỗi E407072206:" + STTt + "[" + so_dau_cham_phay_nth + " - " + NGUOI_THUC_HIEN + "]");
                                                         }
-                                                        Kiem_Tra_CCHN(text5, text66, text12, int.Parse(text3), "BS thực hiện", text3, text41, text8);
-                                                        if (CHI_BAT_TRUNG_THEO_NHOM == "0" && text8 != "1" && text8 != "15")
+                                                        Kiem_Tra_CCHN(MA_DICH_VU, mot_nguoi_thuc_hien, TEN_DICH_VU, int.Parse(STTt), "BS thực hiện", STTt, NGAY_TH_YL, MA_NHOM);
+                                                        if (CHI_BAT_TRUNG_THEO_NHOM == "0" && MA_NHOM != "1" && MA_NHOM != "15")
                                                         {
-                                                            Kiem_Tra_Trung_Gio(text41, text42, text3, text12, text66, MA_LK, text5, text8);
+                                                            Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, mot_nguoi_thuc_hien, MA_LK, MA_DICH_VU, MA_NHOM);
                                                         }
                                                     }
                                                     catch (Exception ex4)
                                                     {
-                                                        Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex4.Message + "\r\n" + ex4.StackTrace, "Mã lỗi E407072205:" + text3 + "[" + num15 + " - " + text37 + "]");
+                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex4.Message + "\r\n" + ex4.StackTrace, "Mã lỗi E407072205:" + STTt + "[" + so_dau_cham_phay_nth + " - " + NGUOI_THUC_HIEN + "]");
                                                     }
                                                 }
                                             }
                                             else
                                             {
-                                                Kiem_Tra_CCHN(text5, text37, text12, int.Parse(text3), "BS thực hiện", text3, text41, text8);
-                                                if (text8 != "1" && text8 != "15" && text42 != "")
+                                                Kiem_Tra_CCHN(MA_DICH_VU, NGUOI_THUC_HIEN, TEN_DICH_VU, int.Parse(STTt), "BS thực hiện", STTt, NGAY_TH_YL, MA_NHOM);
+                                                if (MA_NHOM != "1" && MA_NHOM != "15" && NGAY_KQ != "")
                                                 {
                                                     try
                                                     {
-                                                        Kiem_Tra_Trung_Gio(text41, text42, text3, text12, text37, MA_LK, text5, text8);
+                                                        Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, NGUOI_THUC_HIEN, MA_LK, MA_DICH_VU, MA_NHOM);
                                                     }
                                                     catch (Exception ex5)
                                                     {
-                                                        Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex5.Message + "\r\nNGAY_TH_YL = [" + text41 + "]\r\nNGAY_KQ = [" + text42 + "]", "Mã lỗi E4862132");
+                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex5.Message + "\r\nNGAY_TH_YL = [" + NGAY_TH_YL + "]\r\nNGAY_KQ = [" + NGAY_KQ + "]", "Mã lỗi E4862132");
                                                     }
                                                 }
                                             }
                                         }
                                         catch (Exception ex6)
                                         {
-                                            Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex6.Message + "\r\n" + ex6.StackTrace, "Mã lỗi E4862132");
+                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex6.Message + "\r\n" + ex6.StackTrace, "Mã lỗi E4862132");
                                         }
-                                        if (!(text41 == "") && text8 != "1" && text8 != "15")
+                                        if (!(NGAY_TH_YL == "") && MA_NHOM != "1" && MA_NHOM != "15")
                                         {
-                                            num = 8;
-                                            string text67 = DateTime.ParseExact(text41, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("yyyy");
-                                            num = 9;
-                                            string text68 = DateTime.ParseExact(text41, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("MM");
-                                            string text69 = "PTTT_Da_Lam_" + text67 + "_" + text68;
-                                            string text70 = "S";
-                                            int num16 = int.Parse(text41.Substring(8));
-                                            if (num16 > 1200)
+                                            buoc = 8;
+                                            string nam = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("yyyy");
+                                            buoc = 9;
+                                            string thang = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("MM");
+                                            string bang_pttt = "PTTT_Da_Lam_" + nam + "_" + thang;
+                                            string ca = "S";
+                                            int gio = int.Parse(NGAY_TH_YL.Substring(8));
+                                            if (gio > 1200)
                                             {
-                                                text70 = "C";
+                                                ca = "C";
                                             }
-                                            string text71 = "DELETE " + text69 + " WHERE MA_LK = '" + Thoat_dau_nhay(MA_LK) + "'";
-                                            if (luu_pttt.IndexOf(text71) != -1)
+                                            string lenh_xoa = "DELETE " + bang_pttt + " WHERE MA_LK = '" + Thoat_dau_nhay(MA_LK) + "'";
+                                            if (luu_pttt.IndexOf(lenh_xoa) != -1)
                                             {
-                                                text71 = "";
+                                                lenh_xoa = "";
                                             }
-                                            luu_pttt = text71 + luu_pttt + "\r\n INSERT INTO " + text69 + "(MA_LK,MA_DICH_VU,MA_NHOM,TEN_DICH_VU,MA_KHOA,MA_GIUONG,MA_BAC_SI,NGUOI_THUC_HIEN,MA_BENH,MA_BENH_YHCT,NGAY_YL,NGAY_TH_YL,NGAY_KQ,MA_MAY,HOTEN,ca_th) VALUES ('" + Thoat_dau_nhay(text4) + "','" + Thoat_dau_nhay(text5) + "','" + Thoat_dau_nhay(text8) + "',N'" + Thoat_dau_nhay(text12) + "','" + Thoat_dau_nhay(text34) + "','" + Thoat_dau_nhay(text35) + "',N'" + Thoat_dau_nhay(text36) + "',N'" + Thoat_dau_nhay(text37) + "','" + Thoat_dau_nhay(text38) + "','" + Thoat_dau_nhay(text39) + "','" + Thoat_dau_nhay(text40) + "','" + Thoat_dau_nhay(text41) + "','" + Thoat_dau_nhay(text42) + "',N'" + Thoat_dau_nhay(text47) + "',N'" + Thoat_dau_nhay(HO_TEN_BN) + "','" + text70 + "')";
+                                            luu_pttt = lenh_xoa + luu_pttt + "\r\n INSERT INTO " + bang_pttt + "(MA_LK,MA_DICH_VU,MA_NHOM,TEN_DICH_VU,MA_KHOA,MA_GIUONG,MA_BAC_SI,NGUOI_THUC_HIEN,MA_BENH,MA_BENH_YHCT,NGAY_YL,NGAY_TH_YL,NGAY_KQ,MA_MAY,HOTEN,ca_th) VALUES ('" + Thoat_dau_nhay(MA_LKt) + "','" + Thoat_dau_nhay(MA_DICH_VU) + "','" + Thoat_dau_nhay(MA_NHOM) + "',N'" + Thoat_dau_nhay(TEN_DICH_VU) + "','" + Thoat_dau_nhay(MA_KHOA) + "','" + Thoat_dau_nhay(MA_GIUONG) + "',N'" + Thoat_dau_nhay(MA_BAC_SI) + "',N'" + Thoat_dau_nhay(NGUOI_THUC_HIEN) + "','" + Thoat_dau_nhay(MA_BENH) + "','" + Thoat_dau_nhay(MA_BENH_YHCT) + "','" + Thoat_dau_nhay(NGAY_YL) + "','" + Thoat_dau_nhay(NGAY_TH_YL) + "','" + Thoat_dau_nhay(NGAY_KQ) + "',N'" + Thoat_dau_nhay(MA_MAY) + "',N'" + Thoat_dau_nhay(HO_TEN_BN) + "','" + ca + "')";
                                         }
                                     }
                                     catch (Exception ex7)
                                     {
-                                        Thong_bao("STT:" + text3 + " NGAY_TH_YL=" + text41 + " - " + MA_LK + " - ROW=" + text3 + " - " + ex7.Message + "\r\n", "Mã lỗi E407072203");
+                                        Thong_bao("STT:" + STTt + " NGAY_TH_YL=" + NGAY_TH_YL + " - " + MA_LK + " - ROW=" + STTt + " - " + ex7.Message + "\r\n", "Mã lỗi E407072203");
                                     }
                                 }
-                                if (text41 == text42 && !(text41 == "") && KIEM_TRA_THUC_HIEN_KET_QUA == "1")
+                                if (NGAY_TH_YL == NGAY_KQ && !(NGAY_TH_YL == "") && KIEM_TRA_THUC_HIEN_KET_QUA == "1")
                                 {
-                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "\r\n         [" + text3 + "] - Dịch vụ: " + text12 + " Ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(text40) + "] có ngày giờ thực hiện và ngày giờ kết quả trùng nhau(TL54) [" + HamDungChung.chuyen_doi_ngay(text41) + "]";
+                                    loi_dich_vu = loi_dich_vu + xuong_dong_tab + "\r\n         [" + STTt + "] - Dịch vụ: " + TEN_DICH_VU + " Ngày y lệnh [" + HamDungChung.chuyen_doi_ngay(NGAY_YL) + "] có ngày giờ thực hiện và ngày giờ kết quả trùng nhau(TL54) [" + HamDungChung.chuyen_doi_ngay(NGAY_TH_YL) + "]";
                                     so_loi_xml3++;
                                 }
                             }
                             catch (Exception ex8)
                             {
-                                Thong_bao(MA_LK + " - ROW=" + text3 + " - " + ex8.Message + "\r\n" + ex8.StackTrace, "Mã lỗi E407072202:" + text3);
+                                Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex8.Message + "\r\n" + ex8.StackTrace, "Mã lỗi E407072202:" + STTt);
                             }
                         }
                         catch (Exception ex9)
                         {
-                            Thong_bao("StackTrace: " + ex9.StackTrace + "\r\n" + MA_LK + " - STT = " + text3 + " - ROW = " + i + num + "\r\n" + text2 + " - " + ex9.Message + "\r\n" + ex9.StackTrace, "Mã lỗi E4120520");
+                            Thong_bao("StackTrace: " + ex9.StackTrace + "\r\n" + MA_LK + " - STT = " + STTt + " - ROW = " + so_dong_da_lam + buoc + "\r\n" + du_lieu_tham_chieu + " - " + ex9.Message + "\r\n" + ex9.StackTrace, "Mã lỗi E4120520");
                         }
                     }
                 }
@@ -529,9 +529,9 @@ namespace ObsaVio
 
         public string LAY_THONG_TIN_NHAN_VIEN(string MA_CCHN, string Thong_tin_can_lay)
         {
-            string result = "";
-            string text = "";
-            string text2 = "";
+            string ket_qua = "";
+            string HO_TEN = "";
+            string CHUCDANH_NN = "";
             string cmdText = "SELECT * FROM DM_Nhan_Vien  WHERE MACCHN = @MACCHN";
             SqlConnection sqlConnection = new SqlConnection(connectionString_130);
             SqlCommand sqlCommand = new SqlCommand(cmdText, sqlConnection);
@@ -542,8 +542,8 @@ namespace ObsaVio
                 SqlDataReader sqlDataReader = sqlCommand.ExecuteReader();
                 if (sqlDataReader.Read())
                 {
-                    text = sqlDataReader["HO_TEN"].ToString();
-                    text2 = sqlDataReader["CHUCDANH_NN"].ToString();
+                    HO_TEN = sqlDataReader["HO_TEN"].ToString();
+                    CHUCDANH_NN = sqlDataReader["CHUCDANH_NN"].ToString();
                 }
             }
             catch (Exception ex)
@@ -553,13 +553,13 @@ namespace ObsaVio
             sqlConnection.Close();
             if (Thong_tin_can_lay == "HO_TEN")
             {
-                result = text;
+                ket_qua = HO_TEN;
             }
             if (Thong_tin_can_lay == "CHUCDANH_NN")
             {
-                result = text2;
+                ket_qua = CHUCDANH_NN;
             }
-            return result;
+            return ket_qua;
         }
     }
 }
