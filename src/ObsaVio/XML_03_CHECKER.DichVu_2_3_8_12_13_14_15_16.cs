@@ -45,10 +45,10 @@ namespace ObsaVio
                     foreach (var descendant3 in descendants3)
                     {
 
-                        string row_có_lỗi = "D" + (So_dong_xml3 - so_dong_da_lam).ToString();
-                        GuiTienDo(row_có_lỗi, "XML3");
+                        string tien_do = "D" + (So_dong_xml3 - so_dong_da_lam).ToString();
+                        GuiTienDo(tien_do, "XML3");
                         so_dong_da_lam++;
-                        int xxxx = 0;
+                        int buoc = 0;
                         string datathamchieu3 = "";
 
                         string STTt = "";
@@ -126,23 +126,23 @@ namespace ObsaVio
                                             Kiem_tra_nghi_lam(STTt, NGUOI_THUC_HIEN, MA_BAC_SI, NGAY_YL, NGAY_TH_YL, MA_DICH_VU, TEN_DICH_VU, TEN_VAT_TU);
                                             BS_CHI_DINH(STTt, NGAY_YL, MA_BAC_SI, MA_DICH_VU, TEN_DICH_VU, TEN_VAT_TU, MA_NHOM);
 
-                                            float Surve;
+                                            float so_luong;
                                             if (MA_DICH_VU != "")
                                             {
-                                                string ngữ = MA_DICH_VU.Substring(0, 2);
-                                                if (ngữ == "03")
+                                                string dau_ma_dv = MA_DICH_VU.Substring(0, 2);
+                                                if (dau_ma_dv == "03")
                                                 {
-                                                    string LAY_THONG_TIN_DM_DICH_VU_SU_DUNGt = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "CHO_PHEP_NGUOI_LON");
-                                                    if (LAY_THONG_TIN_DM_DICH_VU_SU_DUNGt != "1")
+                                                    string CHO_PHEP_NGUOI_LON = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "CHO_PHEP_NGUOI_LON");
+                                                    if (CHO_PHEP_NGUOI_LON != "1")
                                                     {
                                                         int YearSinh = Int32.Parse(NGAY_SINH_BN.Substring(0, 4));
                                                         int YearCurrent = Int32.Parse(DateTime.Now.ToString("yyyy"));
-                                                        int Kett = YearCurrent - YearSinh;
+                                                        int tuoi = YearCurrent - YearSinh;
                                                         if (NGAY_SINH_BN.Length >= 8 && NGAY_YL.Length >= 8)
                                                         {
-                                                            Kett = (Int32.Parse(NGAY_YL.Substring(0, 8)) - Int32.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
+                                                            tuoi = (Int32.Parse(NGAY_YL.Substring(0, 8)) - Int32.Parse(NGAY_SINH_BN.Substring(0, 8))) / 10000;
                                                         }
-                                                        if (Kett >= 16)
+                                                        if (tuoi >= 16)
                                                         {
                                                             loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], ngày [" + chuyen_doi_ngay(NGAY_YL) + "] (DỊCH VỤ CHỈ DÙNG CHO TRẺ EM < 16t) (" + YearSinh + ") ";
                                                             so_loi_xml3++;
@@ -151,10 +151,10 @@ namespace ObsaVio
                                                 }
                                             }
 
-                                            Surve = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
-                                            if (Surve > 1 && MA_NHOM != "13" && MA_NHOM != "14" && MA_NHOM != "15" && MA_NHOM != "16" && MA_NHOM != "18")
+                                            so_luong = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
+                                            if (so_luong > 1 && MA_NHOM != "13" && MA_NHOM != "14" && MA_NHOM != "15" && MA_NHOM != "16" && MA_NHOM != "18")
                                             {
-                                                loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], Có số lượng (" + Surve + ") > 1";
+                                                loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + "], Có số lượng (" + so_luong + ") > 1";
                                                 so_loi_xml3++;
                                             }
 
@@ -215,11 +215,11 @@ namespace ObsaVio
                                                     }
                                                     else
                                                     {
-                                                        string sqlsss = "SELECT * FROM DM_THIET_BI_AX WHERE MA_MAY = @MA_MAY";
+                                                        string sql_thiet_bi = "SELECT * FROM DM_THIET_BI_AX WHERE MA_MAY = @MA_MAY";
                                                         using (SqlConnection conn = new SqlConnection(connectionString_130))
                                                         {
                                                             conn.Open();
-                                                            SqlCommand command = new SqlCommand(sqlsss, conn);
+                                                            SqlCommand command = new SqlCommand(sql_thiet_bi, conn);
                                                             command.Parameters.AddWithValue("@MA_MAY", MA_MAY);
 
                                                             try
@@ -268,9 +268,9 @@ namespace ObsaVio
 
                                                                 }
                                                             }
-                                                            catch (Exception lixy)
+                                                            catch (Exception ex)
                                                             {
-                                                                save_loi_phan_mem("E55201852 " + lixy.Message + "\r\n" + lixy.StackTrace);
+                                                                save_loi_phan_mem("E55201852 " + ex.Message + "\r\n" + ex.StackTrace);
                                                             }
                                                         }
 
@@ -313,23 +313,23 @@ namespace ObsaVio
                                                     {
                                                         try
                                                         {
-                                                            string fid = "";
+                                                            string ma_benh_yc = "";
                                                             try
                                                             {
-                                                                fid = ma_bệnh_yêu_cầu[kk];
-                                                                if (MA_BENH.IndexOf(fid) != -1)
+                                                                ma_benh_yc = ma_bệnh_yêu_cầu[kk];
+                                                                if (MA_BENH.IndexOf(ma_benh_yc) != -1)
                                                                 {
                                                                     dem_yeu_cau++;
                                                                 }
                                                             }
-                                                            catch (Exception sdf)
+                                                            catch (Exception ex)
                                                             {
-                                                                Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + sdf.Message + "\r\n" + sdf.StackTrace, "Mã lỗi E48242152:" + STTt + "[" + so_ky_tu.ToString() + " - " + MA_BENH + "]");
+                                                                Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E48242152:" + STTt + "[" + so_ky_tu.ToString() + " - " + MA_BENH + "]");
                                                             }
                                                         }
-                                                        catch (Exception sdfx)
+                                                        catch (Exception ex)
                                                         {
-                                                            Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + sdfx.Message + "\r\n" + sdfx.StackTrace, "Mã lỗi E48242153:" + STTt + "[" + so_ky_tu.ToString() + " - " + MA_BENH + "]");
+                                                            Thong_bao(MA_LKt + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E48242153:" + STTt + "[" + so_ky_tu.ToString() + " - " + MA_BENH + "]");
                                                         }
                                                         kk++;
                                                     }
@@ -354,7 +354,7 @@ namespace ObsaVio
 
                                                 if (TEN_DICH_VU.IndexOf("[") != -1)
                                                 {
-                                                    string TdvT = TEN_DICH_VU.Substring(0, TEN_DICH_VU.IndexOf("["));
+                                                    string ten_dv_truoc_ngoac = TEN_DICH_VU.Substring(0, TEN_DICH_VU.IndexOf("["));
 
                                                     TEN_DICH_VU = TEN_DICH_VU.TrimEnd().TrimStart();
                                                 }
@@ -384,8 +384,8 @@ namespace ObsaVio
                                                             {
                                                                 if (NgayGioStringSangSo(NGAY_VAO_XML01) > 202508010000)
                                                                 {
-                                                                    string ma_sau_AI = LayTenDichVu2010(MA_DICH_VU);
-                                                                    if (ma_sau_AI == null)
+                                                                    string ten_dich_vu_2010 = LayTenDichVu2010(MA_DICH_VU);
+                                                                    if (ten_dich_vu_2010 == null)
                                                                     {
                                                                         loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] chưa ánh xạ";
                                                                         so_loi_xml3++;
@@ -464,9 +464,9 @@ namespace ObsaVio
 
                                                         }
                                                     }
-                                                    catch (Exception sdf)
+                                                    catch (Exception ex)
                                                     {
-                                                        save_loi_phan_mem("E55201836 " + sdf.Message + "\r\n" + sdf.StackTrace);
+                                                        save_loi_phan_mem("E55201836 " + ex.Message + "\r\n" + ex.StackTrace);
                                                     }
                                                 }
 
@@ -534,7 +534,7 @@ namespace ObsaVio
                                                 {
                                                     try
                                                     {
-                                                        xxxx = 1;
+                                                        buoc = 1;
                                                         datathamchieu3 = NGAY_YL;
                                                         //yyyyMMddHHmm
                                                         string KET_QUA_CHUYEN_DOI = DateTime.ParseExact(NGAY_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
@@ -555,7 +555,7 @@ namespace ObsaVio
                                                             if (NGAY_TH_YL != "")
                                                             {
                                                                 double NGAY_TH_YL_NUM = double.Parse(NGAY_TH_YL);
-                                                                xxxx = 2;
+                                                                buoc = 2;
                                                                 string KET_QUA_CHUYEN_DOI_TH_YL = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
                                                                 if (NGAY_YL_NUM > NGAY_TH_YL_NUM)
                                                                 {
@@ -564,32 +564,32 @@ namespace ObsaVio
                                                                 }
                                                                 if (NGAY_KQ != "")
                                                                 {
-                                                                    xxxx = 3;
+                                                                    buoc = 3;
                                                                     string KET_QUA_CHUYEN_DOI_NGAY_KQ = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("dd/MM/yyyy HH:mm");
                                                                     double NGAY_KQ_NUM = double.Parse(NGAY_KQ);
                                                                     if (NGAY_TH_YL.Substring(0, 8) != NGAY_KQ.Substring(0, 8))
                                                                     {
                                                                         DateTime ngayBatDau = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                                        xxxx = 5;
+                                                                        buoc = 5;
                                                                         DateTime ngayKetThuc = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
 
                                                                         // Tính khoảng thời gian
                                                                         TimeSpan khoangThoiGian = ngayKetThuc - ngayBatDau;
 
                                                                         // Lấy số phút từ khoảng thời gian
-                                                                        int soPut = 0;
+                                                                        int soPhut = 0;
                                                                         try
                                                                         {
-                                                                            soPut = (int)khoangThoiGian.TotalMinutes;
+                                                                            soPhut = (int)khoangThoiGian.TotalMinutes;
                                                                         }
                                                                         catch { ShowE("Lỗi 766347", 1390, "Kiem_tra_XML3_DV_2_3_8_12_13_14_15_16", "E:\\Project\\ElveDor - Class\\ElveDor\\XML_03_CHECKER.cs"); }// Đổi sang số phút
                                                                         string LAM_DAI_NGAY = LAY_THONG_TIN_DM_DICH_VU_SU_DUNG(MA_DICH_VU, "LAM_DAI_NGAY");
 
                                                                         if (LAM_DAI_NGAY != "1")
                                                                         {
-                                                                            if (soPut > 8 * 60)
+                                                                            if (soPhut > 8 * 60)
                                                                             {
-                                                                                loi_dich_vu += xuong_dong_tab + "STT " + STTt + " [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] Ngày thực hiện y lệnh [" + chuyen_doi_ngay(NGAY_TH_YL) + "] khác ngày lập kết quả [" + chuyen_doi_ngay(NGAY_KQ) + "]" + soPut + " phút";
+                                                                                loi_dich_vu += xuong_dong_tab + "STT " + STTt + " [" + MA_DICH_VU + " - " + TEN_DICH_VU + "] Ngày thực hiện y lệnh [" + chuyen_doi_ngay(NGAY_TH_YL) + "] khác ngày lập kết quả [" + chuyen_doi_ngay(NGAY_KQ) + "]" + soPhut + " phút";
                                                                                 so_loi_xml3++;
                                                                             }
                                                                         }
@@ -613,13 +613,13 @@ namespace ObsaVio
                                                                     {
                                                                         int THOI_GIAN_LAM_N = Int32.Parse(THOI_GIAN_LAM); ;
 
-                                                                        xxxx = 6;
-                                                                        var ngắnDate1 = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
-                                                                        xxxx = 7;
-                                                                        var ngắnDate2 = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                                        buoc = 6;
+                                                                        var thoi_diem_th_yl = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                                                        buoc = 7;
+                                                                        var thoi_diem_kq = DateTime.ParseExact(NGAY_KQ, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
 
                                                                         // Tính khoảng thời gian
-                                                                        var duration2 = ngắnDate2 - ngắnDate1;
+                                                                        var duration2 = thoi_diem_kq - thoi_diem_th_yl;
                                                                         int SO_PHUT_LAM = 0;
                                                                         try
                                                                         {
@@ -663,9 +663,9 @@ namespace ObsaVio
 
 
                                                         }
-                                                        catch (Exception sdf)
+                                                        catch (Exception ex)
                                                         {
-                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + sdf.Message + "\r\n" + sdf.StackTrace, "Mã lỗi E4862131");
+                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4862131");
                                                         }
                                                         //kiem tra trung gio
                                                         try
@@ -686,7 +686,7 @@ namespace ObsaVio
                                                                 {
                                                                     Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, NGUOI_THUC_HIEN, MA_LK, MA_DICH_VU, MA_NHOM);
                                                                 }
-                                                                string[] ười_thực_hiện = NGUOI_THUC_HIEN.Split(';');
+                                                                string[] ds_nguoi_thuc_hien = NGUOI_THUC_HIEN.Split(';');
                                                                 int ki = 0;
                                                                 while (ki <= dem_số_lượng)
                                                                 {
@@ -695,11 +695,11 @@ namespace ObsaVio
                                                                         string NGUOI_THUC_HIENx = "";
                                                                         try
                                                                         {
-                                                                            NGUOI_THUC_HIENx = ười_thực_hiện[ki];
+                                                                            NGUOI_THUC_HIENx = ds_nguoi_thuc_hien[ki];
                                                                         }
-                                                                        catch (Exception sdf)
+                                                                        catch (Exception ex)
                                                                         {
-                                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + sdf.Message + "\r\n" + sdf.StackTrace, "Mã lỗi E407072206:" + STTt + "[" + dem_số_lượng.ToString() + " - " + NGUOI_THUC_HIEN + "]");
+                                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E407072206:" + STTt + "[" + dem_số_lượng.ToString() + " - " + NGUOI_THUC_HIEN + "]");
                                                                         }
                                                                         Kiem_Tra_CCHN(MA_DICH_VU, NGUOI_THUC_HIENx, TEN_DICH_VU, Int32.Parse(STTt), "BS thực hiện", STTt, NGAY_TH_YL, MA_NHOM);
                                                                         if (CHI_BAT_TRUNG_THEO_NHOM == "0" && MA_NHOM != "1" && MA_NHOM != "15")
@@ -707,9 +707,9 @@ namespace ObsaVio
                                                                             Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, NGUOI_THUC_HIENx, MA_LK, MA_DICH_VU, MA_NHOM);
                                                                         }
                                                                     }
-                                                                    catch (Exception sdf)
+                                                                    catch (Exception ex)
                                                                     {
-                                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + sdf.Message + "\r\n" + sdf.StackTrace, "Mã lỗi E407072205:" + STTt + "[" + dem_số_lượng.ToString() + " - " + NGUOI_THUC_HIEN + "]");
+                                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E407072205:" + STTt + "[" + dem_số_lượng.ToString() + " - " + NGUOI_THUC_HIEN + "]");
                                                                     }
                                                                     ki++;
                                                                 }
@@ -723,45 +723,45 @@ namespace ObsaVio
                                                                     {
                                                                         Kiem_Tra_Trung_Gio(NGAY_TH_YL, NGAY_KQ, STTt, TEN_DICH_VU, NGUOI_THUC_HIEN, MA_LK, MA_DICH_VU, MA_NHOM);
                                                                     }
-                                                                    catch (Exception sdf)
+                                                                    catch (Exception ex)
                                                                     {
-                                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + sdf.Message + "\r\nNGAY_TH_YL = [" + NGAY_TH_YL + "]\r\nNGAY_KQ = [" + NGAY_KQ + "]", "Mã lỗi E4862132");
+                                                                        Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\nNGAY_TH_YL = [" + NGAY_TH_YL + "]\r\nNGAY_KQ = [" + NGAY_KQ + "]", "Mã lỗi E4862132");
                                                                     }
 
                                                                 }
                                                             }
                                                         }
-                                                        catch (Exception sdf)
+                                                        catch (Exception ex)
                                                         {
-                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + sdf.Message + "\r\n" + sdf.StackTrace, "Mã lỗi E4862132");
+                                                            Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4862132");
                                                         }
                                                         if (NGAY_TH_YL != "" && MA_NHOM != "1" && MA_NHOM != "15")
                                                         {
 
-                                                            xxxx = 8;
-                                                            string ngam = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("yyyy");
-                                                            xxxx = 9;
+                                                            buoc = 8;
+                                                            string nam = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("yyyy");
+                                                            buoc = 9;
                                                             string thang = DateTime.ParseExact(NGAY_TH_YL, "yyyyMMddHHmm", CultureInfo.InvariantCulture).ToString("MM");
-                                                            string db = "PTTT_Da_Lam_" + ngam + "_" + thang;
+                                                            string bang_pttt = "PTTT_Da_Lam_" + nam + "_" + thang;
                                                             string ca = "S";
                                                             int GIO = Int32.Parse(NGAY_TH_YL.Substring(8));
                                                             if (GIO > 1200)
                                                             {
                                                                 ca = "C";
                                                             }
-                                                            string xox = "DELETE " + db + " WHERE MA_LK = '" + SqlChuoi(MA_LK) + "'";
-                                                            if (luu_pttt.IndexOf(xox) != -1)
+                                                            string lenh_xoa = "DELETE " + bang_pttt + " WHERE MA_LK = '" + SqlChuoi(MA_LK) + "'";
+                                                            if (luu_pttt.IndexOf(lenh_xoa) != -1)
                                                             {
-                                                                xox = "";
+                                                                lenh_xoa = "";
                                                             }
 
-                                                            luu_pttt = xox + luu_pttt + "" + "\r\n INSERT INTO " + db + "(MA_LK,MA_DICH_VU,MA_NHOM,TEN_DICH_VU,MA_KHOA,MA_GIUONG,MA_BAC_SI,NGUOI_THUC_HIEN,MA_BENH,MA_BENH_YHCT,NGAY_YL,NGAY_TH_YL,NGAY_KQ,MA_MAY,HOTEN,ca_th) VALUES ('" + SqlChuoi(MA_LKt) + "','" + SqlChuoi(MA_DICH_VU) + "','" + SqlChuoi(MA_NHOM) + "',N'" + SqlChuoi(TEN_DICH_VU) + "','" + SqlChuoi(MA_KHOA) + "','" + SqlChuoi(MA_GIUONG) + "',N'" + SqlChuoi(MA_BAC_SI) + "',N'" + SqlChuoi(NGUOI_THUC_HIEN) + "','" + SqlChuoi(MA_BENH) + "','" + SqlChuoi(MA_BENH_YHCT) + "','" + SqlChuoi(NGAY_YL) + "','" + SqlChuoi(NGAY_TH_YL) + "','" + SqlChuoi(NGAY_KQ) + "',N'" + SqlChuoi(MA_MAY) + "',N'" + SqlChuoi(HO_TEN_BN) + "','" + ca + "')";
+                                                            luu_pttt = lenh_xoa + luu_pttt + "" + "\r\n INSERT INTO " + bang_pttt + "(MA_LK,MA_DICH_VU,MA_NHOM,TEN_DICH_VU,MA_KHOA,MA_GIUONG,MA_BAC_SI,NGUOI_THUC_HIEN,MA_BENH,MA_BENH_YHCT,NGAY_YL,NGAY_TH_YL,NGAY_KQ,MA_MAY,HOTEN,ca_th) VALUES ('" + SqlChuoi(MA_LKt) + "','" + SqlChuoi(MA_DICH_VU) + "','" + SqlChuoi(MA_NHOM) + "',N'" + SqlChuoi(TEN_DICH_VU) + "','" + SqlChuoi(MA_KHOA) + "','" + SqlChuoi(MA_GIUONG) + "',N'" + SqlChuoi(MA_BAC_SI) + "',N'" + SqlChuoi(NGUOI_THUC_HIEN) + "','" + SqlChuoi(MA_BENH) + "','" + SqlChuoi(MA_BENH_YHCT) + "','" + SqlChuoi(NGAY_YL) + "','" + SqlChuoi(NGAY_TH_YL) + "','" + SqlChuoi(NGAY_KQ) + "',N'" + SqlChuoi(MA_MAY) + "',N'" + SqlChuoi(HO_TEN_BN) + "','" + ca + "')";
                                                         }
 
                                                     }
-                                                    catch (Exception jihhj)
+                                                    catch (Exception ex)
                                                     {
-                                                        Thong_bao("STT:" + STTt + " NGAY_TH_YL=" + NGAY_TH_YL + " - " + MA_LK + " - ROW=" + STTt + " - " + jihhj.Message + "\r\n", "Mã lỗi E407072203");
+                                                        Thong_bao("STT:" + STTt + " NGAY_TH_YL=" + NGAY_TH_YL + " - " + MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n", "Mã lỗi E407072203");
                                                     }
                                                 }
                                             }
@@ -840,25 +840,25 @@ namespace ObsaVio
                                             {
                                                 if (NgayGioStringSangSo(NGAY_VAO_XML01) > 202508010000)
                                                 {
-                                                    string ma_sau_AI = LayTenDichVu2010(MA_DICH_VU);
-                                                    if (ma_sau_AI == null)
+                                                    string ten_dich_vu_2010 = LayTenDichVu2010(MA_DICH_VU);
+                                                    if (ten_dich_vu_2010 == null)
                                                     {
                                                         loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [ " + MA_DICH_VU + " - " + TEN_DICH_VU + "] không đúng với danh mục QĐ 2010";
                                                         so_loi_xml3++;
                                                     }
                                                     else
                                                     {
-                                                        if (ma_sau_AI != TEN_DICH_VU && MA_NHOM == "13")
+                                                        if (ten_dich_vu_2010 != TEN_DICH_VU && MA_NHOM == "13")
                                                         {
-                                                            loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] không đúng tên QĐ 2010 (" + ma_sau_AI + ")";
+                                                            loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + MA_DICH_VU + " - " + TEN_DICH_VU + " - " + DON_GIA_BH + "] không đúng tên QĐ 2010 (" + ten_dich_vu_2010 + ")";
                                                             so_loi_xml3++;
                                                         }
                                                     }
                                                 }
 
-                                                if (Surve > 1 && MA_NHOM != "13")
+                                                if (so_luong > 1 && MA_NHOM != "13")
                                                 {
-                                                    loi_dich_vu += "\r\n        [" + STTt + "] - " + NGAY_YL + " [" + STTt + "] - Dịch vụ: " + TEN_DICH_VU + " -  Có số lượng = " + Surve + " > 1 STT-" + STTt + "";
+                                                    loi_dich_vu += "\r\n        [" + STTt + "] - " + NGAY_YL + " [" + STTt + "] - Dịch vụ: " + TEN_DICH_VU + " -  Có số lượng = " + so_luong + " > 1 STT-" + STTt + "";
                                                     so_loi_xml3++;
                                                 }
                                             }
@@ -881,9 +881,9 @@ namespace ObsaVio
                                             }
                                             ma_dv_kham += ";" + MA_DICH_VU + ";";
 
-                                            float Surve_kham;
-                                            Surve_kham = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
-                                            if (Surve_kham > 1)
+                                            float so_luong_kham;
+                                            so_luong_kham = float.Parse(SO_LUONG, CultureInfo.InvariantCulture);
+                                            if (so_luong_kham > 1)
                                             {
                                                 loi_dich_vu += xuong_dong_tab + "STT " + STTt + " Dịch vụ [" + TEN_DICH_VU + "] có " + SO_LUONG + " lần khám";
                                                 so_loi_xml3++;
@@ -892,22 +892,22 @@ namespace ObsaVio
                                     }
                                 }
                             }
-                            catch (Exception jihhj)
+                            catch (Exception ex)
                             {
-                                Thong_bao(MA_LK + " - ROW=" + STTt + " - " + jihhj.Message + "\r\n" + jihhj.StackTrace, "Mã lỗi E407072202:" + STTt);
+                                Thong_bao(MA_LK + " - ROW=" + STTt + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E407072202:" + STTt);
                             }
 
                         }
-                        catch (Exception ss)
+                        catch (Exception ex)
                         {
-                            Thong_bao("StackTrace: " + ss.StackTrace + "\r\n" + MA_LK + " - STT = " + STTt + " - ROW = " + so_dong_da_lam.ToString() + xxxx.ToString() + "\r\n" + datathamchieu3 + " - " + ss.Message + "\r\n" + ss.StackTrace, "Mã lỗi E4120520");
+                            Thong_bao("StackTrace: " + ex.StackTrace + "\r\n" + MA_LK + " - STT = " + STTt + " - ROW = " + so_dong_da_lam.ToString() + buoc.ToString() + "\r\n" + datathamchieu3 + " - " + ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4120520");
                         }
 
                     }
                 }
-                catch (Exception ss)
+                catch (Exception ex)
                 {
-                    save_loi_phan_mem("Mã lỗi E55201832: " + ss.Message + "\r\n" + ss.StackTrace);
+                    save_loi_phan_mem("Mã lỗi E55201832: " + ex.Message + "\r\n" + ex.StackTrace);
                 }
             }
 
