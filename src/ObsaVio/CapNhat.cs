@@ -115,681 +115,681 @@ namespace ObsaVio
             DataTable tab1 = new DataTable();
             dta1.Fill(tab1);
             {
-                string d = "21/07/2024 22:00";
-                string c = "Cập nhật tính năng bắt lỗi trùng giờ và lỗi thực hiện đồng thời trong XML3";
+                string ngay = "21/07/2024 22:00";
+                string ghi_chu = "Cập nhật tính năng bắt lỗi trùng giờ và lỗi thực hiện đồng thời trong XML3";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-"+d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-"+ngay);
                     }
                 }
             }
             {
-                string d = "22/07/2024 23:00";
-                string c = "FIX lỗi DeadLock, chuyển hình thức đọc XML trước kiểm tra sau";
+                string ngay = "22/07/2024 23:00";
+                string ghi_chu = "FIX lỗi DeadLock, chuyển hình thức đọc XML trước kiểm tra sau";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "28/07/2024 07:30";
-                string c = "Thêm chức năng bắt lỗi ngày thực hiện y lệnh nhỏ hơn ngày lên y lệnh XML2,XMl3";
+                string ngay = "28/07/2024 07:30";
+                string ghi_chu = "Thêm chức năng bắt lỗi ngày thực hiện y lệnh nhỏ hơn ngày lên y lệnh XML2,XMl3";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "28/07/2024 17:30";
-                string c = "Thêm API kiểm tra mã bệnh ICD-10 có tồn tại hay không";
+                string ngay = "28/07/2024 17:30";
+                string ghi_chu = "Thêm API kiểm tra mã bệnh ICD-10 có tồn tại hay không";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "28/07/2024 23:25";
-                string c = "Thêm chức năng tự động thêm mã bệnh đơn vị có sử dụng vào bảng [DM_MA_BENH_SU_DUNG] có thiết lập CHO_PHEP = 1 là mã bệnh được phép sử dụng (Không tìm thấy trong API)";
+                string ngay = "28/07/2024 23:25";
+                string ghi_chu = "Thêm chức năng tự động thêm mã bệnh đơn vị có sử dụng vào bảng [DM_MA_BENH_SU_DUNG] có thiết lập CHO_PHEP = 1 là mã bệnh được phép sử dụng (Không tìm thấy trong API)";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "28/07/2024 23:35";
-                string c = "Tự động thêm dịch vụ cho phép trùng và đổng thời vào bảng [DM_DICH_VU_SU_DUNG] tránh phải thêm thủ công nhằm thuận tiện cho thiết lập trùng giờ và dồng thời";
+                string ngay = "28/07/2024 23:35";
+                string ghi_chu = "Tự động thêm dịch vụ cho phép trùng và đổng thời vào bảng [DM_DICH_VU_SU_DUNG] tránh phải thêm thủ công nhằm thuận tiện cho thiết lập trùng giờ và dồng thời";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "29/07/2024 20:25";
-                string c = "Thêm chức năng bắt lỗi giờ thực hiện y lệnh thuôc trước giờ chỉ định thuốc XML2";
+                string ngay = "29/07/2024 20:25";
+                string ghi_chu = "Thêm chức năng bắt lỗi giờ thực hiện y lệnh thuôc trước giờ chỉ định thuốc XML2";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "29/07/2024 22:20";
-                string c = "Thêm chức năng bắt lỗi kê giường ghép (nhiều hơn 1 bệnh nhân nằm trên 1 giường cùng một thời điểm thiết lập 59 XML3 BAT_LOI_GIUONG_GHEP )";
+                string ngay = "29/07/2024 22:20";
+                string ghi_chu = "Thêm chức năng bắt lỗi kê giường ghép (nhiều hơn 1 bệnh nhân nằm trên 1 giường cùng một thời điểm thiết lập 59 XML3 BAT_LOI_GIUONG_GHEP )";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "30/07/2024 16:35";
-                string c = "Thêm bảng chứa thông tin danh sách tài khoản cổng giám định bảo hiểm";
+                string ngay = "30/07/2024 16:35";
+                string ghi_chu = "Thêm bảng chứa thông tin danh sách tài khoản cổng giám định bảo hiểm";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "30/07/2024 22:35";
-                string c = "Bổ sung chức năng tự đông checkin thông tin thẻ BHYT";
+                string ngay = "30/07/2024 22:35";
+                string ghi_chu = "Bổ sung chức năng tự đông checkin thông tin thẻ BHYT";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "31/07/2024 10:30";
-                string c = "Bổ sung chức năng nhập danh mục trực tiếp từ máy chủ 4750 thông qua chức năng nạp danh mục 130";
+                string ngay = "31/07/2024 10:30";
+                string ghi_chu = "Bổ sung chức năng nhập danh mục trực tiếp từ máy chủ 4750 thông qua chức năng nạp danh mục 130";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "03/08/2024 09:30";
-                string c = "Sao chép DM_TT39 phục vụ bắt lỗi kê sao khoản thanh toán XML3 và thiếu KET_QUA XML4 #00023";
+                string ngay = "03/08/2024 09:30";
+                string ghi_chu = "Sao chép DM_TT39 phục vụ bắt lỗi kê sao khoản thanh toán XML3 và thiếu KET_QUA XML4 #00023";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "05/08/2024 12:30";
-                string c = "Kiểm tra nếu thấy có XML thì mới chạy Thread";
+                string ngay = "05/08/2024 12:30";
+                string ghi_chu = "Kiểm tra nếu thấy có XML thì mới chạy Thread";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "07/08/2024 13:30";
-                string c = "Truyền tham số chung từ Main Form sang các From xử lý tránh khai thác dữ liệu quá nhiều lần";
+                string ngay = "07/08/2024 13:30";
+                string ghi_chu = "Truyền tham số chung từ Main Form sang các From xử lý tránh khai thác dữ liệu quá nhiều lần";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "07/08/2024 23:10";
-                string c = "Thêm chức năng tự động cập nhật danh sách địa chỉ hành chính từ máy chủ (File XML dvhc_data.xml)";
+                string ngay = "07/08/2024 23:10";
+                string ghi_chu = "Thêm chức năng tự động cập nhật danh sách địa chỉ hành chính từ máy chủ (File XML dvhc_data.xml)";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "08/08/2024 16:10";
-                string c = "Tách riêng chức năng chuyển file XML sang VAS (Lưu và CSDL) tăng tốc độ xử lý";
+                string ngay = "08/08/2024 16:10";
+                string ghi_chu = "Tách riêng chức năng chuyển file XML sang VAS (Lưu và CSDL) tăng tốc độ xử lý";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "08/08/2024 16:30";
-                string c = "Tự động chạy lại file Checkout nếu đã có Checkin #00024";
+                string ngay = "08/08/2024 16:30";
+                string ghi_chu = "Tự động chạy lại file Checkout nếu đã có Checkin #00024";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "09/08/2024 07:30";
-                string c = "Thêm chức năng tự thông báo nhật phần mềm khi có phiên bản mới";
+                string ngay = "09/08/2024 07:30";
+                string ghi_chu = "Thêm chức năng tự thông báo nhật phần mềm khi có phiên bản mới";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string d = "09/08/2024 16:00";
-                string c = "Thêm thiết lập bổ sung chức năng tự động chạy phần mềm khi mở phần mềm (Thiết lập hệ thống 19)";
+                string ngay = "09/08/2024 16:00";
+                string ghi_chu = "Thêm thiết lập bổ sung chức năng tự động chạy phần mềm khi mở phần mềm (Thiết lập hệ thống 19)";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(NGAY,GHI_CHU) VALUES ('{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string l = "020";
-                string d = "12/08/2024 15:00";
-                string c = "Thêm chức năng kiển tra mã bệnh YHCT thông qua file XML danh sách mã bệnh YHCT";
+                string stt = "020";
+                string ngay = "12/08/2024 15:00";
+                string ghi_chu = "Thêm chức năng kiển tra mã bệnh YHCT thông qua file XML danh sách mã bệnh YHCT";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string l = "021";
-                string d = "16/08/2024 18:00";
-                string c = "Thêm chức năng kiểm tra mã cơ sở KCB có tồn tại không.";
+                string stt = "021";
+                string ngay = "16/08/2024 18:00";
+                string ghi_chu = "Thêm chức năng kiểm tra mã cơ sở KCB có tồn tại không.";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string l = "022";
-                string d = "17/08/2024 10:30";
-                string c = "Thêm chức năng tự động khỏi dộng lại phần mềm khi mất phản hổi từ máy chủ.";
+                string stt = "022";
+                string ngay = "17/08/2024 10:30";
+                string ghi_chu = "Thêm chức năng tự động khỏi dộng lại phần mềm khi mất phản hổi từ máy chủ.";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
-                    }
-                }
-            }
-
-            {
-                string l = "023";
-                string d = "25/08/2024 13:30";
-                string c = "Thêm chức năng gửi hồ sơ XML trực tiếp từ phần mềm (Không cần cài VAS) thiết lập hệ thống số 21 Gui_HS_qua_WEB_SERVICE.";
-                string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
-                SQL_CODE_UPDATE += query;
-                foreach (DataRow dr in tab1.Rows)
-                {
-                    try
-                    {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
-                        {
-                            SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
-                    }
-                }
-            }
-            {
-                string l = "024";
-                string d = "29/08/2024 11:00";
-                string c = "Thêm chức năng kiểm tra thông tin thẻ BHYT trong thiết lập hệ thống Kiem_Tra_TT_The_BHYT";
-                string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
-                SQL_CODE_UPDATE += query;
-                foreach (DataRow dr in tab1.Rows)
-                {
-                    try
-                    {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
-                        {
-                            SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
 
             {
-                string l = "025";
-                string d = "31/08/2024 20:00";
-                string c = "Thêm Menu chức năng và mở các chức năng theo tab đễ dàng thao tác trên phần mềm hơn";
+                string stt = "023";
+                string ngay = "25/08/2024 13:30";
+                string ghi_chu = "Thêm chức năng gửi hồ sơ XML trực tiếp từ phần mềm (Không cần cài VAS) thiết lập hệ thống số 21 Gui_HS_qua_WEB_SERVICE.";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
-
             {
-                string l = "026";
-                string d = "16/09/2024 14:00";
-                string c = "Thêm chức năng bắt lỗi cán bộ ra chỉ định (hoặc thực hiện dịch vụ) ngoài khung thời gian đã đăng ký tại cột THOIGIAN_TUAN trong danh mục nhân viên";
+                string stt = "024";
+                string ngay = "29/08/2024 11:00";
+                string ghi_chu = "Thêm chức năng kiểm tra thông tin thẻ BHYT trong thiết lập hệ thống Kiem_Tra_TT_The_BHYT";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
 
             {
-                string l = "027";
-                string d = "16/09/2024 15:00";
-                string c = "Thêm chức năng bắt lỗi cán bộ ra chỉ định (hoặc thực hiện dịch vụ) trong thời gian cắt phép hoặc xin nghỉ trong cột NGAY_XIN_NGHI trong DM_NHAN_VIEN định dạng yyyyMMdd các ngày cách nhau bằng dấu ; VD: 20240910;20240911";
+                string stt = "025";
+                string ngay = "31/08/2024 20:00";
+                string ghi_chu = "Thêm Menu chức năng và mở các chức năng theo tab đễ dàng thao tác trên phần mềm hơn";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
 
             {
-                string l = "028";
-                string d = "26/10/2024 17:00";
-                string c = "Thêm chức năng bắt lỗi thời gian khám bệnh trong thiết lập bắt lỗi XML2";
+                string stt = "026";
+                string ngay = "16/09/2024 14:00";
+                string ghi_chu = "Thêm chức năng bắt lỗi cán bộ ra chỉ định (hoặc thực hiện dịch vụ) ngoài khung thời gian đã đăng ký tại cột THOIGIAN_TUAN trong danh mục nhân viên";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
 
             {
-                string l = "028";
-                string d = "06/11/2024 07:00";
-                string c = "Thêm thiết lập MA_LOAI_KCB_CAM_SU_DUNG chức năng bắt lỗi mã loại KCB không phù hợp với CSKCB trong thiết lập bắt lỗi XML1";
+                string stt = "027";
+                string ngay = "16/09/2024 15:00";
+                string ghi_chu = "Thêm chức năng bắt lỗi cán bộ ra chỉ định (hoặc thực hiện dịch vụ) trong thời gian cắt phép hoặc xin nghỉ trong cột NGAY_XIN_NGHI trong DM_NHAN_VIEN định dạng yyyyMMdd các ngày cách nhau bằng dấu ; VD: 20240910;20240911";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
-
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
+
             {
-                string l = "029";
-                string d = "05/12/2024 17:00";
-                string c = "Thêm thiết lập BAT_LOI_GIO_CHI_DINH chức năng bắt lỗi bác sĩ ra y lệnh thuốc và dịch vụ cho bệnh nhân trong thời gian đang thục hiện dịch vụ khác";
+                string stt = "028";
+                string ngay = "26/10/2024 17:00";
+                string ghi_chu = "Thêm chức năng bắt lỗi thời gian khám bệnh trong thiết lập bắt lỗi XML2";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
+                SQL_CODE_UPDATE += query;
+                foreach (DataRow dr in tab1.Rows)
+                {
+                    try
+                    {
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
+                        {
+                            SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
+                    }
+                }
+            }
+
+            {
+                string stt = "028";
+                string ngay = "06/11/2024 07:00";
+                string ghi_chu = "Thêm thiết lập MA_LOAI_KCB_CAM_SU_DUNG chức năng bắt lỗi mã loại KCB không phù hợp với CSKCB trong thiết lập bắt lỗi XML1";
+                string query = $@"
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
 
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
+                    }
+                }
+            }
+            {
+                string stt = "029";
+                string ngay = "05/12/2024 17:00";
+                string ghi_chu = "Thêm thiết lập BAT_LOI_GIO_CHI_DINH chức năng bắt lỗi bác sĩ ra y lệnh thuốc và dịch vụ cho bệnh nhân trong thời gian đang thục hiện dịch vụ khác";
+                string query = $@"
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
+                SQL_CODE_UPDATE += query;
+
+                foreach (DataRow dr in tab1.Rows)
+                {
+                    try
+                    {
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
+                        {
+                            SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
@@ -797,50 +797,50 @@ namespace ObsaVio
             {
 
 
-                string l = "030";
-                string d = "19/12/2024 08:10";
-                string c = "Thêm thiết lập quy định chọn máy theo dịch vụ trong danh mục [Hệ thống => Danh mục đã ánh xạ => Danh mục dịch vụ đã thực hiện, Cột MAY_LAM 0=không dùng máy, trống = máy nào cũng được, nhiều máy thì các mã cách nhau bằng (;) chấm phẩy]";
+                string stt = "030";
+                string ngay = "19/12/2024 08:10";
+                string ghi_chu = "Thêm thiết lập quy định chọn máy theo dịch vụ trong danh mục [Hệ thống => Danh mục đã ánh xạ => Danh mục dịch vụ đã thực hiện, Cột MAY_LAM 0=không dùng máy, trống = máy nào cũng được, nhiều máy thì các mã cách nhau bằng (;) chấm phẩy]";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
 
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
             {
-                string l = "031";
-                string d = "21/01/2025 08:00";
-                string c = "Cập nhật giá TT23 thông qua XML tại của sổ danh mục giá ánh xạ";
+                string stt = "031";
+                string ngay = "21/01/2025 08:00";
+                string ghi_chu = "Cập nhật giá TT23 thông qua XML tại của sổ danh mục giá ánh xạ";
                 string query = $@"
- INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{l}','{d}',N'{c}')";
+ INSERT INTO DM_TT_CAP_NHAT(STT,NGAY,GHI_CHU) VALUES ('{stt}','{ngay}',N'{ghi_chu}')";
                 SQL_CODE_UPDATE += query;
 
                 foreach (DataRow dr in tab1.Rows)
                 {
                     try
                     {
-                        string sSQL = dr["NGAY"].ToString();
-                        if (d == sSQL)
+                        string ngay_da_luu = dr["NGAY"].ToString();
+                        if (ngay == ngay_da_luu)
                         {
                             SQL_CODE_UPDATE = SQL_CODE_UPDATE.Replace(query, "");
                         }
                     }
                     catch (Exception ex)
                     {
-                        Thong_bao($@"Lưu cập nhật {d} thất bại. Lỗi: {ex.Message}", "E-" + d);
+                        Thong_bao($@"Lưu cập nhật {ngay} thất bại. Lỗi: {ex.Message}", "E-" + ngay);
                     }
                 }
             }
