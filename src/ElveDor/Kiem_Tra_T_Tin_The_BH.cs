@@ -916,27 +916,27 @@ namespace ElveDor
                                 txt_loi.Text = loi;
                                 if (txt_ho_ten.Text.StartsWith(" "))
                                 {
-                                    string data1 = "Sai họ tên[" + txt_ho_ten.Text + "] họ tên chứa khoảng trắng ở đầu, Tên đúng: " + kqua.hoTen;
-                                    loi = loi + "\r\n" + data1;
+                                    string noi_dung_loi = "Sai họ tên[" + txt_ho_ten.Text + "] họ tên chứa khoảng trắng ở đầu, Tên đúng: " + kqua.hoTen;
+                                    loi = loi + "\r\n" + noi_dung_loi;
                                     so_loi++;
-                                    Loi_TXT = Loi_TXT + "\r\n" + data1;
-                                    cap_nhat_checkin("sai_hoten", data1);
+                                    Loi_TXT = Loi_TXT + "\r\n" + noi_dung_loi;
+                                    cap_nhat_checkin("sai_hoten", noi_dung_loi);
                                 }
                                 else if (txt_ho_ten.Text.EndsWith(" "))
                                 {
-                                    string data2 = "Sai họ tên [" + txt_ho_ten.Text + "]  họ tên chứa khoảng trắng ở cuối, Tên đúng: " + kqua.hoTen;
-                                    loi = loi + "\r\n" + data2;
+                                    string noi_dung_loi = "Sai họ tên [" + txt_ho_ten.Text + "]  họ tên chứa khoảng trắng ở cuối, Tên đúng: " + kqua.hoTen;
+                                    loi = loi + "\r\n" + noi_dung_loi;
                                     so_loi++;
-                                    Loi_TXT = Loi_TXT + "\r\n" + data2;
-                                    cap_nhat_checkin("sai_hoten", data2);
+                                    Loi_TXT = Loi_TXT + "\r\n" + noi_dung_loi;
+                                    cap_nhat_checkin("sai_hoten", noi_dung_loi);
                                 }
                                 else
                                 {
-                                    string data3 = "Sai họ tên: " + txt_ho_ten.Text.ToUpper() + ", Tên đúng: " + kqua.hoTen.ToUpper();
-                                    loi = loi + "\r\n" + data3;
+                                    string noi_dung_loi = "Sai họ tên: " + txt_ho_ten.Text.ToUpper() + ", Tên đúng: " + kqua.hoTen.ToUpper();
+                                    loi = loi + "\r\n" + noi_dung_loi;
                                     so_loi++;
-                                    Loi_TXT = Loi_TXT + "\r\n" + data3;
-                                    cap_nhat_checkin("sai_hoten", data3);
+                                    Loi_TXT = Loi_TXT + "\r\n" + noi_dung_loi;
+                                    cap_nhat_checkin("sai_hoten", noi_dung_loi);
                                 }
                             }
                         }
@@ -949,36 +949,36 @@ namespace ElveDor
                         }
                         if (txt_hantu.Text != kqua.gtTheTu && txt_hantu.Text != kqua.gtTheTuMoi)
                         {
-                            string data1 = "Sai hạn thẻ (từ ngày): " + txt_hantu.Text;
-                            loi = loi + "\r\n" + data1;
+                            string noi_dung_loi = "Sai hạn thẻ (từ ngày): " + txt_hantu.Text;
+                            loi = loi + "\r\n" + noi_dung_loi;
                             so_loi++;
                             txt_loi.Text = loi;
-                            cap_nhat_checkin("sai_han_tu", data1);
+                            cap_nhat_checkin("sai_han_tu", noi_dung_loi);
                         }
                         if (txt_handen.Text != kqua.gtTheDen && txt_handen.Text != kqua.gtTheDenMoi)
                         {
-                            string data1 = "Sai hạn thẻ (đến ngày): " + txt_handen.Text;
-                            loi = loi + "\r\n" + data1;
+                            string noi_dung_loi = "Sai hạn thẻ (đến ngày): " + txt_handen.Text;
+                            loi = loi + "\r\n" + noi_dung_loi;
                             so_loi++;
                             txt_loi.Text = loi;
-                            cap_nhat_checkin("sai_han_den", data1);
+                            cap_nhat_checkin("sai_han_den", noi_dung_loi);
                         }
                         if (kqua.maDKBDMoi != "" && txt_noi_kbd.Text.IndexOf(kqua.maDKBDMoi) == -1)
                         {
-                            string data1 = "Sai nơi KCB ban đầu (XML = " + txt_noi_kbd.Text + " - maDKBDMoi = " + kqua.maDKBDMoi + ")";
-                            loi = loi + "\r\n" + data1;
+                            string noi_dung_loi = "Sai nơi KCB ban đầu (XML = " + txt_noi_kbd.Text + " - maDKBDMoi = " + kqua.maDKBDMoi + ")";
+                            loi = loi + "\r\n" + noi_dung_loi;
                             so_loi++;
                             txt_loi.Text = loi;
-                            cap_nhat_checkin("sai_kcbbd", data1);
+                            cap_nhat_checkin("sai_kcbbd", noi_dung_loi);
                         }
 
                         if (kqua.maDKBD != "" && txt_noi_kbd.Text.IndexOf(kqua.maDKBD) == -1)
                         {
-                            string data1 = "Sai nơi KCB ban đầu (XML = " + txt_noi_kbd.Text + " - maDKBD = " + kqua.maDKBD + ")";
-                            loi = loi + "\r\n" + data1;
+                            string noi_dung_loi = "Sai nơi KCB ban đầu (XML = " + txt_noi_kbd.Text + " - maDKBD = " + kqua.maDKBD + ")";
+                            loi = loi + "\r\n" + noi_dung_loi;
                             so_loi++;
                             txt_loi.Text = loi;
-                            cap_nhat_checkin("sai_kcbbd", data1);
+                            cap_nhat_checkin("sai_kcbbd", noi_dung_loi);
                         }
 
                         Loi_TXT = Loi_TXT + loi;
