@@ -325,12 +325,12 @@ namespace ElveDor
         {
             if (txt_path_checkin_vas?.Text == "copy")
             {
-                string temp1 = txt_path_checkin_his?.Text ?? "";
-                string tmp2 = temp1.Replace("HIS", "VAS");
+                string thu_muc_checkin_his = txt_path_checkin_his?.Text ?? "";
+                string thu_muc_checkin_vas = thu_muc_checkin_his.Replace("HIS", "VAS");
 
-                txt_path_checkin_vas.Text = tmp2;
-                txt_path_checkout_his.Text = temp1.Replace("CHECKIN", "CHECKOUT").Replace("heckin", "heckout");
-                txt_path_checkout_vas.Text = tmp2.Replace("CHECKIN", "CHECKOUT").Replace("heckin", "heckout");
+                txt_path_checkin_vas.Text = thu_muc_checkin_vas;
+                txt_path_checkout_his.Text = thu_muc_checkin_his.Replace("CHECKIN", "CHECKOUT").Replace("heckin", "heckout");
+                txt_path_checkout_vas.Text = thu_muc_checkin_vas.Replace("CHECKIN", "CHECKOUT").Replace("heckin", "heckout");
             }
 
 
