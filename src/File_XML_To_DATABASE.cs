@@ -41,22 +41,22 @@ public class File_XML_To_DATABASE
             foreach (DataRow dataRow in dataTbl.Rows)
             {
                 string key;
-                string value2;
+                string cau_hinh;
                 string position;
                 try
                 {
                     key = dataRow["ten_cau_hinh"].ToString();
-                    value2 = dataRow["cau_hinh"].ToString();
+                    cau_hinh = dataRow["cau_hinh"].ToString();
                     position = dataRow["vitri"].ToString();
 
-                    if (key == "THU_MUC_CHECKIN_HIS") _thuMucCheckinHIS = value2;
-                    if (key == "THU_MUC_CHECKIN_VAS") _thuMucCheckinVAS = value2;
+                    if (key == "THU_MUC_CHECKIN_HIS") _thuMucCheckinHIS = cau_hinh;
+                    if (key == "THU_MUC_CHECKIN_VAS") _thuMucCheckinVAS = cau_hinh;
 
-                    if (key == "THU_MUC_CHECKOUT_VAS") _thuMucCheckOutVAS = value2;
-                    if (key == "THU_MUC_CHECKOUT_HIS") _thuMucCheckOutHIS = value2;
+                    if (key == "THU_MUC_CHECKOUT_VAS") _thuMucCheckOutVAS = cau_hinh;
+                    if (key == "THU_MUC_CHECKOUT_HIS") _thuMucCheckOutHIS = cau_hinh;
 
-                    if (key == "Luon_gui_VAS") Luon_gui_VAS = value2;
-                    if (key == "Gui_HS_qua_WEB_SERVICE") TL_Gui_HS_qua_WEB_SERVICE = value2;
+                    if (key == "Luon_gui_VAS") Luon_gui_VAS = cau_hinh;
+                    if (key == "Gui_HS_qua_WEB_SERVICE") TL_Gui_HS_qua_WEB_SERVICE = cau_hinh;
                 }
                 catch (Exception ex)
                 {
