@@ -345,7 +345,7 @@ namespace ElveDor
             ChuaKT10 = ChuaKT11 = ChuaKT12 = ChuaKT13 = ChuaKT14 = ChuaKT15 = ChuaKT_ck = 0;
         }
 
-        public void End_Tast(string tenChuongTrinh)
+        public void End_Task(string tenChuongTrinh)
         {
             foreach (Process process in Process.GetProcessesByName(tenChuongTrinh))
             {

@@ -349,7 +349,7 @@ namespace ElveDor
             {
                 load_setting();
                 get_key_online();
-                End_Tast("Restart");
+                End_Task("Restart");
                 bool canRun = false;
                 string ten_benh = "False";
                 int step = 1;
