@@ -143,6 +143,9 @@ namespace ElveDor
                     connection_update.Open();
 
                     SqlCommand sqlcom = new SqlCommand(richTextBox_sql.Text, connection_update);
+                    sqlcom.Parameters.AddWithValue("@makcb", txt_ma_kcb.Text);
+                    sqlcom.Parameters.AddWithValue("@ma", txt_ma.Text);
+                    sqlcom.Parameters.AddWithValue("@ngayhen", txt_ngayhenkham.Text);
                     SqlDataReader dataReader = sqlcom.ExecuteReader();
                     dataReader.Close();
                     connection_update.Close();
@@ -168,7 +171,7 @@ namespace ElveDor
             richTextBox_sql.Text = "";
             if (cbo_noi_dung.Text == "Cập nhật hình thức ra viện")
             {
-                richTextBox_sql.Text = "UPDATE raviennt SET mahtr = '01' WHERE makcb ='" + txt_ma_kcb.Text + "'";
+                richTextBox_sql.Text = "UPDATE raviennt SET mahtr = '01' WHERE makcb = @makcb";
             }
 
 
@@ -177,43 +180,43 @@ namespace ElveDor
             if (cbo_noi_dung.Text == "Ngày y lệnh lớn hơn ngày thực hiện y lệnh (Dịch vụ)")
             {
                 label8.Text = "Mã dịch vụ";
-                richTextBox_sql.Text = @"UPDATE dalam set ngaygiobd=Convert(nvarchar(10),tt.ngay,23)+N' '+Convert(nvarchar(5),tt.gio,108) from dalam dl JOIN thanhtoanct ct on ct.idtt = dl.idtt JOIN thanhtoan tt on tt.sophieu = ct.sophieu JOIN dmchitietdichvu dm on dm.mahh = ct.mahh JOIN dmdichvu dv on dv.madv = dm.madv WHERE tt.makcb = '" + txt_ma_kcb.Text + "' and dv.madv in ('16', '17')" ;
+                richTextBox_sql.Text = @"UPDATE dalam set ngaygiobd=Convert(nvarchar(10),tt.ngay,23)+N' '+Convert(nvarchar(5),tt.gio,108) from dalam dl JOIN thanhtoanct ct on ct.idtt = dl.idtt JOIN thanhtoan tt on tt.sophieu = ct.sophieu JOIN dmchitietdichvu dm on dm.mahh = ct.mahh JOIN dmdichvu dv on dv.madv = dm.madv WHERE tt.makcb = @makcb and dv.madv in ('16', '17')" ;
             }
 
             if (cbo_noi_dung.Text == "Ngày y lệnh lớn hơn ngày thực hiện y lệnh (Thuốc)" )
             {
                 label8.Text = "Số phiếu";
-                richTextBox_sql.Text = @"SELECT top 10 *from thanhtoan where makcb = '" + txt_ma_kcb.Text + "' and CONVERT(datetime, Convert(nvarchar(10),ngay,23)+N' ' + Convert(nvarchar(5), gio, 108)) > ngayylenh";
+                richTextBox_sql.Text = @"SELECT top 10 *from thanhtoan where makcb = @makcb and CONVERT(datetime, Convert(nvarchar(10),ngay,23)+N' ' + Convert(nvarchar(5), gio, 108)) > ngayylenh";
             }
             if (cbo_noi_dung.Text == "Đơn thuốc thiếu ngày dùng thuốc")
             {
                 label8.Text = "Số ngày dùng thuốc";
-                richTextBox_sql.Text = "UPDATE donthuoc SET songaydung = '" + txt_ma.Text + "',songayuong = '" + txt_ma.Text + "' from donthuoc dt JOIN thanhtoan tt on dt.sophieu = tt.sophieu " 
-                    +" where makcb = '" + txt_ma_kcb.Text + "' and dt.sophieu like 'DT%'";
+                richTextBox_sql.Text = "UPDATE donthuoc SET songaydung = @ma,songayuong = @ma from donthuoc dt JOIN thanhtoan tt on dt.sophieu = tt.sophieu " 
+                    +" where makcb = @makcb and dt.sophieu like 'DT%'";
             }
             if (cbo_noi_dung.Text == "Lý do vào viện không được để trống")
             {
-                richTextBox_sql.Text = @"update dangky set trieuchung = dm.tenbenh from chandoankhambenh cd JOIN khambenh kb on kb.makb = cd.makb JOIN dangky dk on dk.makcb = kb.makcb JOIN dmbenh dm on dm.mabenh = cd.mabenh where benhchinh = 1 AND kb.makcb in ('" + txt_ma_kcb.Text + "')";
+                richTextBox_sql.Text = @"update dangky set trieuchung = dm.tenbenh from chandoankhambenh cd JOIN khambenh kb on kb.makb = cd.makb JOIN dangky dk on dk.makcb = kb.makcb JOIN dmbenh dm on dm.mabenh = cd.mabenh where benhchinh = 1 AND kb.makcb in (@makcb)";
             }
             if (cbo_noi_dung.Text == "Lý do vào nội trú trống khi mã loại KCB là 03 (Điều trị nội trú)")
             {
                 label8.Text = "Số phiếu";
-                richTextBox_sql.Text = @"update dangkynhapvien set lydovaovien = tenbenh from dangkynhapvien dk JOIN khambenh kb on kb.makcb = dk.makcb JOIN chandoankhambenh cd on cd.makb = kb.makb JOIN dmbenh dm on dm.mabenh = cd.mabenh where dk.makcb = '"+txt_ma_kcb.Text+"' and benhchinh = 1";
+                richTextBox_sql.Text = @"update dangkynhapvien set lydovaovien = tenbenh from dangkynhapvien dk JOIN khambenh kb on kb.makcb = dk.makcb JOIN chandoankhambenh cd on cd.makb = kb.makb JOIN dmbenh dm on dm.mabenh = cd.mabenh where dk.makcb = @makcb and benhchinh = 1";
             }
             if (cbo_noi_dung.Text == "Ngày vào nội trú trống khi mã loại KCB là 03 (Điều trị nội trú)")
             {
                 label8.Text = "Số phiếu";
-                richTextBox_sql.Text = @"UPDATE raviennt SET maloaikcb130 = '01' WHERE makcb='" + txt_ma_kcb.Text + "'";
+                richTextBox_sql.Text = @"UPDATE raviennt SET maloaikcb130 = '01' WHERE makcb= @makcb";
             }
             if (cbo_noi_dung.Text == "Ngày hẹn khám lại trước ngày ra viện")
             {
                 label8.Text = "Số phiếu";
-                richTextBox_sql.Text = "update dangky set ngayhen = '" + txt_ngayhenkham.Text + "' where makcb='" + txt_ma_kcb.Text + "'";
+                richTextBox_sql.Text = "update dangky set ngayhen = @ngayhen where makcb= @makcb";
             }
             if (cbo_noi_dung.Text == "Điều trị ngoại trú các bệnh mạn tính dài ngày (05)] không có số ngày")
             {
                 label8.Text = "Số ngày điều trị";
-                richTextBox_sql.Text = "UPDATE raviennt SET songaydieutri = '" + txt_ma.Text + "' WHERE makcb= '" + txt_ma_kcb.Text + "'";
+                richTextBox_sql.Text = "UPDATE raviennt SET songaydieutri = @ma WHERE makcb= @makcb";
             }
         }
 
