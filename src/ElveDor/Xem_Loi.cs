@@ -468,28 +468,28 @@ namespace ElveDor
 
         /// <summary>
         /// Splits the choice at "(". For "Noi (K01)", lbl_ten_khoa gets "Noi " and lbl_mahis gets
-        /// "K01".
+        /// "K01". A text without "(", such as the empty text the dropdown leaves, empties lbl_mahis.
         /// </summary>
         private void cbo_ten_khoa_xem_SelectedIndexChanged(object sender, EventArgs e)
         {
 
             string[] oSplit = cbo_ten_khoa_xem.Text.Split('(');
             lbl_ten_khoa.Text=oSplit[0].Replace(")","");
-            lbl_mahis.Text=oSplit[1].Replace(")","");
+            lbl_mahis.Text=oSplit.Length > 1 ? oSplit[1].Replace(")","") : "";
 
         }
 
         /// <summary>
         /// After each key release, shows the current cell's value and takes its first 10 characters
-        /// as the record key, which assumes that cell starts with an MA_LK. Substring throws when
-        /// the text is shorter than 10, and lbl_loai_hs is not updated here.
+        /// (all of a shorter text) as the record key, which assumes that cell starts with an MA_LK.
+        /// lbl_loai_hs is not updated here.
         /// </summary>
         private void dataGridView_LOG_KeyUp(object sender, KeyEventArgs e)
         {
             if (dataGridView_LOG.CurrentCell != null)
             {
                 richTextBox_log.Text = dataGridView_LOG.CurrentCell.Value?.ToString() ?? "";
-                txt_makcb_bo_loi.Text = richTextBox_log.Text.Substring(0, 10);
+                txt_makcb_bo_loi.Text = richTextBox_log.Text.Substring(0, Math.Min(10, richTextBox_log.Text.Length));
             }
         }
 

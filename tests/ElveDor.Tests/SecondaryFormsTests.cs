@@ -253,6 +253,13 @@ namespace ElveDor.Tests
                     khoa.SelectedItem = "Khoa Nội (K01)";
                     Click(xl, "btn_nap_log_Click");
                     Assert.Equal(new[] { "KCB0001", "KCB0003" }, shown());
+                    Call(xl, "cbo_ten_khoa_xem_DropDown", null, EventArgs.Empty);   // opened again: the choice is dropped
+                    Call(xl, "cbo_ten_khoa_xem_SelectedIndexChanged", null, EventArgs.Empty);
+                    khoa.SelectedItem = "Khoa Nội (K01)";
+
+                    grid.CurrentCell = grid.Rows[0].Cells["makcb_log"];   // an arrow key on a record code shorter than 10
+                    Call(xl, "dataGridView_LOG_KeyUp", grid, new KeyEventArgs(Keys.Down));
+                    Assert.Equal("KCB0001", Ctl<TextBox>(xl, "txt_makcb_bo_loi").Text);
 
                     Ctl<CheckBox>(xl, "chk_chay_lai").Checked = true;
                     Click(xl, "btn_copy_ds_Click");
@@ -306,7 +313,7 @@ namespace ElveDor.Tests
                 foreach (string fix in noiDung.Items.Cast<string>())
                 {
                     noiDung.SelectedItem = fix;
-                    Assert.Contains(makcb, sql.Text);
+                    Assert.Contains("@makcb", sql.Text);   // the typed values go in as parameters
                 }
 
                 noiDung.SelectedItem = "Cập nhật hình thức ra viện";
@@ -317,7 +324,14 @@ namespace ElveDor.Tests
                 Ctl<TextBox>(form, "txt_ma").Text = "5";
                 Click(form, "btn_luu_Click");
                 Assert.Equal(5, Scalar(his, "SELECT songaydung FROM donthuoc WHERE sophieu = '" + phieu + "'"));
-                Assert.Equal(2, boxes.Seen.Count(s => s.StartsWith("CẬP NHẬT THÀNH CÔNG")));
+
+                string maNhay = "O'" + makcb;   // a record code with a quote
+                Exec(his, "INSERT INTO raviennt (makcb, mahtr) VALUES ('" + maNhay.Replace("'", "''") + "', '02')");
+                Ctl<TextBox>(form, "txt_ma_kcb").Text = maNhay;
+                noiDung.SelectedItem = "Cập nhật hình thức ra viện";
+                Click(form, "btn_luu_Click");
+                Assert.Equal("01", Scalar(his, "SELECT mahtr FROM raviennt WHERE makcb = '" + maNhay.Replace("'", "''") + "'"));
+                Assert.Equal(3, boxes.Seen.Count(s => s.StartsWith("CẬP NHẬT THÀNH CÔNG")));
 
                 Ctl<TextBox>(form, "txt_ma_lk_01").Text = makcb;
                 Ctl<ComboBox>(form, "cbo_hinh_thuc").SelectedItem = "Xoá mọi thông tin liên quan đến hồ sơ KCB - Checkout ";
