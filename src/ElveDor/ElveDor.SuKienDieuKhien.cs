@@ -648,7 +648,8 @@ namespace ElveDor
         private void label_khoi_phuc_Click(object sender, EventArgs e)
         {
 
-            if (ModifierKeys == Keys.Alt && (txt_dev_pass.Text == "dev" || txt_dev_pass.Text == "DEV"))
+            string mat_khau_dev = System.Configuration.ConfigurationManager.AppSettings["dev-password"];
+            if (ModifierKeys == Keys.Alt && !string.IsNullOrEmpty(mat_khau_dev) && txt_dev_pass.Text == mat_khau_dev)
             {
                 string sql = "";
                 sql += @"DELETE DM_DICH_VU_AX 
