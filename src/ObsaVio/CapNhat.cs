@@ -1022,13 +1022,13 @@ namespace ObsaVio
 
                 var newEntries = new[]
                 {
-                    new { Ten = "BAT_LOI_TRAI_TUYEN", DienGiai = "Bắt lỗi bệnh nhân đến khám bệnh và điều trị ở bệnh viện tuyến trên với lý do trái tuyến (1 là có)", CauHinh = "002", NgayTao = "2024/07/13 15:26", ViTri = "1" },
-                    new { Ten = "Kiem_Tra_XML_Checkin", DienGiai = "Kiểm tra hồ sơ KCB đã gửi thành công thông tin Checkin chưa (1 là có)", CauHinh = "003",NgayTao = "2024/09/17 10:40", ViTri = "1" },
-                    new { Ten = "MA_LOAI_KCB_CAM_SU_DUNG", DienGiai = "Danh sách mã loại KCB cấm sử dụng tại CSKCB cách nhau bằng chấm phẩy (ví dụ điền [01;04])", CauHinh = "004",NgayTao = "2024/11/05 10:10", ViTri = "09" },
-                    new { Ten = "RA_VIEN_7_8_GIO", DienGiai = "Bắt lỗi giờ ra viện trước 9h (1 là có kiểm tra)", CauHinh = "005",NgayTao = "2024/11/07 14:10", ViTri = "1" },
-                    new { Ten = "LY_DO_VAO_VIEN", DienGiai = "Bắt lỗi lý do vào viện trống (1 = bắt khi trống, 2 = bắt buộc phải là chữ)", CauHinh = "006",NgayTao = "2024/12/07 19:30", ViTri = "2" },
-                    new { Ten = "Dinh_Dang_MA_TTDV", DienGiai = "Bắt lỗi Mã thủ trưởng đơn vị trống hoặc không đúng định dạng(1 = bắt khi trống)", CauHinh = "007",NgayTao = "2024/12/07 19:30", ViTri = "1" },
-                    new { Ten = "Cap_Dia_Chi", DienGiai = "Xác định địa chỉ trong XML01 theo địa chỉ 2 cấp hay địa chỉ 3 cấp (Mặc định là 3 cấp, TL = 2 là 2 cấp)", CauHinh = "008",NgayTao = "2025/07/01 09:30", ViTri = "3" }
+                    new { Ten = "BAT_LOI_TRAI_TUYEN", DienGiai = "Bắt lỗi bệnh nhân đến khám bệnh và điều trị ở bệnh viện tuyến trên với lý do trái tuyến (1 là có)", ViTri = "002", NgayTao = "2024/07/13 15:26", CauHinh = "1" },
+                    new { Ten = "Kiem_Tra_XML_Checkin", DienGiai = "Kiểm tra hồ sơ KCB đã gửi thành công thông tin Checkin chưa (1 là có)", ViTri = "003",NgayTao = "2024/09/17 10:40", CauHinh = "1" },
+                    new { Ten = "MA_LOAI_KCB_CAM_SU_DUNG", DienGiai = "Danh sách mã loại KCB cấm sử dụng tại CSKCB cách nhau bằng chấm phẩy (ví dụ điền [01;04])", ViTri = "004",NgayTao = "2024/11/05 10:10", CauHinh = "09" },
+                    new { Ten = "RA_VIEN_7_8_GIO", DienGiai = "Bắt lỗi giờ ra viện trước 9h (1 là có kiểm tra)", ViTri = "005",NgayTao = "2024/11/07 14:10", CauHinh = "1" },
+                    new { Ten = "LY_DO_VAO_VIEN", DienGiai = "Bắt lỗi lý do vào viện trống (1 = bắt khi trống, 2 = bắt buộc phải là chữ)", ViTri = "006",NgayTao = "2024/12/07 19:30", CauHinh = "2" },
+                    new { Ten = "Dinh_Dang_MA_TTDV", DienGiai = "Bắt lỗi Mã thủ trưởng đơn vị trống hoặc không đúng định dạng(1 = bắt khi trống)", ViTri = "007",NgayTao = "2024/12/07 19:30", CauHinh = "1" },
+                    new { Ten = "Cap_Dia_Chi", DienGiai = "Xác định địa chỉ trong XML01 theo địa chỉ 2 cấp hay địa chỉ 3 cấp (Mặc định là 3 cấp, TL = 2 là 2 cấp)", ViTri = "008",NgayTao = "2025/07/01 09:30", CauHinh = "3" }
                 };
 
                 var queryInsertBuilder = new System.Text.StringBuilder();
@@ -1098,11 +1098,11 @@ namespace ObsaVio
                 // Danh sách các thiết lập cần thêm
                 var newEntries = new[]
                 {
-                    new { Ten = "BAT_LOI_AX_THUOC", DienGiai = "Kiểm tra thuốc sử dụng đã có trong danh mục đã ánh xạ trên cổng giám định chưa (1 là có)", CauHinh = "02",NgayTao = "2024/07/09 09:30", ViTri = "1" },
-                    new { Ten = "KeDonBangKetThucKham", DienGiai = "Bắt lỗi khi giờ kê đơn XML2 [NGAY_YL] bằng giờ kết thúc khám XML3 [NGAY_KQ] (1 là có)", CauHinh = "03",NgayTao = "2024/10/24 15:10", ViTri = "1" },
-                    new { Ten = "TrungGioBatDauKham", DienGiai = "Giờ bắt đầu khám của BN trùng với (1 - giờ bắt đầu khám của BN khác, 2 - nằm trong khung giờ kê đơn đến kết thúc khám BN khác) (1 là có)", CauHinh = "04",NgayTao = "2024/10/24 15:20", ViTri = "1" },
-                    new { Ten = "TrungGioChanDoanBenh", DienGiai = "Giờ bắt kê đơn đến kết thúc khám của BN gối thời gian với khung giờ kê đơn đến kết thúc khám BN khác (1 là có)", CauHinh = "05",NgayTao = "2024/10/24 15:30", ViTri = "1" },
-                    new { Ten = "TTThauCoKhoangTrang", DienGiai = "Bắt lỗi trong thông tin thầu thuốc có chứa khoảng trắng (có ký tự cách) (1 là có)", CauHinh = "06",NgayTao = "2025/08/17 22:20", ViTri = "1" }
+                    new { Ten = "BAT_LOI_AX_THUOC", DienGiai = "Kiểm tra thuốc sử dụng đã có trong danh mục đã ánh xạ trên cổng giám định chưa (1 là có)", ViTri = "02",NgayTao = "2024/07/09 09:30", CauHinh = "1" },
+                    new { Ten = "KeDonBangKetThucKham", DienGiai = "Bắt lỗi khi giờ kê đơn XML2 [NGAY_YL] bằng giờ kết thúc khám XML3 [NGAY_KQ] (1 là có)", ViTri = "03",NgayTao = "2024/10/24 15:10", CauHinh = "1" },
+                    new { Ten = "TrungGioBatDauKham", DienGiai = "Giờ bắt đầu khám của BN trùng với (1 - giờ bắt đầu khám của BN khác, 2 - nằm trong khung giờ kê đơn đến kết thúc khám BN khác) (1 là có)", ViTri = "04",NgayTao = "2024/10/24 15:20", CauHinh = "1" },
+                    new { Ten = "TrungGioChanDoanBenh", DienGiai = "Giờ bắt kê đơn đến kết thúc khám của BN gối thời gian với khung giờ kê đơn đến kết thúc khám BN khác (1 là có)", ViTri = "05",NgayTao = "2024/10/24 15:30", CauHinh = "1" },
+                    new { Ten = "TTThauCoKhoangTrang", DienGiai = "Bắt lỗi trong thông tin thầu thuốc có chứa khoảng trắng (có ký tự cách) (1 là có)", ViTri = "06",NgayTao = "2025/08/17 22:20", CauHinh = "1" }
                 };
 
                 var queryInsertBuilder = new System.Text.StringBuilder();
@@ -1277,8 +1277,8 @@ namespace ObsaVio
 
                 var newEntries = new[]
                 {
-                    new { Ten = "MA_TTDV_XML07", DienGiai = "Bắt lỗi MA_TTDV (1 = trống báo lỗi, 2 = so sánh với XML1)", CauHinh = "50", NgayTao = "2024/07/13 15:26", ViTri = "2" },
-                    new { Ten = "DU_PHONG",DienGiai = "",CauHinh = "26",NgayTao = "2025/07/01 09:40",ViTri = "0" }
+                    new { Ten = "MA_TTDV_XML07", DienGiai = "Bắt lỗi MA_TTDV (1 = trống báo lỗi, 2 = so sánh với XML1)", ViTri = "50", NgayTao = "2024/07/13 15:26", CauHinh = "2" },
+                    new { Ten = "DU_PHONG",DienGiai = "",ViTri = "26",NgayTao = "2025/07/01 09:40",CauHinh = "0" }
                 };
 
                 var queryInsertBuilder = new System.Text.StringBuilder();
@@ -1357,8 +1357,8 @@ namespace ObsaVio
 
                 var newEntries = new[]
                 {
-                    new { Ten = "NGAY_VAO_XML08", DienGiai = "Bắt lỗi nếu ngày vào XML1 khác ngày vào XML8", CauHinh = "81", NgayTao = "2024/07/13 15:26", ViTri = "1" },
-                    new { Ten = "CHAN_DOAN_RV_XML8",DienGiai = "Bắt lỗi nếu chẩn đoán ra viện XML1 khác chẩn đoán ra viện XML8",CauHinh = "82",NgayTao = "2025/07/01 09:40",ViTri = "1" }
+                    new { Ten = "NGAY_VAO_XML08", DienGiai = "Bắt lỗi nếu ngày vào XML1 khác ngày vào XML8", ViTri = "81", NgayTao = "2024/07/13 15:26", CauHinh = "1" },
+                    new { Ten = "CHAN_DOAN_RV_XML8",DienGiai = "Bắt lỗi nếu chẩn đoán ra viện XML1 khác chẩn đoán ra viện XML8",ViTri = "82",NgayTao = "2025/07/01 09:40",CauHinh = "1" }
                 };
 
                 var queryInsertBuilder = new System.Text.StringBuilder();
@@ -1669,7 +1669,7 @@ namespace ObsaVio
                 ("DM_Nhan_Vien", "DV_NGOAI_PVCM", "nvarchar(MAX)",false),
                 ("DM_DICH_VU_AX", "GIA_TT23", "nvarchar(30)",false),
                 ("DM_DICH_VU_AX", "TEN_TT23", "nvarchar(MAX)",false),
-                ("DM_DICH_VU_AX","ID","ID INT IDENTITY(1,1) NOT NULL",true),
+                ("DM_DICH_VU_AX","ID","INT IDENTITY(1,1) NOT NULL",true),
                 ("LOG_GUI_XML", "MA_THE_BHYT", "nvarchar(20)",false),
                 ("LOG_GUI_XML", "NGAY_THANH_TOAN", "nvarchar(20)",false),
                 ("DS_THE_BHYT_CHECKIN", "LOI_KET_NOI", "nvarchar(MAX)",false),

@@ -61,6 +61,7 @@ namespace ElveDor.Tests
         public async Task CapNhatCreatesItsTablesAndSettingsOnANewDatabaseWithoutErrorBoxes()
         {
             string cs = StandIns.NewDatabase();
+            HamDungChung.ExecuteSqlCommand(cs, "DROP TABLE DM_DICH_VU_AX CREATE TABLE DM_DICH_VU_AX (MA_DICH_VU nvarchar(50) NULL)");   // an older table, without ID
             var capNhat = new CapNhat();
             string loi = null;
             capNhat.BaoLoi += x => loi = x;
@@ -73,6 +74,14 @@ namespace ElveDor.Tests
                 Assert.Equal(1, (int)new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'CHAM_CONG'", conn).ExecuteScalar());
                 Assert.Equal(1, (int)new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'XML_LIST' AND COLUMN_NAME = 'ID_CPU'", conn).ExecuteScalar());
                 Assert.Equal(1, (int)new SqlCommand("SELECT COUNT(*) FROM CAUHINH WHERE ten_cau_hinh = 'Serial_Token'", conn).ExecuteScalar());
+                Assert.Equal(1, (int)new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'DM_DICH_VU_AX' AND COLUMN_NAME = 'ID'", conn).ExecuteScalar());
+                // Each group's settings at their own positions, with their default values.
+                foreach (string[] tl in new[] { new[] { "Cap_Dia_Chi", "008", "3" }, new[] { "TTThauCoKhoangTrang", "06", "1" }, new[] { "MA_TTDV_XML07", "50", "2" }, new[] { "CHAN_DOAN_RV_XML8", "82", "1" } })
+                {
+                    var cmd = new SqlCommand("SELECT vitri + '|' + cau_hinh FROM CAUHINH WHERE ten_cau_hinh = @ten", conn);
+                    cmd.Parameters.AddWithValue("@ten", tl[0]);
+                    Assert.Equal(tl[1] + "|" + tl[2], cmd.ExecuteScalar());
+                }
             }
         }
     }
