@@ -133,7 +133,7 @@ namespace ObsaVio
         string MA_LOAI_RV_XML01 = "";
         string CHAN_DOAN_VAO_XML01 = "";
         string CHAN_DOAN_RV_XML01 = "";
-        public async void LAY_THONG_TIN_XML1()
+        public async Task LAY_THONG_TIN_XML1()
         {
             var xmlfile = @"Temp_XML\" + HamDungChung.DocMaHoSo() + "_XML1.xml";
             if (System.IO.File.Exists(xmlfile))
@@ -152,7 +152,7 @@ namespace ObsaVio
 
         public void CHAY_KIEM_TRA()
         {
-            LAY_THONG_TIN_XML1(); //LOAD XML1 đang kiểm tra
+            LAY_THONG_TIN_XML1().Wait(); //LOAD XML1 đang kiểm tra
             try
             {
                 try
@@ -491,6 +491,7 @@ namespace ObsaVio
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
             }
             Connection_130.Close();
+            So_loi_XML = 0;
 
             GuiVeMain("done", "XML6");
         }
@@ -794,6 +795,7 @@ namespace ObsaVio
                         Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
                     }
                     Connection_130.Close();
+                    So_loi_XML = 0;
 
                     sql = "UPDATE TRANG_THAI_KIEM_TRA SET NGAY_KT ='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE XML='7' UPDATE Log_loi_XML SET TRANG_THAI = N'DONE' WHERE XML='7'";
                     var cmd_tt = new SqlCommand(sql, Connection_130);
@@ -1240,7 +1242,6 @@ namespace ObsaVio
                 DS_Loi_XML11 = "OK";
 
             }
-            luu_log_loi("11", DS_Loi_XML11, MA_LK);
             SqlConnection Connection_130 = new SqlConnection(connectionString_130);
             string sql = @"UPDATE TRANG_THAI_KIEM_TRA SET NGAY_KT ='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE XML='11' UPDATE Log_loi_XML SET LOI = @loi,SO_LOI = '" + So_loi_XML.ToString() + "', TRANG_THAI = N'DONE' WHERE XML='11'";
 
@@ -1256,6 +1257,7 @@ namespace ObsaVio
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
             }
             Connection_130.Close();
+            luu_log_loi("11", DS_Loi_XML11, MA_LK);
             GuiVeMain("done", "XML11");
         }
 
@@ -1351,6 +1353,7 @@ namespace ObsaVio
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
             }
             Connection_130.Close();
+            So_loi_XML = 0;
             GuiVeMain("done", "XML12");
         }
 
@@ -1537,7 +1540,7 @@ namespace ObsaVio
 
                 if (System.IO.File.Exists(xmlPath))
                 {
-                    string xmlContent = System.IO.File.ReadAllText(xmlPath).Trim();
+                    string xmlContent = XDocument.Load(xmlPath).Root.ToString();
                     if (!xmlContent.StartsWith("<GIAY_HEN>")) xmlContent = "<GIAY_HEN>" + xmlContent + "</GIAY_HEN>";
 
                     XElement root = XElement.Parse(xmlContent);
@@ -1739,8 +1742,6 @@ namespace ObsaVio
             {
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061306:");
             }
-            this.luu_log_loi("14", DS_Loi_XML14, MA_LK);
-
             if (DS_Loi_XML14 == "")
             {
                 DS_Loi_XML14 = "OK";
@@ -1760,6 +1761,7 @@ namespace ObsaVio
                 Thong_bao(ex.Message + "\r\n" + ex.StackTrace, "Mã lỗi E4061307:");
             }
             Connection_130.Close();
+            this.luu_log_loi("14", DS_Loi_XML14, MA_LK);
             GuiVeMain("done", "XML14");
         }
 

@@ -197,6 +197,9 @@ namespace ElveDor.Tests
             {
                 string cs = StandIns.NewDatabase();
                 HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO DM_QUOC_GIA (MA_QUOC_GIA) VALUES ('000') INSERT INTO DM_KHOA_AX (STT, MA, TEN) VALUES ('1', 'K01', N'Khoa khám bệnh')");
+                // A hospital on 2-level addresses that checks neither the head's code format nor a sent check-in.
+                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO CAUHINH (nhom_tl, ten_cau_hinh, cau_hinh, vitri, Hide, loai_tl) VALUES "
+                    + "(N'XML 01', 'Kiem_Tra_XML_Checkin', '0', '003', '0', 'PhamMem'), (N'XML 01', 'Dinh_Dang_MA_TTDV', '0', '007', '0', 'PhamMem'), (N'XML 01', 'Cap_Dia_Chi', '2', '008', '0', 'PhamMem')");
                 using (var form = ChayHoSo(cs, "LK_OK_01", "CHECKOUT", HoSo("XML1", TongHop("LK_OK_01", "J02", "202612100800", "202612101000"))))
                 {
                     object loi = Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_OK_01");
@@ -207,7 +210,7 @@ namespace ElveDor.Tests
         }
 
         [Fact]
-        public void CheckoutWithXml6AndXml12TablesIsRecorded()
+        public void CheckoutWithXml6To14TablesIsRecordedWithTheirOwnErrorCounts()
         {
             OnUiThread(() =>
             {
@@ -215,25 +218,33 @@ namespace ElveDor.Tests
                 string maLk = "LK_612_01";
                 using (ChayHoSo(cs, maLk, "CHECKOUT", HoSo("XML1", TongHop(maLk, "B20", "202612100800", "202612101000"),
                     "XML6", "<CHI_TIEU_HO_SO_BENH_AN_CHAM_SOC_VA_DIEU_TRI_HIV_AIDS><MA_LK>" + maLk + "</MA_LK></CHI_TIEU_HO_SO_BENH_AN_CHAM_SOC_VA_DIEU_TRI_HIV_AIDS>",
-                    "XML12", "<CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA><MA_LK>" + maLk + "</MA_LK><HO_TEN>NGUYỄN VĂN THỬ</HO_TEN></CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA>")))
+                    "XML11", "<CHI_TIEU_DU_LIEU_GIAY_CHUNG_NHAN_NGHI_VIEC_HUONG_BAO_HIEM_XA_HOI><MA_LK>" + maLk + "</MA_LK></CHI_TIEU_DU_LIEU_GIAY_CHUNG_NHAN_NGHI_VIEC_HUONG_BAO_HIEM_XA_HOI>",
+                    "XML12", "<CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA><MA_LK>" + maLk + "</MA_LK><HO_TEN>NGUYỄN VĂN THỬ</HO_TEN></CHI_TIEU_DU_LIEU_GIAM_DINH_Y_KHOA>",
+                    "XML14", "<CHI_TIEU_GIAYHEN_KHAMLAI><MA_LK>" + maLk + "</MA_LK></CHI_TIEU_GIAYHEN_KHAMLAI>")))
                 {
                     // XML6 and XML12 keep their findings in Log_loi_XML, the per-table check state.
                     Assert.Contains("NOI_LAY_MAU_XN", (string)Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '6' AND @MA_LK <> ''", maLk));
                     Assert.Contains("NGUOI_CHU_TRI", (string)Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '12' AND @MA_LK <> ''", maLk));
+                    // Each table's error count is its own findings, one a line.
+                    foreach (string xml in new[] { "6", "11", "12", "14" })
+                    {
+                        string loi = (string)Scalar(cs, "SELECT LOI FROM Log_loi_XML WHERE XML = '" + xml + "' AND @MA_LK <> ''", maLk);
+                        Assert.Equal(loi.Split('\n').Count(l => l.Trim() != "").ToString(), Scalar(cs, "SELECT SO_LOI FROM Log_loi_XML WHERE XML = '" + xml + "' AND @MA_LK <> ''", maLk).ToString());
+                    }
                 }
             });
         }
 
         [Fact]
-        public void BannedCareTypeIsReportedAndTheStoredDefaultBansNone()
+        public void BannedCareTypeIsReportedByWholeCode()
         {
             OnUiThread(() =>
             {
                 string cs = StandIns.NewDatabase();
-                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO CAUHINH (nhom_tl, ten_cau_hinh, cau_hinh, vitri, Hide, loai_tl) VALUES (N'XML 01', 'MA_LOAI_KCB_CAM_SU_DUNG', '02;03', '09', '0', 'PhamMem')");
+                HamDungChung.ExecuteSqlCommand(cs, "INSERT INTO CAUHINH (nhom_tl, ten_cau_hinh, cau_hinh, vitri, Hide, loai_tl) VALUES (N'XML 01', 'MA_LOAI_KCB_CAM_SU_DUNG', '02;03', '004', '0', 'PhamMem')");   // at CapNhat's position
                 using (ChayHoSo(cs, "LK_CAM_02", "CHECKOUT", HoSo("XML1", TongHop("LK_CAM_02", "J02", "202612100800", "202612101000").Replace("<MA_LOAI_KCB>01<", "<MA_LOAI_KCB>02<"))))
                     Assert.Contains("Mã loại KCB [02] Không cho phép", (string)Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_CAM_02"));
-                HamDungChung.ExecuteSqlCommand(cs, "UPDATE CAUHINH SET cau_hinh = '004' WHERE ten_cau_hinh = 'MA_LOAI_KCB_CAM_SU_DUNG'");   // the value CapNhat stores
+                HamDungChung.ExecuteSqlCommand(cs, "UPDATE CAUHINH SET cau_hinh = '004' WHERE ten_cau_hinh = 'MA_LOAI_KCB_CAM_SU_DUNG'");   // holds 04, but not as a code
                 StandIns.UseWorkingFolder(new SqlConnectionStringBuilder(cs).InitialCatalog);   // ChayHoSo takes config.sys from there
                 using (ChayHoSo(cs, "LK_CAM_04", "CHECKOUT", HoSo("XML1", TongHop("LK_CAM_04", "J02", "202612100800", "202612101000").Replace("<MA_LOAI_KCB>01<", "<MA_LOAI_KCB>04<"))))
                     Assert.DoesNotContain("Không cho phép", (Scalar(cs, "SELECT LOI FROM DS_HS_LOI WHERE MA_LK = @MA_LK", "LK_CAM_04") as string) ?? "");
