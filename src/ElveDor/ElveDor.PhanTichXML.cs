@@ -114,7 +114,7 @@ namespace ElveDor
                 {
                     try
                     {
-                        XML_TO_DATA_BASE();
+                        await XML_TO_DATA_BASE();
                         TrangThaiKiemTra = "Đang kiểm tra phân loại XML";
                         if (txt_ngay_tt.Text != "" && txt_ma_the.Text != "")
                         {
@@ -378,7 +378,7 @@ namespace ElveDor
             }
         }
 
-        public async void XML_TO_DATA_BASE()
+        public async Task XML_TO_DATA_BASE()
         {
             try
             {
