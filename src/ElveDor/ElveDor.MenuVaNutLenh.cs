@@ -347,12 +347,13 @@ namespace ElveDor
             {
                 using (WebClient client = new WebClient())
                 {
-                    client.DownloadFileAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Update.exe"), (Folder_Path + "\\Update.exe"));
+                    await client.DownloadFileTaskAsync(new Uri(System.Configuration.ConfigurationManager.AppSettings["update-server.example"] + "UPDATE/Update.exe"), (Folder_Path + "\\Update.exe"));
                 }
             }
             catch (Exception)
             {
                 MessageBox.Show("Lỗi mất kết nối", "LỖI CẬP NHẬT");
+                return;
             }
             while (!File.Exists(Folder_Path + "\\Update.exe"))
             {
