@@ -264,7 +264,7 @@ namespace ElveDor
             }
             catch (Exception er)
             {
-                Thong_bao(er.Message, "Mã lỗi E1L4G:");
+                MessageBox.Show("NapDanhMuc: " + er.Message, "Mã lỗi E1L4G:");
             }
         }
 
